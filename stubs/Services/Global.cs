@@ -1,0 +1,29 @@
+// Stand-in for the ads service Global: no ad network here, so an interstitial request shows nothing.
+using UnityEngine;
+
+public class Global : MonoBehaviour
+{
+    private static Global instance;
+
+    public static Global Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                var go = new GameObject("[Global]");
+                DontDestroyOnLoad(go);
+                instance = go.AddComponent<Global>();
+            }
+            return instance;
+        }
+    }
+
+    private void Awake()
+    {
+        if (instance == null) instance = this;
+    }
+
+    // The two counts are the placement's pacing; with no ad network nothing is shown.
+    public void ShowInterstitial(string placement, int first, int second = 0) { }
+}

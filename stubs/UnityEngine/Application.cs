@@ -1,0 +1,28 @@
+// Stand-in for UnityEngine.Application: the program is not on a phone; Quit ends the stand-in's loop.
+namespace UnityEngine
+{
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        public static event LogCallback logMessageReceived;
+        public static bool isEditor { get { return false; } }
+        public static bool isPlaying { get { return true; } }
+        public static bool isMobilePlatform { get { return false; } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
+        public static string version { get; set; } = "1.0";
+        public static string identifier { get; set; } = "com.game.app";
+        public static int targetFrameRate { get; set; } = -1;
+        public static string persistentDataPath { get { return System.AppContext.BaseDirectory; } }
+
+        public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
+        public static void Quit() { EngineLoop.QuitRequested = true; }
+
+        internal static void RaiseLog(string condition, string stackTrace, LogType type) { logMessageReceived?.Invoke(condition, stackTrace, type); }
+    }
+}

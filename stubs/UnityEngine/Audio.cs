@@ -1,0 +1,17 @@
+// Stand-in for UnityEngine.AudioSource and AudioClip: sources hold their settings; nothing is heard.
+namespace UnityEngine
+{
+    public class AudioClip : Object
+    {
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1f;
+        public bool playOnAwake { get; set; } = true;
+
+        public void Play() { }
+        public void Stop() { }
+    }
+}
