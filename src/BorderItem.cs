@@ -1,5 +1,4 @@
 using System;
-using Dog81_1;
 using UnityEngine;
 using UnityEngine.UI;
 

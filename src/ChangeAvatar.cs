@@ -1,5 +1,3 @@
-using Dog81_1;
-using Dog81_1.BadaBoomPachimo81;
 using UnityEngine;
 using UnityEngine.UI;
 

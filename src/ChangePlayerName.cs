@@ -1,6 +1,4 @@
 using System;
-using Dog81_1;
-using Dog81_1.BadaBoomPachimo81;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,4 +1,3 @@
-using GameVanilla.Game.UI;
 using UnityEngine;
 using Spine.Unity;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Dog81_1;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Ads.MAXAds;
 using UnityEngine.UI;
 
 public class ComboDifferentSysDeal : DifferentSystemBase<Image, List<ComboInfo>>

@@ -7,8 +7,6 @@ using UnityEngine.Serialization;
 using Random = UnityEngine.Random;
 using DG.Tweening;
 using Sydelio.Common;
-using Hellmade.Sound;
-using SuperEffect;
 
 /// <summary>
 /// Flying enemy that charges a laser at the player's heart, or at the tower in Defence mode, and

@@ -1,4 +1,3 @@
-using GameVanilla.Game.Common;
 using System.Collections.Generic;
 using UnityEngine;
 

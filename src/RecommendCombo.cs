@@ -1,7 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using SettingsAndAPI;
 
 public class RecommendCombo : SingletonMono<RecommendCombo>
 {

@@ -1,6 +1,4 @@
-using BraleLia;
 using DG.Tweening;
-using TW.Utility.DesignPattern;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using BraleLia;
 using I2.Loc;
 using System;
 using UnityEngine;

@@ -78,7 +78,7 @@ public class UpgradePage : PageBase
 			if(PlayerPrefs.GetInt("FinishTutorialCommandList") == 0) {
 				PrefData.SpecialAttackTutorialProgress = 0;
 				PrefData.SpecialAttackTutorialCharacterID = 0;
-				EventDispatcher.Dispatch(EventKeys.SpecialAttackUnlocked);
+				EventDispatcher.Dispatch(EventKey.SpecialAttackUnlocked);
 			}
 		}
 		// Static flag, cleared after reloading so later enables skip the reload until it is set

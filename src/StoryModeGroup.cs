@@ -2,14 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using TW.Utility.DesignPattern;
 using DG.Tweening;
-
-[System.Serializable]
-public class AnchorPathInfor
-{
-    public List<Vector2> Path;
-}
 
 /// <summary>
 /// Story-mode level picker: lays ten gate buttons along a per-zone anchor path, links them with
