@@ -467,7 +467,7 @@ public class Boss2Controller : BossController
 
             enemy.UpdateFacing();
             enemy.transform.SetParent(EnemyManager.Instance.transform);
-            if (GameController.PlayMode == GameMode.Normal)
+            if (GameController.PlayMode == PlayMode.Normal)
             {
                 SceneInforObj.CurScene.Enemies.Add(enemy);
             }

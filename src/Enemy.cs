@@ -146,6 +146,19 @@ public class Enemy : MonoBehaviour, IDamageable
         OutofBlood
     }
 
+    /// <summary>
+    /// What an enemy is doing now; its controller, motor and attacks read and set these flags.
+    /// </summary>
+    [System.Serializable]
+    public struct EnemyState
+    {
+        public bool IsTakeHit;
+        public bool IsDelayAttack;
+        public bool IsAttaking;
+        public bool IsNearTarget;
+        public bool IsKnockdowning;
+    }
+
     [HideInInspector]
     public Rigidbody2D Rigid;
     public Transform TargetTrans;

@@ -12,7 +12,7 @@ public class Enemy10AttackTrigger : MonoBehaviour
         // conversion to Transform.
         if (collider2.tag == "P")
         {
-            Controller.TriggerEnter(TriggerIndex, collider2);
+            Controller.TriggerEnter(TriggerIndex, collider2.transform);
         }
     }
 }

@@ -1,7 +1,6 @@
 using System.Collections;
 using DG.Tweening;
 using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 using Spine.Unity;
 using UnityEngine;
 

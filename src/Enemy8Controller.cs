@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Const;
+using static Const;
 using DG.Tweening;
 using Spine.Unity;
 using UnityEngine;

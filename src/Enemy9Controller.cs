@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Spine;
 using Spine.Unity;
-using Spine.Unity.Examples;
 using UnityEngine;
 using UnityEngine.Serialization;
 

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Spine.Unity;
-using UniRx.Triggers;
 using UnityEngine;
 
 /// <summary>

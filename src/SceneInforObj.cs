@@ -61,8 +61,8 @@ public class SceneInforObj : MonoBehaviour
 
     private void ResetBoundaries()
     {
-        if (GameController.PlayMode == GameMode.Adventure)
-            SingletonBind<CameraController>.Instance?.SetUseBoundaries(useTopBound: true, useBotBound: true, useLeftBound: true, useRightBound: true);
+        if (GameController.PlayMode == PlayMode.Adventure)
+            SingletonBind<CameraController>.Instance?.SetUseBoundaries(top: true, bot: true, left: true, right: true);
     }
 
 

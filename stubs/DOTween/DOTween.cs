@@ -7,8 +7,10 @@ namespace DG.Tweening
 {
     public static class DOTween
     {
-        static readonly List<Tween> tweens = new List<Tween>();
         static DOTweenComponent component;
+
+        // The running tweens live on the runner, so they end with it.
+        static List<Tween> tweens { get { return component == null ? new List<Tween>() : component.tweens; } }
 
         /// <summary>A float tween that reads its value from getter when it starts.</summary>
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
@@ -69,7 +71,7 @@ namespace DG.Tweening
             return Add(t);
         }
 
-        /// <summary>Tweens start on the frame loop's next update; the first one makes the "[DOTween]" runner.</summary>
+        /// <summary>Hands the tween to the runner, which advances it each frame; the first one makes the "[DOTween]" runner.</summary>
         internal static T Add<T>(T t) where T : Tween
         {
             if (component == null)
@@ -99,6 +101,8 @@ namespace DG.Tweening.Core
     /// <summary>The runner on the "[DOTween]" object: advances every tween each frame.</summary>
     public class DOTweenComponent : MonoBehaviour
     {
+        internal readonly List<Tween> tweens = new List<Tween>();
+
         void Update()
         {
             DOTween.Update();

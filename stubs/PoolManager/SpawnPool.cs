@@ -47,13 +47,15 @@ namespace PathologicalGames
             }
             if (inst == null)
             {
-                inst = Instantiate(prefab, pos, rot);
-                inst.gameObject.SetActive(false);
+                inst = Instantiate(prefab, pos, rot, parent);
                 prefabOf[inst] = prefab;
             }
-            inst.SetParent(parent);
-            inst.position = pos;
-            inst.rotation = rot;
+            else
+            {
+                inst.SetParent(parent);
+                inst.position = pos;
+                inst.rotation = rot;
+            }
             spawned.Add(inst);
             inst.gameObject.SetActive(true);
             return inst;

@@ -14,6 +14,7 @@ namespace Spine.Unity
         [SerializeField] [SpineAnimation] private string _animationName;
         public bool loop;
         public float timeScale = 1f;
+        public bool initialFlipX;
 
         [NonSerialized] private SkeletonData data;
         [NonSerialized] private Skeleton _skeleton;

@@ -7,17 +7,11 @@ namespace UniRx
 {
     public static class Scheduler
     {
-        static IgnoreTimeScaleMainThreadScheduler mainThreadIgnoreTimeScale;
-
-        public static IgnoreTimeScaleMainThreadScheduler MainThreadIgnoreTimeScale
-        {
-            get { return mainThreadIgnoreTimeScale ?? (mainThreadIgnoreTimeScale = new IgnoreTimeScaleMainThreadScheduler()); }
-        }
+        public static readonly IgnoreTimeScaleMainThreadScheduler MainThreadIgnoreTimeScale = new IgnoreTimeScaleMainThreadScheduler();
 
         public class IgnoreTimeScaleMainThreadScheduler
         {
-            readonly List<(float dueAt, float scheduledAt, Action<Action<TimeSpan>> action)> pending = new List<(float, float, Action<Action<TimeSpan>>)>();
-            Dispatcher dispatcher;
+            MainThreadDispatcher dispatcher;
 
             /// <summary>
             /// Runs action on a later frame once dueTime of unscaled time has passed. action is handed a
@@ -29,30 +23,24 @@ namespace UniRx
                 {
                     var go = new GameObject("MainThreadDispatcher");
                     UnityEngine.Object.DontDestroyOnLoad(go);
-                    dispatcher = go.AddComponent<Dispatcher>();
-                    dispatcher.scheduler = this;
+                    dispatcher = go.AddComponent<MainThreadDispatcher>();
                 }
-                pending.Add((Time.unscaledTime + (float)dueTime.TotalSeconds, Time.unscaledTime, action));
-            }
-
-            internal void Update()
-            {
-                float now = Time.unscaledTime;
-                var due = pending.FindAll(p => now >= p.dueAt && now > p.scheduledAt);
-                pending.RemoveAll(p => due.Contains(p));
-                foreach (var p in due) p.action(next => Schedule(next, p.action));
+                dispatcher.pending.Add((Time.unscaledTime, Time.unscaledTime + (float)dueTime.TotalSeconds, () => action(next => Schedule(next, action))));
             }
         }
+    }
 
-        /// <summary>The runner on the "MainThreadDispatcher" object.</summary>
-        public class Dispatcher : MonoBehaviour
+    /// <summary>The runner on the "MainThreadDispatcher" object; its pending actions end with it.</summary>
+    public class MainThreadDispatcher : MonoBehaviour
+    {
+        internal readonly List<(float scheduledAt, float dueAt, Action run)> pending = new List<(float, float, Action)>();
+
+        void Update()
         {
-            internal IgnoreTimeScaleMainThreadScheduler scheduler;
-
-            void Update()
-            {
-                scheduler.Update();
-            }
+            float now = Time.unscaledTime;
+            var due = pending.FindAll(p => now > p.scheduledAt && now >= p.dueAt);
+            pending.RemoveAll(p => now > p.scheduledAt && now >= p.dueAt);
+            foreach (var p in due) p.run();
         }
     }
 }

@@ -7,7 +7,7 @@ namespace UnityEngine
 
         // No physics world: a collider touches nothing and contains no point.
         public bool OverlapPoint(Vector2 point) => false;
-        public bool IsTouchingLayers(int layerMask = Physics2D.DefaultRaycastLayers) => false;
+        public bool IsTouchingLayers(int layerMask) => false;
     }
 
     public class BoxCollider2D : Collider2D

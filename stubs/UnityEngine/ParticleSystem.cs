@@ -1,16 +1,13 @@
-// Stand-in for UnityEngine.ParticleSystem: Play/Stop and the main module's settings held as state; no particles.
+// Stand-in for UnityEngine.ParticleSystem: the main module's settings held as state; no particle is emitted.
 namespace UnityEngine
 {
     public class ParticleSystem : Component
     {
         private Color startColor = Color.white;
 
-        public bool isPlaying { get; private set; }
-
         public MainModule main => new MainModule(this);
 
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
 
         // Like Unity's, a copy of the module writes through to its system.
         public struct MainModule

@@ -30,7 +30,6 @@ namespace UnityEngine
     {
         public Vector2 point;
         public Vector2 normal;
-        public float distance;
         public Collider2D collider;
 
         public Transform transform => collider != null ? collider.transform : null;

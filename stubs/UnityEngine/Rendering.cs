@@ -17,9 +17,10 @@ namespace UnityEngine
         // Nothing is drawn, so no camera ever sees a renderer.
         public bool isVisible => false;
 
+        // Blank art: a renderer starts with a blank material.
         public Material sharedMaterial
         {
-            get => shared ?? (shared = new Material(Shader.Blank));
+            get => shared ?? (shared = new Material());
             set { shared = value; instanced = false; }
         }
 
@@ -85,32 +86,20 @@ namespace UnityEngine
     {
     }
 
-    public class Shader : Object
-    {
-        internal static readonly Shader Blank = new Shader { name = "Sprites/Default" };
-    }
-
     public class Material : Object
     {
         private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-        private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
-        public Material(Shader shader)
-        {
-            this.shader = shader;
-            name = shader != null ? shader.name : "";
-        }
+        // Stand-in only: a blank material, as the scene loader fills unset Material fields.
+        public Material() { }
 
         public Material(Material source)
         {
-            shader = source.shader;
             name = source.name + " (Instance)";
             colors = new Dictionary<string, Color>(source.colors);
-            floats = new Dictionary<string, float>(source.floats);
             mainTextureOffset = source.mainTextureOffset;
         }
 
-        public Shader shader { get; set; }
         public Vector2 mainTextureOffset { get; set; }
 
         public Color color
@@ -121,8 +110,6 @@ namespace UnityEngine
 
         public void SetColor(string name, Color value) => colors[name] = value;
         public Color GetColor(string name) => colors.TryGetValue(name, out Color c) ? c : Color.white;
-        public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out float f) ? f : 0f;
     }
 
     public class Texture : Object
@@ -145,22 +132,21 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        // A blank sprite: a 100 x 100 white texture at 100 pixels per unit, pivot in the centre.
-        internal Sprite() : this(new Texture2D(100, 100), new Rect(0f, 0f, 100f, 100f), new Vector2(0.5f, 0.5f)) { }
+        // Stand-in only: a blank sprite, as the scene loader fills unset Sprite fields:
+        // a 100 x 100 white texture at 100 pixels per unit.
+        public Sprite() : this(new Texture2D(100, 100), new Rect(0f, 0f, 100f, 100f)) { }
 
-        private Sprite(Texture2D texture, Rect rect, Vector2 pivot)
+        private Sprite(Texture2D texture, Rect rect)
         {
             this.texture = texture;
             this.rect = rect;
-            this.pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
         }
 
         public Texture2D texture { get; }
         public Rect rect { get; }
         public Rect textureRect => rect;
-        public Vector2 pivot { get; }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite(texture, rect, pivot);
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite(texture, rect);
     }
 
     public class Light : Behaviour

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Resources: assets under src/Resources/ (copied beside the program). A ScriptableObject
 // is read from the JSON file at its path, a TextAsset is the file's text, a prefab path gives a blank object
-// carrying the component named by the path's last part (where such a class exists), and art is blank.
+// carrying the components its file names one a line (a .prefab file), else the one named by the path's last part
+// (where such a class exists), and art is blank.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -66,9 +67,10 @@ namespace UnityEngine
                 return file == null ? null : new TextAsset(File.ReadAllText(file)) { name = name };
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) || type == typeof(Object))
             {
+                var named = file == null ? new Type[0] : File.ReadAllLines(file).Select(l => FindType(l.Trim())).Where(t => t != null).ToArray();
                 var component = typeof(Component).IsAssignableFrom(type) && !type.IsAbstract ? type : FindType(name);
                 if (component == null && file == null) return null;
-                var go = SceneBuilder.BlankPrefab(name, component);
+                var go = SceneBuilder.BlankPrefab(name, named.Length > 0 ? named : new[] { component });
                 return type == typeof(GameObject) || type == typeof(Object) ? (Object)go : go.GetComponent(type);
             }
             if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null) return null;
@@ -79,6 +81,7 @@ namespace UnityEngine
 
         static Type FindType(string name)
         {
+            if (name.Length == 0) return null;
             foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
             {
                 var t = asm.GetType(name, false);

@@ -15,8 +15,6 @@ namespace UnityEngine
         FreezeAll = 7
     }
 
-    public enum ForceMode2D { Force = 0, Impulse = 1 }
-
     public class Rigidbody2D : Component
     {
         public Vector2 velocity { get; set; }
@@ -26,7 +24,7 @@ namespace UnityEngine
         public RigidbodyConstraints2D constraints { get; set; }
 
         // With no physics step, a force never turns into motion.
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) { }
+        public void AddForce(Vector2 force) { }
     }
 
     public class Rigidbody : Component

@@ -240,13 +240,13 @@ namespace UnityEngine
             return dataFiles.TryGetValue(t.Name, out var p) ? p : null;
         }
 
-        /// <summary>Builds the blank asset a prefab path stands for: an object carrying the component its name gives.</summary>
-        public static GameObject BlankPrefab(string name, Type component)
+        /// <summary>Builds the blank asset a prefab path stands for: an object carrying the given components.</summary>
+        public static GameObject BlankPrefab(string name, Type[] components)
         {
             bool building = EngineLoop.BuildingAssets;
             EngineLoop.BuildingAssets = true;
             var go = new GameObject(name);
-            if (component != null) go.AddComponent(component);
+            foreach (var component in components) if (component != null) go.AddComponent(component);
             new SceneBuilder(null).Fill(go, 1);
             EngineLoop.BuildingAssets = building;
             return go;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Slider: value is clamped to minValue..maxValue and raises onValueChanged when it changes.
+// Stand-in for UnityEngine.UI.Slider: value is clamped to its range (0..1) and raises onValueChanged when it changes.
 using System;
 using UnityEngine.Events;
 

@@ -11,18 +11,17 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
-        [NonSerialized] private List<Delegate> m_Calls;
+        // Listeners added in code are not serialized, so a clone starts without them.
+        [NonSerialized] private readonly List<Delegate> m_Calls = new List<Delegate>();
 
-        protected List<Delegate> Calls => m_Calls ?? (m_Calls = new List<Delegate>());
+        protected void AddCall(Delegate call) { m_Calls.Add(call); }
 
-        protected void AddCall(Delegate call) { Calls.Add(call); }
-
-        protected void RemoveCall(Delegate call) { Calls.Remove(call); }
+        protected void RemoveCall(Delegate call) { m_Calls.Remove(call); }
 
         // A copy, so a listener may add or remove listeners while the event runs.
-        protected Delegate[] GetCalls() { return Calls.ToArray(); }
+        protected Delegate[] GetCalls() { return m_Calls.ToArray(); }
 
-        public void RemoveAllListeners() { Calls.Clear(); }
+        public void RemoveAllListeners() { m_Calls.Clear(); }
     }
 
     [Serializable]

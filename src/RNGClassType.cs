@@ -1,0 +1,6 @@
+/// <summary>
+/// Class of a random buff entry.
+/// </summary>
+public enum RNGClassType
+{
+}

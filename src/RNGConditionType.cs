@@ -1,0 +1,6 @@
+/// <summary>
+/// Condition a random buff entry checks.
+/// </summary>
+public enum RNGConditionType
+{
+}

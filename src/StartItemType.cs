@@ -1,0 +1,7 @@
+/// <summary>
+/// What a card on the start page offers.
+/// </summary>
+public enum StartItemType
+{
+    Weapon
+}
