@@ -16,4 +16,5 @@ public class Achievement
     public int HeadHunter;
     public int TheSuvivor;
     public int Executor;
+    public int Zenlevior;
 }

@@ -92,8 +92,8 @@ public class BorderItem : MonoBehaviour
         // zero.
         if (!firstTab)
         {
-            int value = PlayerPrefs.GetInt("NotificationBorder");
-            PlayerPrefs.SetInt("NotificationBorder", value > 0 ? value - 1 : 0);
+            int count = PlayerPrefs.GetInt("NotificationBorder");
+            PlayerPrefs.SetInt("NotificationBorder", count > 0 ? count - 1 : 0);
             firstTab = true;
             PageManager.Instance.PlayerProfile.CheckNotificationProfile();
         }

@@ -130,7 +130,7 @@ public class DailyQuestPage : PageBase
     public void HideDemo()
     {
         GroupDemo.SetActive(false);
-        TopMenu.Instance?.SetAsSibling();
+        TopMenu.Instance?.SetAsSibling(false);
     }
     /// <summary>
     /// Costs 5 gems and one daily refresh. It replaces only rows in state 0 (active, not

@@ -86,7 +86,7 @@ public class Enemy : MonoBehaviour, IDamageable
         }
 
         // game data effecotr
-        var ratioDam = SingletonBind<GameData>.Instance.GetEnemiesAttackStats(SingletonBind<GameData>.Instance.CurrentPlayer.CurrentDamageLevel);
+        float ratioDam = SingletonBind<GameData>.Instance.GetEnemiesAttackStats(SingletonBind<GameData>.Instance.CurrentPlayer.CurrentDamageLevel);
         // The stats table is read as whole percents, so 30 becomes 0.3.
         ratioDam /= 100;
 

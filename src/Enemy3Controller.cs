@@ -8,7 +8,6 @@ using Spine;
 using DG.Tweening;
 using Rigidbody = UnityEngine.Rigidbody2D;
 using Sydelio.Common;
-using Sydelio.Common.Animation;
 
 /// <summary>
 /// Ground gunner that stands and fires at the player, then may jump back when hit on the ground.

@@ -219,7 +219,7 @@ public class EventPage : MonoBehaviour
             claimPopup.gameObject.SetActive(false);
             rewardPopUp.gameObject.SetActive(false);
             gameObject.SetActive(false);
-            TopMenu.Instance?.SetAsSibling();
+            TopMenu.Instance?.SetAsSibling(false);
         });
     }
 

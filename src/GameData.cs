@@ -1243,7 +1243,7 @@ public class GameData : SingletonBindAlive<GameData>
     {
         if (PrefData.IsGiftGemSoulBooter == 0)
         {
-            PrefData.UpdateGem(numSoulbooter * 10, plus: true);
+            PrefData.UpdateGem(numSoulbooter * 10, dispatchEvent: true);
             PrefData.IsGiftGemSoulBooter = 1;
             AddNumberItem(ItemGameType.Soul, -numSoulbooter);
         }

@@ -51,7 +51,7 @@ using Spine.Unity;
         public void OnClick()
         {
             // Show shop when we don't send the items
-            if (Data.UseType == ItemUseType.Gift || !GameData.CanUseItem(Data.Type))
+            if (Data.UseType == UseType.Gift || !GameData.CanUseItem(Data.Type))
             {
                 PageManager.Instance.StartPage.ButtonShopClick(4);
                 return;

@@ -152,7 +152,7 @@ public class MemoryackItem : MonoBehaviour
             // long. Random.Range with ints excludes the max, giving 0 to 2 here. Rolls are
             // independent, so duplicates are possible.
             int index = UnityEngine.Random.Range(0, Infiltrators.Length);
-            PrefData.UpdateMemory((int)(branch == 1 ? Infiltrators[index] : Assault[index]));
+            PrefData.UpdateMemory((int)(branch == 1 ? Infiltrators[index] : Assault[index]), 1);
         }
     }
 

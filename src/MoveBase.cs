@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Ground motor of the walking enemies and mini-bosses. Each frame it looks for ground under the
-/// collider and for walls on the facing side, which sets CanMoveLeft and CanMoveRight; the derived
+/// Ground motor of the walking enemies and mini-bosses. Each frame it looks for ground under its
+/// body box and for walls on the facing side, which sets CanMoveLeft and CanMoveRight; the derived
 /// motors then walk at MoveSpeed. Facing flips the object's x scale.
 /// </summary>
 public class MoveBase : RaycastBase
@@ -15,17 +15,17 @@ public class MoveBase : RaycastBase
     public float SpeedRate;
     public float MoveSpeed { get; set; }
 
-    [Header("Body")]
     /// <summary>
     /// Size and centre of the body in the object's local space: the box the rays are cast around.
     /// </summary>
+    [Header("Body")]
     [SerializeField] private Vector2 bodySize = Vector2.one;
     [SerializeField] private Vector2 bodyOffset = new Vector2(0f, 0.5f);
 
     [Header("Raycast")]
     public LayerMask GroundMask;
     /// <summary>
-    /// How far past the side of the collider the side rays reach.
+    /// How far past the side of the body the side rays reach.
     /// </summary>
     public float RayOffsetX = 0.1f;
     [SerializeField] private float groundCheckDistance = 0.1f;
@@ -60,7 +60,7 @@ public class MoveBase : RaycastBase
 
     private const int RaysCount = 2;
     /// <summary>
-    /// Rays start this far inside the bottom of the collider, so the side rays do not meet the
+    /// Rays start this far above the bottom of the body, so the side rays do not meet the
     /// floor the body stands on.
     /// </summary>
     private const float SkinWidth = 0.02f;

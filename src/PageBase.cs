@@ -2,7 +2,6 @@ using System;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.Events;
-using Event = Sydelio.Common.Event.Event;
 
 public class PageBase : MonoBehaviour
 {

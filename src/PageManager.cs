@@ -1,7 +1,5 @@
 using System;
 using DG.Tweening;
-using Sydelio.Common.Ads;
-using Sydelio.Ingame;
 using UnityEngine;
 using UnityEngine.UI;
 using UniRx;

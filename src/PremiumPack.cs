@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Sydelio.Common;
-using Sydelio.Common.Analytic;
 
 public class PremiumPack : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using Sydelio.Common.ScriptUtils;
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;

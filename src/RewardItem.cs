@@ -24,6 +24,6 @@ public class RewardItem : Item
     public void UpdateUI()
     {
         icon.sprite = questEventData.GetIcon();
-        num.text = questEventData.GetStringvalue(1);
+        num.text = questEventData.GetStringvalue(1, questEventData.indexHero);
     }
 }

@@ -97,7 +97,7 @@ public class RewardPlayerProgressContainer : MonoBehaviour
             // Avatars use levelID/10 without the -1 offset: level 5 gives 0, level 10 gives 1.
             return rewardImgData.GetAvatarImage(levelID / 10);
         }
-        else if (type == LevelProgressData.RewardType.StarSoulStone)
+        else if (type == LevelProgressData.RewardType.Gem)
         {
             return rewardImgData.GemSprite;
         }

@@ -1,6 +1,20 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// The shop's prices and contents, one list per tab; GameResources loads it from Datas/ShopData.
+/// Rows are matched to these entries by index.
+/// </summary>
+[CreateAssetMenu(fileName = "ShopData", menuName = "Datas/ShopData", order = 1)]
+public class ShopData : ScriptableObject
+{
+    public List<ItemShopData> Items;
+    public List<WeaponShopData> Weapons;
+    public List<TowerShopData> Towers;
+    public List<GemShopData> Gems;
+    public List<SaleShopData> Sale;
+}
+
 [System.Serializable]
 public class ItemShopData
 {

@@ -109,7 +109,7 @@ class UI_Titles : AUIBase
         {
             // The memory count is parsed from the reward's string value, so text that is not a
             // number makes Convert throw.
-            RewardAchievement2019Popup.Instance.GetRandomMemory(Convert.ToInt32(AchieData.rewardInfo.rewardEventDatas[0].GetStringvalue(1)));
+            RewardAchievement2019Popup.Instance.GetRandomMemory(Convert.ToInt32(AchieData.rewardInfo.rewardEventDatas[0].GetStringvalue(1, AchieData.rewardInfo.rewardEventDatas[0].indexHero)));
             RewardAchievement2019Popup.Instance.Show();
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Application: the program is not on a phone; Quit ends the stand-in's loop.
+// Stand-in for UnityEngine.Application: the program runs as in the editor's play mode, not on a phone; Quit ends the loop.
 namespace UnityEngine
 {
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
@@ -10,10 +10,10 @@ namespace UnityEngine
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
         public static event LogCallback logMessageReceived;
-        public static bool isEditor { get { return false; } }
+        public static bool isEditor { get { return true; } }
         public static bool isPlaying { get { return true; } }
         public static bool isMobilePlatform { get { return false; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxEditor; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
         public static string version { get; set; } = "1.0";
         public static string identifier { get; set; } = "com.game.app";

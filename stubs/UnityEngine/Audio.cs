@@ -9,9 +9,12 @@ namespace UnityEngine
     {
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
+        public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
 
+        // There is no audio device: starting and stopping change nothing that can be heard.
         public void Play() { }
         public void Stop() { }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 }

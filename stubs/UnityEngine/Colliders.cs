@@ -26,10 +26,11 @@ namespace UnityEngine
 
     public class Collision2D
     {
+        private readonly Collider2D collider;
+
         // Stand-in only: whoever plays the physics' part builds the collision with the collider that was hit.
         public Collision2D(Collider2D collider) { this.collider = collider; }
 
-        public Collider2D collider { get; }
         public GameObject gameObject => collider != null ? collider.gameObject : null;
         public Transform transform => collider != null ? collider.transform : null;
     }

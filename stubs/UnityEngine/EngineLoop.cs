@@ -293,7 +293,10 @@ namespace UnityEngine
         /// unset serialized reference is filled (see SceneBuilder), then all roots become active together.
         /// Objects not kept with DontDestroyOnLoad are destroyed first.
         /// </summary>
-        public static GameObject[] LoadScene(params Type[] rootComponents)
+        public static GameObject[] LoadScene(params Type[] rootComponents) { return LoadScene(null, rootComponents); }
+
+        /// <summary>As LoadScene; setUp runs on the filled roots before any of them wakes (what no type can tell).</summary>
+        public static GameObject[] LoadScene(Action<GameObject[]> setUp, params Type[] rootComponents)
         {
             foreach (var go in SceneObjects().Where(g => g.transform.parent == null && !g.dontDestroyOnLoad).ToArray()) DestroyNow(go);
             var roots = rootComponents.Select(t =>
@@ -305,6 +308,7 @@ namespace UnityEngine
             }).ToArray();
             var builder = new SceneBuilder(roots);
             foreach (var go in roots) builder.Fill(go, 0);
+            setUp?.Invoke(roots);
             foreach (var go in roots) go.SetActiveRaw(true);
             foreach (var go in roots) if (go.activeInHierarchy) HierarchyActiveChanged(go, true);
             return roots;

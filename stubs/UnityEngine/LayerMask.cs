@@ -12,25 +12,15 @@ namespace UnityEngine
 
         private int mask;
 
-        public int value
-        {
-            get => mask;
-            set => mask = value;
-        }
-
         public static int NameToLayer(string layerName)
         {
-            lock (layers)
-            {
-                int index = layers.IndexOf(layerName);
-                if (index >= 0) return index;
-                if (layers.Count >= 32 || string.IsNullOrEmpty(layerName)) return -1;
-                layers.Add(layerName);
-                return layers.Count - 1;
-            }
+            int index = layers.IndexOf(layerName);
+            if (index >= 0) return index;
+            if (layers.Count >= 32 || string.IsNullOrEmpty(layerName)) return -1;
+            layers.Add(layerName);
+            return layers.Count - 1;
         }
 
         public static implicit operator int(LayerMask m) => m.mask;
-        public static implicit operator LayerMask(int intVal) => new LayerMask { mask = intVal };
     }
 }

@@ -33,7 +33,5 @@ namespace UnityEngine
         public Collider2D collider;
 
         public Transform transform => collider != null ? collider.transform : null;
-
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 }

@@ -160,7 +160,7 @@ namespace UnityEngine
         {
             foreach (var f in SerializedFields.Of(target.GetType()))
             {
-                if (f.DeclaringType.Namespace != null && f.DeclaringType.Namespace.StartsWith("UnityEngine")) continue;
+                if (f.DeclaringType.Namespace == "UnityEngine") continue;
                 if (f.GetValue(target) != null) continue;
                 var value = Make(f.FieldType, f.Name, owner, depth);
                 if (value != null) f.SetValue(target, value);

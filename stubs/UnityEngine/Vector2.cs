@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     public struct Vector2 : IEquatable<Vector2>
     {
-        public const float kEpsilon = 1E-05f;
+        private const float kEpsilon = 1E-05f;
 
         public float x;
         public float y;
@@ -31,7 +31,7 @@ namespace UnityEngine
             }
         }
 
-        public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
+        private static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
 
         public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
 

@@ -1,0 +1,6 @@
+/// <summary>
+/// The titles page of the profile.
+/// </summary>
+public class TitleContainer : PageBase
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The content the upgrade page shows.
+/// </summary>
+public enum UpgradeType
+{
+    Weapon
+}
