@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 /// <summary>
 /// Chapter, level and wave settings for adventure mode, plus the lookups that pick enemies,

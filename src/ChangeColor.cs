@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Spine.Unity;
 using UnityEngine;
-using UnityEngine.Rendering;
 
 public class ChangeColor : MonoBehaviour
 {

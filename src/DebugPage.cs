@@ -183,7 +183,7 @@ public class DebugPage : MonoBehaviour
         }
         else if (obj.tag.Equals("B") && obj.GetComponent<BossTrigger>() != null)
         {
-            obj.GetComponent<BossTrigger>().Boss.HitDam(100000);
+            obj.GetComponent<BossTrigger>().Boss.HitDam(100000, true);
             PageManager.Instance.HitControl.UpdateText();
         }
     }

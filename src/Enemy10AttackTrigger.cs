@@ -8,8 +8,7 @@ public class Enemy10AttackTrigger : MonoBehaviour
 
     public void OnTriggerEnter2D(Collider2D collider2)
     {
-        // Only objects tagged "P" pass. The collider is passed as the target, which relies on
-        // conversion to Transform.
+        // Only objects tagged "P" pass. The collider's transform is passed as the target.
         if (collider2.tag == "P")
         {
             Controller.TriggerEnter(TriggerIndex, collider2.transform);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Networking;
 
 public static class Network
 {

@@ -72,7 +72,7 @@ public class Player1Ulti : MonoBehaviour
         if(coll.tag.Equals("E")) {
             var e = coll.GetComponent<Enemy>();
             // Ordinary enemies take a fixed 120, while bosses take the player's current damage.
-            e.HitDam(120, normal: false, true);
+            e.HitDam(120, backDam: false, true);
             e.EnemyKnockdown(4.5f);
         } else if(coll.tag.Equals("O")) {
             coll.GetComponent<BaseObj>().OnHit();

@@ -13,7 +13,7 @@ public class Player2Ulti : MonoBehaviour
         if(coll.tag.Equals("E"))
         {
             var e = coll.GetComponent<Enemy>();
-            e.HitDam(300, normal: false, false);
+            e.HitDam(300, backDam: false, false);
             e.EnemyKnockdown(4.5f);
         }
         else if ( coll.tag.Equals("O"))

@@ -220,7 +220,7 @@ public class Player4Attack : PlayerAttackBase
                             Enemy.HitDam(SingletonBind<GameData>.Instance.CurrentPlayer.DamUlti);
                             PageManager.Instance.HitControl.UpdateText();
                             if(Enemy.EnemyIndex!=9)
-                                Enemy.EnemyKnockdown();
+                                Enemy.EnemyKnockdown(1);
                         }
                     }
                     else
@@ -229,7 +229,7 @@ public class Player4Attack : PlayerAttackBase
                         var Enemy = VARIABLE.GetComponent<BossController>();
                         if ( Enemy!= null)
                         {
-                            Enemy.HitDam(SingletonBind<GameData>.Instance.CurrentPlayer.DamUlti);
+                            Enemy.HitDam(SingletonBind<GameData>.Instance.CurrentPlayer.DamUlti, false);
                             PageManager.Instance.HitControl.UpdateText();
                         }
                     }

@@ -337,7 +337,7 @@ public class Player7Attack : PlayerAttackBase
                         var e = enemyPos.GetComponent<BossController>();
                         if (e != null)
                         {
-                            e.HitDam(SingletonBind<GameData>.Instance.CurrentPlayer.DamUlti);
+                            e.HitDam(SingletonBind<GameData>.Instance.CurrentPlayer.DamUlti, false);
                         }
                     }
                     // Each tween lasts 0.03 s, matching the wait, so the player reaches each enemy

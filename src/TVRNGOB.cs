@@ -239,7 +239,7 @@ public class TVRNGOB : MonoBehaviour {
 
     IEnumerable<System.Tuple<Sprite, string, int>> GetRandomRNGPlayerInfo() {
         GameData gameData = SingletonBind<GameData>.Instance;
-        RNGData.RNGPlayerInfor[] ids = gameData.GetRandomRNGPlayerInfo(3);
+        var ids = gameData.GetRandomRNGPlayerInfo(3);
         foreach (RNGData.RNGPlayerInfor id in ids) {
             var ret = System.Tuple.Create(id.Icon, id.Name, id.ID);
             yield return ret;
@@ -250,7 +250,7 @@ public class TVRNGOB : MonoBehaviour {
         GameData gameData = SingletonBind<GameData>.Instance;
 
         // The three arguments are passed as given to GameData's enemy roll.
-        RNGData.RNGEnemyInfor[] ids = gameData.GetRandomRNGEnemyInfo(0, 1, 2);
+        var ids = gameData.GetRandomRNGEnemyInfo(0, 1, 2);
         foreach (RNGData.RNGEnemyInfor id in ids) {
             var ret = System.Tuple.Create(id.Icon, id.Name, id.ID);
             yield return ret;

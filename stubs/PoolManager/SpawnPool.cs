@@ -31,6 +31,7 @@ namespace PathologicalGames
         public Transform Spawn(Transform prefab) { return Spawn(prefab, Vector3.zero, Quaternion.identity, transform); }
         public Transform Spawn(Transform prefab, Transform parent) { return Spawn(prefab, Vector3.zero, Quaternion.identity, parent); }
         public Transform Spawn(GameObject prefab) { return Spawn(prefab.transform); }
+        public Transform Spawn(GameObject prefab, Transform parent) { return Spawn(prefab.transform, parent); }
         public Transform Spawn(GameObject prefab, Vector3 pos, Quaternion rot) { return Spawn(prefab.transform, pos, rot, transform); }
 
         Transform Spawn(Transform prefab, Vector3 pos, Quaternion rot, Transform parent)

@@ -25,7 +25,8 @@ namespace UnityEngine
         // With no controller asset there are no transitions: a state changes only through Play.
         public void Play(string stateName) => this.stateName = stateName;
 
-        public void SetTrigger(string name) => triggers.Add(StringToHash(name));
+        public void SetTrigger(string name) => SetTrigger(StringToHash(name));
+        public void SetTrigger(int id) => triggers.Add(id);
 
         public void SetBool(int id, bool value) => bools[id] = value;
 

@@ -314,6 +314,9 @@ namespace UnityEngine
             return roots;
         }
 
+        /// <summary>Stand-in only: a blank prefab (an asset outside the scene) carrying the given components, its references filled as LoadScene fills them.</summary>
+        public static GameObject Prefab(string name, params Type[] components) { return SceneBuilder.BlankPrefab(name, components); }
+
         /// <summary>Forgets every object, coroutine and pending call, and resets the clock (for a fresh run in one process).</summary>
         public static void Reset()
         {

@@ -1,0 +1,48 @@
+using UnityEngine;
+
+/// <summary>
+/// The hero's jump, on the player object. The hero jumps from the ground and again in the air, up
+/// to the hero's MaxJumpCombo jumps before landing.
+/// </summary>
+public class CharacterJump : MonoBehaviour
+{
+    [SerializeField] private float _jumpSpeed = 14f;
+
+    private PlayerController _player;
+    private int _jumpCount;
+
+    private void Awake()
+    {
+        _player = GetComponent<PlayerController>();
+    }
+
+    public void StartJump()
+    {
+        var state = _player.State;
+        if (!_player.IsLive || _player.IsLockDashAndJump || _player.IsUlti || state.IsDashing || state.IsTakeHit
+            || state.IsKnowndown || state.IsStun || (state.IsAttacking && !state.CanSwitchAttack))
+        {
+            return;
+        }
+
+        if (_player.IsGround)
+        {
+            _jumpCount = 0;
+        }
+        if (_jumpCount >= SingletonBind<GameData>.Instance.CurrentPlayer.MaxJumpCombo)
+        {
+            return;
+        }
+        _jumpCount++;
+
+        // A jump cuts the end of the attack that allowed it.
+        if (state.IsAttacking)
+        {
+            _player.StopAttack();
+        }
+        _player.Rigid.velocity = new Vector2(_player.Rigid.velocity.x, _jumpSpeed);
+        _player.Attack.SetAnimation(0, PlayerAnimationName.Jump, false);
+        _player.StopRunSound();
+        EventDispatcher.Dispatch(EventKey.OnCharacterJump);
+    }
+}
