@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The hero's jump, on the player object. The hero jumps from the ground and again in the air, up
+/// The hero's jump, on the player object or a child of it. The hero jumps from the ground and again in the air, up
 /// to the hero's MaxJumpCombo jumps before landing.
 /// </summary>
 public class CharacterJump : MonoBehaviour
@@ -13,7 +13,7 @@ public class CharacterJump : MonoBehaviour
 
     private void Awake()
     {
-        _player = GetComponent<PlayerController>();
+        _player = GetComponentInParent<PlayerController>();
     }
 
     public void StartJump()

@@ -128,7 +128,7 @@ public class PlayerController : MonoBehaviour
         Transform = transform;
         Rigid = GetComponent<Rigidbody2D>();
         DefaultGravity = Rigid.gravityScale;
-        Attack = _heroes[0];
+        Attack = GetComponentInChildren<PlayerAttackBase>();
         EventDispatcher.AddListener(EventKey.OnStartGame, OnStartGame);
     }
 
@@ -173,6 +173,12 @@ public class PlayerController : MonoBehaviour
         if (UseAttackGravity && !State.IsDashing)
         {
             Rigid.gravityScale = State.IsAttacking && !IsGround ? _attackGravity : DefaultGravity;
+        }
+
+        // The combo's time-out runs from the end of its last hit.
+        if (State.IsAttacking)
+        {
+            _comboTime = Time.time;
         }
 
         UpdateAnimation();
@@ -580,7 +586,8 @@ public class PlayerController : MonoBehaviour
     }
 
     /// <summary>
-    /// On a new press, a combo left alone longer than GameConfig.TimeToResetCombo starts over.
+    /// On a new press, a combo left alone longer than GameConfig.TimeToResetCombo after its last hit
+    /// starts over.
     /// </summary>
     public void CheckResetCombo()
     {

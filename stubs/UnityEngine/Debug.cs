@@ -24,7 +24,12 @@ namespace UnityEngine
         public static void LogError(object message) { Write(LogType.Error, message); }
         public static void LogError(object message, Object context) { Write(LogType.Error, message); }
         public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
-        public static void LogException(Exception exception) { Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace); }
+        public static void LogException(Exception exception)
+        {
+            var trace = exception.StackTrace ?? "";
+            var at = trace.Split('\n')[0].Trim();
+            Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message + (at.Length > 0 ? " (" + at + ")" : ""), trace);
+        }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }

@@ -289,29 +289,30 @@ namespace UnityEngine
 
         // ---- scenes ----
         /// <summary>
-        /// Loads a scene whose root objects carry the given components, as a scene with blank art would: every
-        /// unset serialized reference is filled (see SceneBuilder), then all roots become active together.
-        /// Objects not kept with DontDestroyOnLoad are destroyed first.
+        /// Loads a scene whose root objects carry the given components (one object for each), as a scene with blank
+        /// art would: every unset serialized reference is filled (see SceneBuilder), then all roots become active
+        /// together. Objects not kept with DontDestroyOnLoad are destroyed first.
         /// </summary>
-        public static GameObject[] LoadScene(params Type[] rootComponents) { return LoadScene(null, rootComponents); }
+        public static GameObject[] LoadScene(params Type[] rootComponents) { return LoadScene(null, rootComponents.Select(t => new[] { t }).ToArray()); }
 
-        /// <summary>As LoadScene; setUp runs on the filled roots before any of them wakes (what no type can tell).</summary>
-        public static GameObject[] LoadScene(Action<GameObject[]> setUp, params Type[] rootComponents)
+        /// <summary>As LoadScene; each root is the list of the components its object carries, and setUp runs on the
+        /// filled roots before any of them wakes (for what no type can tell).</summary>
+        public static GameObject[] LoadScene(Action<GameObject[]> setUp, params Type[][] roots)
         {
             foreach (var go in SceneObjects().Where(g => g.transform.parent == null && !g.dontDestroyOnLoad).ToArray()) DestroyNow(go);
-            var roots = rootComponents.Select(t =>
+            var objects = roots.Select(types =>
             {
-                var go = new GameObject(t.Name);
+                var go = new GameObject(types[0].Name);
                 go.SetActiveRaw(false);
-                go.AddComponent(t);
+                foreach (var t in types) go.AddComponent(t);
                 return go;
             }).ToArray();
-            var builder = new SceneBuilder(roots);
-            foreach (var go in roots) builder.Fill(go, 0);
-            setUp?.Invoke(roots);
-            foreach (var go in roots) go.SetActiveRaw(true);
-            foreach (var go in roots) if (go.activeInHierarchy) HierarchyActiveChanged(go, true);
-            return roots;
+            var builder = new SceneBuilder(objects);
+            foreach (var go in objects) builder.Fill(go, 0);
+            setUp?.Invoke(objects);
+            foreach (var go in objects) go.SetActiveRaw(true);
+            foreach (var go in objects) if (go.activeInHierarchy) HierarchyActiveChanged(go, true);
+            return objects;
         }
 
         /// <summary>Stand-in only: a blank prefab (an asset outside the scene) carrying the given components, its references filled as LoadScene fills them.</summary>

@@ -14,7 +14,13 @@ namespace UnityEngine
             return so;
         }
 
-        internal static ScriptableObject CreateBlank(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
+        internal static ScriptableObject CreateBlank(Type type)
+        {
+            // Unity makes an asset even when the class has no parameterless constructor.
+            if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
+                return (ScriptableObject)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+            return (ScriptableObject)Activator.CreateInstance(type, true);
+        }
 
         internal void Loaded()
         {
