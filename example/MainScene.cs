@@ -1,21 +1,75 @@
 // The game's one scene, as the engine would load it: the root objects that the scripts expect to find,
 // with blank art; by hand only what no type can tell, such as which component each prefab carries.
 using System;
+using System.Collections.Generic;
+using DG.Tweening;
+using Sydelio.Common;
+using UnityEngine.UI;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using Com.LuisPedroFonseca.ProCamera2D;
 using PathologicalGames;
+using Spine.Unity;
+using Spine.Unity.Modules;
+using Object = UnityEngine.Object;
 
 public static class MainScene
 {
-    /// <summary>The root components, in the order their objects wake.</summary>
-    static readonly Type[] Roots =
+    /// <summary>The root objects with the components each carries, in the order they wake.</summary>
+    static readonly Type[][] Roots =
     {
-        typeof(EventSystem), typeof(SoundController), typeof(GameData), typeof(GameResources), typeof(DataBanHao),
-        typeof(DailyQuestStatitic), typeof(PublicUiConfig), typeof(BackButtonController), typeof(UIManager),
-        typeof(MapManager), typeof(GameController), typeof(CameraController), typeof(EffectManager),
-        typeof(ItemManager), typeof(EnemyManager), typeof(PlayerBulletManager), typeof(PlayerController),
-        typeof(TopMenu), typeof(PageManager),
+        new[] { typeof(EventSystem) },
+        new[] { typeof(SoundController) },
+        new[] { typeof(GameData) },
+        new[] { typeof(GameResources) },
+        new[] { typeof(DataBanHao) },
+        new[] { typeof(DailyQuestStatitic) },
+        new[] { typeof(PublicUiConfig) },
+        new[] { typeof(BackButtonController) },
+        new[] { typeof(UIManager) },
+        new[] { typeof(MapManager) },
+        new[] { typeof(GameController) },
+        new[] { typeof(Camera), typeof(CameraController), typeof(ProCamera2D), typeof(ProCamera2DNumericBoundaries), typeof(ProCamera2DForwardFocus),
+                typeof(ProCamera2DLimitDistance), typeof(ProCamera2DShake), typeof(ProCamera2DTriggerBoundaries), typeof(ProCamera2DTriggerZoom) },
+        new[] { typeof(EffectManager), typeof(SpawnPool) },
+        new[] { typeof(ItemManager) },
+        new[] { typeof(EnemyManager), typeof(SpawnPool), typeof(SpawnPool) },
+        new[] { typeof(PlayerBulletManager), typeof(SpawnPool) },
+        new[] { typeof(PlayerController), typeof(PlayerInput), typeof(Rigidbody2D) },
+        new[] { typeof(TopMenu) },
+        new[] { typeof(BtnSpinController), typeof(LocalCountDown), typeof(Animator) },
+        new[] { typeof(PageManager) },
+    };
+
+    /// <summary>The heroes, by hero id: each is a child of the player.</summary>
+    static readonly Type[] Heroes =
+    {
+        typeof(Player1Attack), typeof(Player2Attack), typeof(Player3Attack), typeof(Player4Attack),
+        typeof(Player5Attack), typeof(Player6Attack), typeof(Player7Attack),
+    };
+
+    /// <summary>The components that an object carrying the key's class has beside it in the scene and its prefabs.</summary>
+    static readonly Dictionary<Type, Type[]> Beside = new Dictionary<Type, Type[]>
+    {
+        { typeof(Luckyspin), new[] { typeof(CanvasGroup) } },
+        { typeof(BlackLoading), new[] { typeof(CanvasGroup) } },
+        { typeof(FightNotify), new[] { typeof(CanvasGroup) } },
+        { typeof(NewComboNotify), new[] { typeof(CanvasGroup) } },
+        { typeof(NoelOfferPopup), new[] { typeof(CanvasGroup) } },
+        { typeof(PackagePage), new[] { typeof(CanvasGroup) } },
+        { typeof(SpecialPackPanel), new[] { typeof(CanvasGroup) } },
+        { typeof(StarterPack), new[] { typeof(CanvasGroup) } },
+        { typeof(DebugPage), new[] { typeof(HUDFPS) } },
+        { typeof(Coin), new[] { typeof(SpriteRenderer) } },
+        { typeof(Indicator), new[] { typeof(SpriteRenderer) } },
+        { typeof(TempStair), new[] { typeof(SpriteRenderer) } },
+        { typeof(EnemyBoom), new[] { typeof(Animator) } },
+        { typeof(ScrollMesh), new[] { typeof(MeshRenderer) } },
+        { typeof(SawControl), new[] { typeof(DOTweenPath) } },
+        { typeof(UIHUDPopup), new[] { typeof(Text) } },
+        { typeof(IEFadeImage), new[] { typeof(Image) } },
+        { typeof(RaycastMask), new[] { typeof(Image) } },
     };
 
     /// <summary>Loads the scene and wakes its objects; the frame loop then starts them.</summary>
@@ -26,10 +80,27 @@ public static class MainScene
 
     static void SetUp(GameObject[] roots)
     {
+        foreach (var root in roots) AddBeside(root);
         new GameObject("Backgrounds");
         new GameObject("BgObjects");
-        var itemPool = new GameObject("IT");
-        itemPool.AddComponent<SpawnPool>();
+        new GameObject("IT").AddComponent<SpawnPool>();
+        Find<Camera>(roots).tag = "MainCamera";
+
+        var player = Find<PlayerController>(roots);
+        player.tag = "P";
+        var heroes = new PlayerAttackBase[Heroes.Length];
+        for (int i = 0; i < Heroes.Length; i++)
+        {
+            var hero = Object.Instantiate(EngineLoop.Prefab("Player" + (i + 1), typeof(SkeletonAnimation), typeof(SkeletonGhost), Heroes[i]), player.transform);
+            heroes[i] = (PlayerAttackBase)hero.GetComponent(Heroes[i]);
+        }
+        Set(player, "_heroes", heroes);
+
+        Find<PlayerBulletManager>(roots).Player2UltiPrefab = Prefab<AutoDestroyObj>();
+        Set(Find<MainMenuPage>(roots), "backgrounds", new[] { new Sprite() });
+
+        var quests = Find<DailyQuestPage>(roots).transform;
+        Child(quests, "Center/Group/Quest", typeof(DailyQuestItem));
 
         var pages = Find<PageManager>(roots);
         pages.SettingPrefab = Prefab<SettingPage>();
@@ -52,15 +123,44 @@ public static class MainScene
     {
         foreach (var go in roots)
         {
-            var c = go.GetComponent<T>();
+            var c = go.GetComponentInChildren<T>(true);
             if (c != null) return c;
         }
         return null;
     }
 
+    /// <summary>Makes the named objects of a path under parent that are not there yet; the last carries the components.</summary>
+    static GameObject Child(Transform parent, string path, params Type[] components)
+    {
+        foreach (var name in path.Split('/'))
+        {
+            var next = parent.Find(name);
+            if (next == null)
+            {
+                next = new GameObject(name).transform;
+                next.SetParent(parent, false);
+            }
+            parent = next;
+        }
+        foreach (var t in components) parent.gameObject.AddComponent(t);
+        EngineLoop.FillReferences(parent.gameObject);
+        return parent.gameObject;
+    }
+
     static GameObject Prefab<T>() where T : Component
     {
-        return EngineLoop.Prefab(typeof(T).Name, typeof(T));
+        var prefab = EngineLoop.Prefab(typeof(T).Name, typeof(T));
+        AddBeside(prefab);
+        return prefab;
+    }
+
+    static void AddBeside(GameObject root)
+    {
+        foreach (var c in root.GetComponentsInChildren<Component>(true))
+            foreach (var pair in Beside)
+                if (pair.Key.IsInstanceOfType(c))
+                    foreach (var t in pair.Value)
+                        if (c.GetComponent(t) == null) c.gameObject.AddComponent(t);
     }
 
     /// <summary>Sets a private serialized field, as the scene file would.</summary>

@@ -27,7 +27,8 @@ namespace UnityEngine
         public static void LogException(Exception exception)
         {
             var trace = exception.StackTrace ?? "";
-            var at = trace.Split('\n')[0].Trim();
+            var lines = trace.Split('\n');
+            var at = (Array.Find(lines, l => l.Contains(" in /")) ?? lines[0]).Trim();
             Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message + (at.Length > 0 ? " (" + at + ")" : ""), trace);
         }
         public static void DrawRay(Vector3 start, Vector3 dir) { }

@@ -20,6 +20,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<Type, Dictionary<string, MethodInfo>> methodCache = new Dictionary<Type, Dictionary<string, MethodInfo>>();
         internal static bool BuildingAssets;
+        static SceneBuilder sceneBuilder;
 
         /// <summary>True once the game has called Application.Quit.</summary>
         public static bool QuitRequested { get; internal set; }
@@ -307,13 +308,16 @@ namespace UnityEngine
                 foreach (var t in types) go.AddComponent(t);
                 return go;
             }).ToArray();
-            var builder = new SceneBuilder(objects);
+            var builder = sceneBuilder = new SceneBuilder(objects);
             foreach (var go in objects) builder.Fill(go, 0);
             setUp?.Invoke(objects);
             foreach (var go in objects) go.SetActiveRaw(true);
             foreach (var go in objects) if (go.activeInHierarchy) HierarchyActiveChanged(go, true);
             return objects;
         }
+
+        /// <summary>Stand-in only: fills an object's unset references as LoadScene does (for objects a scene set-up adds).</summary>
+        public static void FillReferences(GameObject go) { (sceneBuilder ?? new SceneBuilder(null)).Fill(go, 1); }
 
         /// <summary>Stand-in only: a blank prefab (an asset outside the scene) carrying the given components, its references filled as LoadScene fills them.</summary>
         public static GameObject Prefab(string name, params Type[] components) { return SceneBuilder.BlankPrefab(name, components); }

@@ -144,7 +144,7 @@ namespace UnityEngine
     /// <summary>Fills a blank scene's unset serialized references, as a scene with blank art would have them.</summary>
     class SceneBuilder
     {
-        const int MaxDepth = 4;
+        const int MaxDepth = 6;
         readonly GameObject[] roots;
         static Dictionary<string, string> dataFiles;
 
@@ -161,6 +161,8 @@ namespace UnityEngine
             foreach (var f in SerializedFields.Of(target.GetType()))
             {
                 if (f.DeclaringType.Namespace == "UnityEngine") continue;
+                // A hidden reference to one of the game's own classes is wired by its code, not in the scene.
+                if (f.IsDefined(typeof(HideInInspector), false) && typeof(Object).IsAssignableFrom(f.FieldType) && f.FieldType.Assembly != typeof(Object).Assembly) continue;
                 if (f.GetValue(target) != null) continue;
                 var value = Make(f.FieldType, f.Name, owner, depth);
                 if (value != null) f.SetValue(target, value);
@@ -185,6 +187,8 @@ namespace UnityEngine
                 var child = Child(owner, fieldName);
                 if (t == typeof(Transform) || t == typeof(RectTransform)) return child;
                 var comp = child.gameObject.AddComponent(t);
+                // A button or toggle as the editor makes one: its image beside it.
+                if (comp is UI.Selectable && child.gameObject.GetComponent<UI.Graphic>() == null) child.gameObject.AddComponent<UI.Image>();
                 Fill(child.gameObject, depth + 1);
                 return comp;
             }
