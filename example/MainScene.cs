@@ -14,7 +14,7 @@ using Spine.Unity;
 using Spine.Unity.Modules;
 using Object = UnityEngine.Object;
 
-public static class MainScene
+public static partial class MainScene
 {
     /// <summary>The root objects with the components each carries, in the order they wake.</summary>
     static readonly Type[][] Roots =
@@ -96,11 +96,10 @@ public static class MainScene
         }
         Set(player, "_heroes", heroes);
 
+        // The scene's map and intro lists, as GameData's inspector button fills them.
+        Find<GameData>(roots).UpdateResourcesData();
         Find<PlayerBulletManager>(roots).Player2UltiPrefab = Prefab<AutoDestroyObj>();
         Set(Find<MainMenuPage>(roots), "backgrounds", new[] { new Sprite() });
-
-        var quests = Find<DailyQuestPage>(roots).transform;
-        Child(quests, "Center/Group/Quest", typeof(DailyQuestItem));
 
         var pages = Find<PageManager>(roots);
         pages.SettingPrefab = Prefab<SettingPage>();
@@ -117,7 +116,16 @@ public static class MainScene
         pages.PackagePrefab = Prefab<PackagePage>();
         pages.GiftCodePagePrefab = Prefab<GiftCodePage>();
         pages.PlayerProfilePrefab = Prefab<PlayerProfile>();
+
+        SetUpMenus(roots);
+        SetUpProgress(roots);
     }
+
+    /// <summary>The menu pages' scene content: title, zones, level select, hero choice, shop, packs (MainScene.Menus.cs).</summary>
+    static partial void SetUpMenus(GameObject[] roots);
+
+    /// <summary>The progression pages' scene content: daily login, quests, events, wheel, achievements, titles (MainScene.Progress.cs).</summary>
+    static partial void SetUpProgress(GameObject[] roots);
 
     static T Find<T>(GameObject[] roots) where T : Component
     {
