@@ -24,7 +24,7 @@ public static class Boot
     public static void Start(System.Action<string> savedPrefs = null)
     {
         EngineLoop.Reset();
-        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "game-tests-prefs.json");
+        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "game-tests-prefs-" + System.Environment.ProcessId + ".json");
         PlayerPrefs.DeleteAll();
         savedPrefs?.Invoke(PlayerPrefs.FilePath);
         Errors.Clear();
