@@ -1,13 +1,6 @@
 /// <summary>
-/// What a spin item of SpinData pays; the kinds of the lucky wheel's slots.
+/// What a spin item of SpinData pays; no file names a kind yet.
 /// </summary>
 public enum SpinType
 {
-    Gem,
-    HealthKit,
-    Sould,
-    Plasma,
-    Bosster,
-    Justice,
-    RandomMemory
 }
