@@ -103,6 +103,7 @@ public static partial class MainScene
 
         var pages = Find<PageManager>(roots);
         pages.SettingPrefab = Prefab<SettingPage>();
+        pages.SettingPrefab.GetComponent<SettingPage>().Credit.SetActive(false);   // the credits open from their button
         pages.ShopPrefab = Prefab<ShopPage>();
         pages.UpgradePrefab = Prefab<UpgradePage>();
         pages.PopupNotEnoughCoinPrefab = Prefab<PopupNotEnoughCoin>();

@@ -1,5 +1,7 @@
 // Starts the game for a test as the example does: a fresh engine, fresh saved preferences, the scene loaded.
+using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -24,12 +26,34 @@ public static class Boot
     public static void Start(System.Action<string> savedPrefs = null)
     {
         EngineLoop.Reset();
-        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "game-tests-prefs-" + System.Environment.ProcessId + ".json");
-        PlayerPrefs.DeleteAll();
-        savedPrefs?.Invoke(PlayerPrefs.FilePath);
+        ForgetStaticListeners();
+        string path = Path.Combine(Path.GetTempPath(), "game-tests-prefs-" + System.Environment.ProcessId + ".json");
+        File.Delete(path);
+        savedPrefs?.Invoke(path);
+        PlayerPrefs.FilePath = path;
         Errors.Clear();
         MainScene.Load();
         EngineLoop.Step(1);
+    }
+
+    /// <summary>Closes the game (which writes the preferences, unless told not to) and starts it again on them.</summary>
+    public static void Restart(bool save = true)
+    {
+        if (save) PlayerPrefs.Save();
+        string saved = File.Exists(PlayerPrefs.FilePath) ? File.ReadAllText(PlayerPrefs.FilePath) : "{}";
+        Start(path => File.WriteAllText(path, saved));
+    }
+
+    /// <summary>As a new process: the game's static events and EventDispatcher's listeners start empty.</summary>
+    static void ForgetStaticListeners()
+    {
+        foreach (var type in typeof(GameData).Assembly.GetTypes())
+            foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (f.IsLiteral || type.ContainsGenericParameters) continue;
+                if (typeof(System.Delegate).IsAssignableFrom(f.FieldType) && !f.IsInitOnly) f.SetValue(null, null);
+                else if (type == typeof(EventDispatcher) && f.GetValue(null) is IDictionary d) d.Clear();
+            }
     }
 
     /// <summary>Runs frames for the given seconds of game time.</summary>

@@ -21,7 +21,7 @@ namespace UnityEngine
             for (var t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
                     if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
                     if (!IsSerializable(f.FieldType)) continue;
                     list.Add(f);
@@ -179,13 +179,14 @@ namespace UnityEngine
             if (typeof(Component).IsAssignableFrom(t))
             {
                 if (t.IsAbstract) return null;
+                // A Transform field names a point of its own (a muzzle, an effect, an edge), not the object itself.
+                if (t == typeof(Transform) || t == typeof(RectTransform)) return depth < MaxDepth ? Child(owner, fieldName) : null;
                 var own = owner.GetComponent(t);
                 if (own != null) return own;
                 var shared = roots.Select(r => r.GetComponent(t)).FirstOrDefault(c => c != null);
                 if (shared != null) return shared;
                 if (depth >= MaxDepth) return null;
                 var child = Child(owner, fieldName);
-                if (t == typeof(Transform) || t == typeof(RectTransform)) return child;
                 var comp = child.gameObject.AddComponent(t);
                 // A button or toggle as the editor makes one: its image beside it.
                 if (comp is UI.Selectable && child.gameObject.GetComponent<UI.Graphic>() == null) child.gameObject.AddComponent<UI.Image>();
