@@ -40,6 +40,7 @@ public static partial class MainScene
         new[] { typeof(TopMenu) },
         new[] { typeof(BtnSpinController), typeof(LocalCountDown), typeof(Animator) },
         new[] { typeof(PageManager) },
+        new[] { typeof(RecommendCombo) },
     };
 
     /// <summary>The heroes, by hero id: each is a child of the player.</summary>
@@ -61,7 +62,7 @@ public static partial class MainScene
         { typeof(SpecialPackPanel), new[] { typeof(CanvasGroup) } },
         { typeof(StarterPack), new[] { typeof(CanvasGroup) } },
         { typeof(DebugPage), new[] { typeof(HUDFPS) } },
-        { typeof(Coin), new[] { typeof(SpriteRenderer) } },
+        { typeof(Coin), new[] { typeof(SpriteRenderer), typeof(Rigidbody2D) } },
         { typeof(Indicator), new[] { typeof(SpriteRenderer) } },
         { typeof(TempStair), new[] { typeof(SpriteRenderer) } },
         { typeof(EnemyBoom), new[] { typeof(Animator) } },
@@ -70,6 +71,7 @@ public static partial class MainScene
         { typeof(UIHUDPopup), new[] { typeof(Text) } },
         { typeof(IEFadeImage), new[] { typeof(Image) } },
         { typeof(RaycastMask), new[] { typeof(Image) } },
+        { typeof(PlayerAttackTriggerFollowEffect), new[] { typeof(EffectMove) } },
     };
 
     /// <summary>Loads the scene and wakes its objects; the frame loop then starts them.</summary>
@@ -88,20 +90,48 @@ public static partial class MainScene
 
         var player = Find<PlayerController>(roots);
         player.tag = "P";
+        player.GroundMask = 1 << LayerMask.NameToLayer("Ground");
         var heroes = new PlayerAttackBase[Heroes.Length];
         for (int i = 0; i < Heroes.Length; i++)
         {
-            var hero = Object.Instantiate(EngineLoop.Prefab("Player" + (i + 1), typeof(SkeletonAnimation), typeof(SkeletonGhost), Heroes[i]), player.transform);
+            var prefab = EngineLoop.Prefab("Player" + (i + 1), typeof(SkeletonAnimation), typeof(SkeletonGhost), Heroes[i], typeof(PlayerAnimationTrigger));
+            var trigger = prefab.GetComponent<PlayerAnimationTrigger>();
+            trigger.Cancel = "Cancel";
+            trigger.End = "End";
+            trigger.Dam = "Dam";
+            trigger.Step = "Step";
+            var hero = Object.Instantiate(prefab, player.transform);
             heroes[i] = (PlayerAttackBase)hero.GetComponent(Heroes[i]);
         }
         Set(player, "_heroes", heroes);
+        // The combo hints over the fight: one row for each combo, in RecommendCombo's order.
+        foreach (var name in new[] { "XXX", "DX", "XXH", "XXD", "XH" }) Child(Find<RecommendCombo>(roots).transform, name, typeof(ShowComboSelected));
+        Find<SoundController>(roots).BackGroundMap = new[] { new SoundController.Sound() };
+        Find<SoundController>(roots).BackGroundFight = new[] { new SoundController.Sound() };
 
         // The scene's map and intro lists, as GameData's inspector button fills them.
         Find<GameData>(roots).UpdateResourcesData();
         Find<PlayerBulletManager>(roots).Player2UltiPrefab = Prefab<AutoDestroyObj>();
+        // The adventure map's background pieces are spawned from a sprite prefab, not a point of the generator.
+        Find<RandomMapGenerator>(roots).backgroundPrefab = Prefab<SpriteRenderer>().transform;
+        Find<PlayerBulletManager>(roots).Player1SkillStartPrefab = Prefab<Player1Ulti>();
+        Find<EffectManager>(roots).DashTrigger = Prefab<PlayerAttackTriggerFollowEffect>().transform;
+        // What the enemies spawn: their hp bar, and the souls, experience and hit numbers they drop.
+        Find<EnemyManager>(roots).EnemyHpBar = Prefab<EnemyHpBar>();
+        var items = Find<ItemManager>(roots);
+        // Each soul the enemies drop is worth one.
+        foreach (var coin in new[] { "_coin1", "_coin2" })
+        {
+            var soul = Prefab<Coin>();
+            soul.GetComponent<Coin>().Value = 1;
+            Set(items, coin, soul);
+        }
+        Set(items, "_exp", Prefab<Exp>());
+        Set(items, "_hpUp", Prefab<TMPro.TextMeshPro>());
         Set(Find<MainMenuPage>(roots), "backgrounds", new[] { new Sprite() });
 
         var pages = Find<PageManager>(roots);
+        pages.Black.AddComponent<Image>();   // fades in when a story boss dies
         pages.SettingPrefab = Prefab<SettingPage>();
         pages.SettingPrefab.GetComponent<SettingPage>().Credit.SetActive(false);   // the credits open from their button
         pages.ShopPrefab = Prefab<ShopPage>();

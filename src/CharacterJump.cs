@@ -16,6 +16,17 @@ public class CharacterJump : MonoBehaviour
         _player = GetComponentInParent<PlayerController>();
     }
 
+    /// <summary>
+    /// Landing gives the jumps back.
+    /// </summary>
+    private void Update()
+    {
+        if (_player.IsGround && _player.Rigid.velocity.y <= 0f)
+        {
+            _jumpCount = 0;
+        }
+    }
+
     public void StartJump()
     {
         var state = _player.State;

@@ -159,7 +159,7 @@ public class Enemy2Controller : EnemyController
                 effect.transform.position = transform.position;
                 // This passes backDam true, so the nested HitDam repeats the facing test and can
                 // apply base damage a second time for one strike.
-                ReactionBePlayerAttack(dam);
+                if (!backDam) ReactionBePlayerAttack(dam);
             }
         }
         else

@@ -310,7 +310,10 @@ public class PlayerAttackBase : MonoBehaviour
         Player.isPlayer5UseUlti = false;
         Player.isAttacktypeAAHRplayer3 = false;
         Player.ResetCombo();
-        SetAnimation(0, PlayerAnimationName.Idle, true);
+        if (Player.IsLive)
+        {
+            SetAnimation(0, PlayerAnimationName.Idle, true);
+        }
     }
 
     /// <summary>
@@ -363,7 +366,10 @@ public class PlayerAttackBase : MonoBehaviour
         yield return new WaitForSeconds(PlayerAnimationName.TakeHitDuration);
         Player.State.IsTakeHit = false;
         _takeHit = null;
-        SetAnimation(0, PlayerAnimationName.Idle, true);
+        if (Player.IsLive)
+        {
+            SetAnimation(0, PlayerAnimationName.Idle, true);
+        }
     }
     #endregion
 }

@@ -233,6 +233,7 @@ public class PlayerController : MonoBehaviour
         _armor = hero.GetCurrentLevel(false).Armor;
         ResetLife();
         SetFacing(false);
+        GetComponent<PlayerInput>().SetInputState(true);
     }
 
     private void ResetLife()
@@ -398,6 +399,7 @@ public class PlayerController : MonoBehaviour
             return;
         }
 
+        CheckResetCombo();
         if (CountAttack == 2 && GameData.ComboData.CanUseXXD)
         {
             XXDAttack();

@@ -114,7 +114,7 @@ public class QuestEventInfo
 
     public void ResetProgress()
     {
-        PlayerPrefs.SetInt(Key, Progress);
+        PlayerPrefs.SetInt(Key, 0);
     }
 
 }

@@ -60,7 +60,7 @@ public class SpecialPackItem<T> : MonoBehaviour where T : BasePackData
     private void OnEnable()
     {
         // Inside the PackGroup the item is shown at 0.8 scale without its close button.
-        if (PackGroup.Instance.gameObject.activeInHierarchy)
+        if (PackGroup.Instance != null && PackGroup.Instance.gameObject.activeInHierarchy)
         {
             closeButton.gameObject.SetActive(false);
             transform.localScale = Vector3.one * 0.8f;

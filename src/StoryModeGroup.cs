@@ -384,6 +384,8 @@ public class StoryModeGroup : MonoBehaviour
                     canclick = true;
                 });
         }
+        else
+            return;
         // Counts consecutive clicks on the same gate in the same zone; a click on another gate or
         // zone resets the count to 1.
         if (item.GateIndex != SaveLevel.LevelClickCurr || SaveLevel.ZoneLevel != CurZoneIndex)

@@ -49,11 +49,11 @@ public class TowerController : MonoBehaviour
     }
 
     /// <summary>
-    /// FireRate is shots per second.
+    /// FireRate is the time between shots, shorter at each upgrade level.
     /// </summary>
     IEnumerator Fire()
     {
-        var wait = new WaitForSeconds(1f / _fireRate);
+        var wait = new WaitForSeconds(_fireRate);
         while (_isLive)
         {
             yield return wait;

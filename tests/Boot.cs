@@ -44,16 +44,35 @@ public static class Boot
         Start(path => File.WriteAllText(path, saved));
     }
 
-    /// <summary>As a new process: the game's static events and EventDispatcher's listeners start empty.</summary>
+    static List<KeyValuePair<FieldInfo, object>> initialStatics;
+
+    /// <summary>
+    /// As a new process: the game's static fields go back to the values they had before the first run (plain
+    /// values, nulls, and collections that started empty are emptied again).
+    /// </summary>
     static void ForgetStaticListeners()
     {
-        foreach (var type in typeof(GameData).Assembly.GetTypes())
-            foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+        if (initialStatics == null)
+        {
+            initialStatics = new List<KeyValuePair<FieldInfo, object>>();
+            foreach (var type in typeof(GameData).Assembly.GetTypes())
             {
-                if (f.IsLiteral || type.ContainsGenericParameters) continue;
-                if (typeof(System.Delegate).IsAssignableFrom(f.FieldType) && !f.IsInitOnly) f.SetValue(null, null);
-                else if (type == typeof(EventDispatcher) && f.GetValue(null) is IDictionary d) d.Clear();
+                if (type.ContainsGenericParameters) continue;
+                foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsLiteral) continue;
+                    object v = f.GetValue(null);
+                    if (v == null || v is string || f.FieldType.IsValueType || (v is ICollection c && c.Count == 0))
+                        initialStatics.Add(new KeyValuePair<FieldInfo, object>(f, v));
+                }
             }
+        }
+        foreach (var pair in initialStatics)
+        {
+            if (pair.Value is IList list) list.Clear();
+            else if (pair.Value is IDictionary dict) dict.Clear();
+            else if (!pair.Key.IsInitOnly) pair.Key.SetValue(null, pair.Value);
+        }
     }
 
     /// <summary>Runs frames for the given seconds of game time.</summary>

@@ -131,13 +131,15 @@ public class CoreTests
 
         zone.ButtonSpinClick();
         Boot.Wait(1f);
-        PageManager.Instance.SpinPage.FreeSpinClick();
+        var wheel = PageManager.Instance.SpinPage;
+        wheel.FreeSpinClick();
         Escape();
-        Assert.True(achievements.gameObject.activeInHierarchy);
+        Assert.True(wheel.gameObject.activeInHierarchy);
 
         Boot.Wait(8f);
         Escape();
-        Assert.False(achievements.gameObject.activeInHierarchy);
+        Assert.False(wheel.gameObject.activeInHierarchy);
+        Assert.True(achievements.gameObject.activeInHierarchy);
     }
 
     [Fact]

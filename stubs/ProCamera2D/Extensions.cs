@@ -18,10 +18,13 @@ namespace Com.LuisPedroFonseca.ProCamera2D
         public float SoftAreaSize;
     }
 
-    // A shake only moves the drawn view, which this stand-in does not draw.
+    // A shake only moves the drawn view, which this stand-in does not draw; it keeps the preset asked last.
     public class ProCamera2DShake : MonoBehaviour
     {
-        public void Shake(int presetIndex) { }
+        /// <summary>Stand-in only: the preset index of the last shake asked for, -1 before any.</summary>
+        public int LastPreset { get; private set; } = -1;
+
+        public void Shake(int presetIndex) { LastPreset = presetIndex; }
         public void StopShaking() { }
     }
 

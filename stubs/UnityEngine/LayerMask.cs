@@ -22,5 +22,6 @@ namespace UnityEngine
         }
 
         public static implicit operator int(LayerMask m) => m.mask;
+        public static implicit operator LayerMask(int intVal) => new LayerMask { mask = intVal };
     }
 }

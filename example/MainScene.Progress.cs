@@ -1,0 +1,137 @@
+// The progression pages' part of the scene: daily login, daily quests, the event page and weekly missions,
+// the lucky wheel, achievements, the profile's titles and their reward popups. Only what no type can tell:
+// names, list counts of blank art, which component a template carries, which pages start hidden.
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+using Object = UnityEngine.Object;
+
+public static partial class MainScene
+{
+    static partial void SetUpProgress(GameObject[] roots)
+    {
+        var pages = Find<PageManager>(roots);
+
+        // The heroes' upgrade portraits, by hero id (an event stage's hero reward shows the next one).
+        var portraits = Find<GameData>(roots).PlayerUpgradeIcons;
+        for (int i = portraits.Count; i < Heroes.Length; i++) portraits.Add(new Sprite { name = "PlayerUpgrade" + (i + 1) });
+
+        // The ten achievement rows' data and current values, as the statistics' inspector button loads them.
+        Find<DailyQuestStatitic>(roots).LoadDataAchievement();
+
+        // Daily quests: one row under Center/Group (the page clones two more), the memory reward popup, the
+        // enemy demos (ten enemies, then the four bosses) and their names, the refresh and back buttons.
+        var quests = pages.DailyQuestPage;
+        var row = Child(quests.transform, "Center/Group/DailyQuest", typeof(DailyQuestItem)).GetComponent<DailyQuestItem>();
+        row.CountDown = null;   // the row adds its own in Start
+        RewardTemplate(Child(quests.transform, "PopupRewardailymision", typeof(PopupRewardailymision)).GetComponent<PopupRewardailymision>().prefab);
+        for (int i = 0; i < 14; i++)
+        {
+            quests.Demos.Add(Child(quests.GroupDemo.transform, "Demo" + i));
+            quests.Names.Add(i < 10 ? ((EnemyType)i).ToString() : "Boss" + (i - 9));
+        }
+        Child(quests.transform, "BtnRefresh", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddListener(quests.ButtonRefresh);
+        Child(quests.transform, "BtnQuestBack", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddListener(quests.ButtonBackClick);
+        quests.gameObject.SetActive(false);
+
+        // Daily login: the 28 slots are made from a slot template; the page keeps its
+        // own countdown; the reward popup sits on the page.
+        var login = pages.DailyLoginPage;
+        login.ItemDaily = Prefab<ItemDailyLogin>();
+        login.CountDown = Child(login.transform, "CountDown", typeof(LocalCountDown)).GetComponent<LocalCountDown>();
+        RewardTemplate(Child(login.transform, "RewardPopup", typeof(RewardPopup)).GetComponent<RewardPopup>().prefab);
+
+        // The event page: three stage buttons with their two sprite lists, and the weekly missions' list.
+        var events = Find<ZonePage>(roots).EventPage;
+        var stages = new System.Collections.Generic.List<Button>();
+        var claimed = new System.Collections.Generic.List<Sprite>();
+        var unclaimed = new System.Collections.Generic.List<Sprite>();
+        for (int i = 0; i < 3; i++)
+        {
+            stages.Add(Child(events.transform, "btnReward" + i, typeof(Button), typeof(Image)).GetComponent<Button>());
+            claimed.Add(new Sprite { name = "Rewarded" + i });
+            unclaimed.Add(new Sprite { name = "Reward" + i });
+        }
+        Set(events, "btnReward", stages);
+        Set(events, "imgBtnRewarded", claimed);
+        Set(events, "imgbtnRewardefaul", unclaimed);
+        var missions = Child(events.transform, "MissionWeek", typeof(QuestView)).GetComponent<QuestView>();
+        missions.itemPrefab = Prefab<QuestItem>();
+        events.gameObject.SetActive(false);
+
+        // The wheels' free spin, claim and close buttons; the second wheel starts hidden like the first.
+        foreach (var wheel in new[] { pages.SpinPage, pages.LuckySpin })
+        {
+            wheel.ButtonSpin.onClick.AddListener(wheel.FreeSpinClick);
+            wheel.ButtonClose.onClick.AddListener(wheel.ButtonBackClick);
+            Child(wheel.PanelReward.transform, "BtnClaim", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddListener(wheel.ClampReward);
+        }
+        pages.LuckySpin.gameObject.SetActive(false);
+
+        // The achievement page starts hidden; its ten rows are built into the scene; its back button.
+        var achievements = pages.AchievementPage;
+        achievements.ItemAchi = Prefab<ItemAchievement>();
+        achievements.CreateItem();
+        Child(achievements.transform, "BtnAchievementBack", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddListener(achievements.ButtonBackClick);
+        achievements.gameObject.SetActive(false);
+
+        // The zone page's buttons to these pages (the achievement one carries its red dot).
+        var zone = pages.ZonePage;
+        var quest = Child(zone.transform, "btnQuest", typeof(Button), typeof(Image));
+        quest.GetComponent<Button>().onClick.AddListener(() => zone.ButtonQuestClick(quest));
+        zone.btnDailyLogin.onClick.AddListener(zone.ButtonDailyLoginClick);
+        Child(zone.transform, "btnAchievement", typeof(Button), typeof(Image), typeof(ButtonNotify)).GetComponent<Button>().onClick.AddListener(zone.ButtonAchievementClick);
+        Child(zone.transform, "btnSpin", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddListener(zone.ButtonSpinClick);
+
+        // The profile: its statistics panel is a button, the avatar and name dialogs are prefabs (the avatar one's
+        // tabs are buttons), its achievement and title pages start hidden, the level bar sits in its frame and the title label on
+        // its backing.
+        var profile = pages.PlayerProfilePrefab.GetComponent<PlayerProfile>();
+        Child(profile.transform, "StatisticsPanel", typeof(Button), typeof(Image));
+        Object.DestroyImmediate(profile.AvatarChangePrefab.gameObject);
+        Object.DestroyImmediate(profile.ChangePlayerNamePrefab.gameObject);
+        profile.AvatarChangePrefab = Prefab<ChangeAvatar>().GetComponent<ChangeAvatar>();
+        profile.ChangePlayerNamePrefab = Prefab<ChangePlayerName>().GetComponent<ChangePlayerName>();
+        foreach (var tab in new[] { "avatarTab", "borderTab" })
+            Child(profile.AvatarChangePrefab.transform, tab, typeof(Button), typeof(Image));
+        profile.transform.Find("Achievement2019Page").gameObject.SetActive(false);
+        profile.transform.Find("TitlePage").gameObject.SetActive(false);
+        foreach (var (field, holder) in new[] { ("progressionSlider", "ProgressionBar"), ("txtTitle", "TitleBg") })
+        {
+            var part = (Component)typeof(PlayerProfile).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(profile);
+            part.transform.SetParent(PrefabChild(profile.transform, holder).transform, false);
+        }
+
+        // The titles window (Resources/UI/UI_Titles): the two tabs, each list's kind, the reward popup.
+        var titles = Resources.Load<AUIBase>("UI/UI_Titles").gameObject;
+        var content = titles.GetComponentInChildren<TitlesContent>(true);
+        var tabs = new System.Collections.Generic.List<TitleTypeToggle>();
+        foreach (TitleToggleType type in Enum.GetValues(typeof(TitleToggleType)))
+        {
+            var tab = PrefabChild(content.transform, type.ToString(), typeof(TitleTypeToggle)).GetComponent<TitleTypeToggle>();
+            Set(tab, "type", type);
+            tabs.Add(tab);
+        }
+        Set(content, "togs", tabs);
+        Set(content, "defaultType", TitleToggleType.AllToggle);
+        foreach (var list in content.GetComponentsInChildren<TitleDifferentContents>(true))
+            Set(list, "type", list.name == "OwnTitleTrs" ? TitleToggleType.OwnToggle : TitleToggleType.AllToggle);
+        PrefabChild(titles.transform, "RewardAchievement2019Popup", typeof(RewardAchievement2019Popup));
+    }
+
+    /// <summary>A child object of a prefab, itself part of the prefab (it does not wake), its references filled.</summary>
+    static GameObject PrefabChild(Transform parent, string name, params Type[] components)
+    {
+        var child = EngineLoop.Prefab(name, components);
+        child.transform.SetParent(parent, false);
+        return child;
+    }
+
+    /// <summary>A reward popup's entry template: an icon, then the count text as its second child.</summary>
+    static void RewardTemplate(GameObject template)
+    {
+        Child(template.transform, "Icon", typeof(Image));
+        Child(template.transform, "Number", typeof(TextMeshProUGUI));
+    }
+}

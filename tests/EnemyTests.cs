@@ -1,0 +1,392 @@
+// Enemies and bosses (issue 7): they detect the player, move, attack on their animations' events, take hits and
+// die with drops; the story boss and the mini-bosses fight through their attack loops. No physics runs: where the
+// game waits on a trigger, the test calls the message as Unity would.
+using System;
+using System.Linq;
+using System.Reflection;
+using Spine.Unity;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class EnemyTests
+{
+    const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+    /// <summary>A story run on the first level, the player standing at the origin.</summary>
+    static PlayerController Play(SceneInfor.Wave wave = null)
+    {
+        Boot.Start();
+        GameController.PlayMode = PlayMode.Story;
+        GameController.Zone = 1;
+        GameController.Level = 0;
+        GameController.SoulsBooster = false;
+        GameController.Instance.StartGame(false);
+        if (wave != null) MapManager.Instance.SceneInforObjs[0].SceneInfor.Waves.Add(wave);
+        Boot.Wait(0.1f);
+        return PlayerController.Instance;
+    }
+
+    /// <summary>An enemy prefab as the scene has it: the body, the "E" tag, and the components named.</summary>
+    static GameObject Prefab(string name, params Type[] components)
+    {
+        var prefab = EngineLoop.Prefab(name, components.Concat(new[] { typeof(Rigidbody2D), typeof(BoxCollider2D) }).ToArray());
+        prefab.tag = "E";
+        return prefab;
+    }
+
+    /// <summary>Gives the skeleton an animation of the given length, with one event key.</summary>
+    static void Animation(SkeletonAnimation skeleton, string name, float duration, string evt = null, float at = 0f)
+    {
+        var info = new SkeletonDataAsset.AnimationInfo { name = name, duration = duration };
+        if (evt != null) info.events.Add(new SkeletonDataAsset.EventInfo { name = evt, time = at });
+        skeleton.skeletonDataAsset.animations.Add(info);
+    }
+
+    /// <summary>A hit box that reports to its owner, off until the attack's event turns it on.</summary>
+    static T HitBox<T>(GameObject box) where T : Component
+    {
+        box.AddComponent<BoxCollider2D>();
+        box.SetActive(false);
+        return box.AddComponent<T>();
+    }
+
+    static void Set(object target, string field, object value)
+    {
+        var type = target.GetType();
+        while (type.GetField(field, Any) == null) type = type.BaseType;
+        type.GetField(field, Any).SetValue(target, value);
+    }
+
+    /// <summary>Plays the physics' part: a trigger message to the component, as Unity sends it.</summary>
+    static void Touch(Component target, Component other)
+    {
+        target.GetType().GetMethod("OnTriggerEnter2D", Any).Invoke(target, new object[] { other.GetComponent<Collider2D>() });
+    }
+
+    static Collider2D Body(PlayerController player)
+    {
+        return player.GetComponent<Collider2D>() ?? player.gameObject.AddComponent<BoxCollider2D>();
+    }
+
+    static float Hp(PlayerController player)
+    {
+        return (float)typeof(PlayerController).GetField("_currentHp", Any).GetValue(player);
+    }
+
+    /// <summary>A blow of the player's, as PlayerController.HitTarget deals it.</summary>
+    static void Strike(Enemy enemy, float damage, float knockdown = 0f)
+    {
+        enemy.HitDam(damage);
+        enemy.EnemyKnockdown(knockdown);
+    }
+
+    static bool Until(Func<bool> condition, float seconds)
+    {
+        for (int i = 0; i < seconds / EngineLoop.FrameTime; i++)
+        {
+            if (condition()) return true;
+            EngineLoop.Step(1);
+        }
+        return condition();
+    }
+
+    /// <summary>Spawns the enemy of this type as a wave does: from EnemyManager's list, placed, turned to its target.</summary>
+    static T Spawn<T>(EnemyType type, GameObject prefab, float x) where T : Enemy
+    {
+        var manager = EnemyManager.Instance;
+        while (manager.Enemies.Count <= (int)type) manager.Enemies.Add(null);
+        manager.Enemies[(int)type] = prefab.transform;
+        var enemy = manager.SpawnEnemy((int)type).GetComponent<T>();
+        enemy.transform.position = new Vector3(x, 0);
+        enemy.UpdateFacing();
+        GameController.NumberOfEnermyOfWave++;
+        EngineLoop.Step(1);
+        return enemy;
+    }
+
+    /// <summary>Enemy2, the shield bearer: its strike's hit box turns on at the "EndAttack" event.</summary>
+    static GameObject ShieldBearer()
+    {
+        var prefab = Prefab("Enemy2", typeof(Enemy2Controller), typeof(EnemyMove2));
+        var enemy = prefab.GetComponent<Enemy2Controller>();
+        enemy.EType = EnemyType.Enemy2;
+        HitBox<EnemyAttackTrigger>(enemy.TriggerAttack1).Controller = enemy;
+        var events = enemy.Ani.Ani.gameObject.AddComponent<Enemy2AnimationTrigger>();
+        events.SpineAni = enemy.Ani.Ani;
+        events.E2Controller = enemy;
+        events.EndAttack = "EndAttack";
+        Animation(enemy.Ani.Ani, "Attack_01", 0.8f, "EndAttack", 0.4f);
+        return prefab;
+    }
+
+    /// <summary>Enemy10, the plain swordsman: any event of its skeleton turns its hit box on.</summary>
+    static GameObject Swordsman()
+    {
+        var prefab = Prefab("Enemy10", typeof(Enemy10Controller), typeof(EnemyMove));
+        var enemy = prefab.GetComponent<Enemy10Controller>();
+        enemy.EType = EnemyType.Enemy10;
+        HitBox<Enemy10AttackTrigger>(enemy.TriggerAttack1).Controller = enemy;
+        Animation(enemy.Ani.Ani, "Attack_01", 0.6f, "Hit", 0.3f);
+        return prefab;
+    }
+
+    [Fact]
+    public void AnEnemyTurnsToThePlayerLeapsAtHimAndStrikesOnItsAttackEventOnceHeIsInReach()
+    {
+        var player = Play();
+        var enemy = Spawn<Enemy2Controller>(EnemyType.Enemy2, ShieldBearer(), 8f);
+
+        Boot.Wait(2.5f);
+        Assert.True(enemy.Move.IsFacingLeft);
+        Assert.InRange(enemy.transform.position.x, 5f, 5.5f);
+        Assert.False(enemy.State.IsNearTarget);
+        Assert.NotEqual("Attack_01", enemy.Ani.Ani.AnimationName);
+
+        player.transform.position = enemy.transform.position + Vector3.left;
+        var hp = Hp(player);
+        Assert.True(Until(() => enemy.TriggerAttack1.activeSelf, 1f));
+        Assert.Equal("Attack_01", enemy.Ani.Ani.AnimationName);
+        Touch(enemy.TriggerAttack1.GetComponent<EnemyAttackTrigger>(), Body(player));
+        Assert.Equal(hp - enemy.Damage1, Hp(player), 3);
+        Assert.Empty(Boot.Errors);
+    }
+
+    [Fact]
+    public void AKilledEnemyDropsItsSoulsAndExperienceAndLeavesTheWave()
+    {
+        Play();
+        var enemy = Spawn<Enemy10Controller>(EnemyType.Enemy10, Swordsman(), 3f);
+        var items = ItemManager.Instance.transform;
+
+        Strike(enemy, 1000f);
+
+        Assert.False(enemy.IsLive);
+        Assert.False(enemy.gameObject.activeInHierarchy);
+        Assert.Contains(items.GetComponentsInChildren<TMPro.TextMeshPro>(), t => t.text == "-1000");
+        Assert.Equal(0, GameController.NumberOfEnermyOfWave);
+        Assert.Equal(1, GameController.NumEnemiesKilled);
+        Assert.Equal(55, GameController.Score);
+        var drops = items.GetComponentsInChildren<Coin>();
+        Assert.Equal(2, drops.Count(c => !(c is Exp)));
+        Assert.Single(drops.OfType<Exp>());
+        Assert.All(drops, c => Assert.Equal(new Vector3(3, 0), c.transform.position));
+        Assert.Empty(Boot.Errors);
+    }
+
+    [Fact]
+    public void TheShieldBearerTakesNoHarmFromTheFrontAndABlowFromBehindStrikesTwice()
+    {
+        var player = Play();
+        var enemy = Spawn<Enemy2Controller>(EnemyType.Enemy2, ShieldBearer(), 3f);
+        Boot.Wait(1.5f);
+        Assert.True(enemy.Move.IsFacingLeft);
+
+        Strike(enemy, 10f);
+        Assert.Equal(enemy.MaxHP, enemy.CurrentHp);
+
+        player.transform.position = new Vector3(4, 0);
+        Strike(enemy, 10f);
+        Assert.Equal(enemy.MaxHP - 20f, enemy.CurrentHp, 3);
+        Assert.True(enemy.IsLive);
+    }
+
+    [Fact]
+    public void BlowsAddUpToAKnockdownThatTheEnemyGetsUpFrom()
+    {
+        Play();
+        var enemy = Spawn<Enemy10Controller>(EnemyType.Enemy10, Swordsman(), 3f);
+
+        enemy.EnemyKnockdown(10f);
+        enemy.EnemyKnockdown(10f);
+        Assert.False(enemy.State.IsTakeHit);
+        enemy.EnemyKnockdown(10f);
+        Assert.True(enemy.State.IsTakeHit);
+        Assert.Equal("Knockdown", enemy.Ani.Ani.AnimationName);
+        Assert.Equal(0f, enemy.KnockdownPoint);
+
+        Boot.Wait(1.2f);
+        Assert.True(enemy.State.IsTakeHit);
+        Boot.Wait(0.2f);
+        Assert.False(enemy.State.IsTakeHit);
+        Assert.Equal("Idle", enemy.Ani.Ani.AnimationName);
+        Assert.True(enemy.Move.enabled);
+    }
+
+    [Fact]
+    public void ASawKillsTheEnemyThatRunsIntoItDroppingItsSoulsAtThePlayerAndHurtsThePlayerByAFifth()
+    {
+        var player = Play();
+        var enemy = Spawn<Enemy10Controller>(EnemyType.Enemy10, Swordsman(), 3f);
+        var saw = new GameObject("Saw").AddComponent<ObstacleDam>();
+        saw.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+
+        Touch(saw, enemy);
+        Assert.False(enemy.IsLive);
+        Assert.All(ItemManager.Instance.GetComponentsInChildren<Coin>(), c => Assert.Equal(player.transform.position, c.transform.position));
+
+        var hp = Hp(player);
+        Touch(saw, Body(player));
+        Assert.Equal(hp * 0.8f, Hp(player), 3);
+    }
+
+    [Fact]
+    public void TheSoulsBoosterDoublesTheSoulsAndAHigherTierDropsMoreExperience()
+    {
+        Play();
+        var prefab = Swordsman();
+        Set(prefab.GetComponent<Enemy>(), "tier", 3);
+        GameController.SoulsBooster = true;
+        try
+        {
+            Strike(Spawn<Enemy10Controller>(EnemyType.Enemy10, prefab, 3f), 1000f);
+        }
+        finally
+        {
+            GameController.SoulsBooster = false;
+        }
+        var drops = ItemManager.Instance.GetComponentsInChildren<Coin>();
+        Assert.Equal(4, drops.Count(c => !(c is Exp)));
+        Assert.Equal(5, drops.OfType<Exp>().Count());
+    }
+
+    /// <summary>Boss2, the story boss: its skeleton's missile events, its hands and missiles, its contact hit box.</summary>
+    static GameObject StoryBoss()
+    {
+        var prefab = Prefab("Boss2", typeof(Boss2Controller));
+        var boss = prefab.GetComponent<Boss2Controller>();
+        boss.MisllesLeftEvent = "MissleLeft";
+        boss.MisllesRightEvent = "MissleRight";
+        boss.HandAttackPrefab = EngineLoop.Prefab("Hand", typeof(Boss2Hand));
+        boss.MissleAttackPrefab = EngineLoop.Prefab("Missle", typeof(Boss2Missle));
+        HitBox<EnemyAttackTrigger>(boss.TriggerDam).Controller = boss;
+        Animation(boss.Ani, "MissileAttack", 1f, "MissleLeft", 0.3f);
+        boss.Ani.skeletonDataAsset.animations[0].events.Add(new SkeletonDataAsset.EventInfo { name = "MissleRight", time = 0.6f });
+        return prefab;
+    }
+
+    /// <summary>MiniBoss5: its first and third attacks' hit boxes turn on at their events; the third sends a ground wave.</summary>
+    static GameObject MiniBoss()
+    {
+        var prefab = Prefab("MiniBoss5", typeof(MiniBoss5Controller), typeof(MiniBossAnimation));
+        var boss = prefab.GetComponent<MiniBoss5Controller>();
+        Set(boss, "miniBossType", MiniBossType.MiniBoss5);
+        Set(boss, "atk1Event", "Attack1");
+        Set(boss, "atk3Event", "Attack3");
+        var strike = HitBox<EnemyAttackTrigger>((GameObject)typeof(MiniBoss5Controller).GetField("atk1Trigger", Any).GetValue(boss));
+        strike.Controller = boss;
+        var stamp = HitBox<EnemyAttackTrigger>((GameObject)typeof(MiniBoss5Controller).GetField("atk3Trigger", Any).GetValue(boss));
+        stamp.Controller = boss;
+        stamp.TriggerIndex = 2;
+        var skeleton = prefab.GetComponent<MiniBossAnimation>().Ani;
+        Animation(skeleton, "Attack_01", 1f, "Attack1", 0.5f);
+        Animation(skeleton, "Attack_03", 1f, "Attack3", 0.5f);
+        return prefab;
+    }
+
+    [Fact]
+    public void TheStoryBossSweepsDropsHandsSummonsAndCrossesThenAddsMissilesBelowSevenTenths()
+    {
+        var wave = new SceneInfor.Wave { IsBossWave = true };
+        wave.Enemies.Add(new SceneInfor.EnemyInfor { Position = new Vector3(5, 0) });
+        var player = Play(wave);
+        EnemyManager.Instance.Boss.Add(StoryBoss().transform);
+        for (int i = 0; i < 14; i++) EnemyManager.Instance.Enemies.Add(Swordsman().transform);
+        var arena = MapManager.Instance.SceneInforObjs[0];
+        arena.TriggerBoundaries.LeftBoundary = -10;
+        arena.TriggerBoundaries.RightBoundary = 10;
+        arena.TriggerBoundaries.OnEnteredTrigger();
+        Boot.Wait(1f);
+        var boss = (Boss2Controller)arena.Enemies[0];
+        boss.HitDam(100f, false);
+        Assert.Equal(boss.MaxHP, boss.CurrentHp);
+
+        bool laser = false, missiles = false;
+        Boss2Hand hand = null;
+        Assert.True(Until(() =>
+        {
+            laser |= boss.GetComponentInChildren<Boss2Lazer>() != null;
+            hand = hand ?? EnemyManager.Instance.BulletSpawner.GetComponentInChildren<Boss2Hand>();
+            missiles |= EnemyManager.Instance.BulletSpawner.GetComponentInChildren<Boss2Missle>() != null;
+            return boss.transform.position.x <= PlayerController.LimitLeftPos + 2;
+        }, 40f));
+        Assert.True(laser);
+        Assert.NotNull(hand);
+        Assert.False(missiles);
+        Assert.True(GameController.NumberOfEnermyOfWave > 1);
+        var hp = Hp(player);
+        Touch(hand, Body(player));
+        Assert.Equal(hp - Boss2Controller.HandDam, Hp(player), 3);
+
+        boss.HitDam(2000f, false);
+        Assert.Equal(boss.MaxHP - 1800f, boss.CurrentHp, 3);
+        Assert.True(Until(() => EnemyManager.Instance.BulletSpawner.GetComponentsInChildren<Boss2Missle>().Length == 2, 40f));
+        Assert.Empty(Boot.Errors);
+    }
+
+    [Fact]
+    public void TheMiniBossSwingsAndSendsTornadoesThenBelowHalfHealthAGroundWaveOfHarderSegments()
+    {
+        var player = Play();
+        EffectManager.Instance.miniBoss5Tornado = EngineLoop.Prefab("Tornado", typeof(EffectAsBullet)).transform;
+        Set(EnemyManager.Instance, "_miniBoss5BumpLine", EngineLoop.Prefab("BumpLine", typeof(EnemyBullet)).transform);
+        EnemyManager.Instance.MiniBoss.Add(MiniBoss().transform);
+        var boss = EnemyManager.Instance.SpawnMiniBoss(0).GetComponent<MiniBoss5Controller>();
+        boss.transform.position = new Vector3(2, 0);
+        boss.UpdateFacing();
+        boss.StartBoss(3.3f, 2f);
+        Assert.Equal(48f, boss.Damage3);
+        var strike = boss.GetComponentsInChildren<EnemyAttackTrigger>(true).First(t => t.TriggerIndex == 0);
+        var stamp = boss.GetComponentsInChildren<EnemyAttackTrigger>(true).First(t => t.TriggerIndex == 2);
+
+        var hp = Hp(player);
+        Assert.True(Until(() => strike.gameObject.activeSelf, 20f));
+        Touch(strike, Body(player));
+        Assert.Equal(hp - boss.Damage1, Hp(player), 3);
+        EffectAsBullet tornado = null;
+        Assert.True(Until(() => (tornado = EffectManager.Instance.GetComponentInChildren<EffectAsBullet>()) != null, 20f));
+        Assert.Equal(boss.Damage2, tornado.damage);
+        Assert.True(tornado.Velocity.x < 0);
+        Assert.Null(EnemyManager.Instance.BulletSpawner.GetComponentInChildren<EnemyBullet>());
+
+        Assert.True(Until(() => boss.CanHitDam, 6f));
+        boss.HitDam(1000f, false);
+        Assert.Equal(boss.MaxHP - 900f, boss.CurrentHp, 3);
+        Assert.True(Until(() => stamp.gameObject.activeSelf, 20f));
+        Func<float[]> segments = () => EnemyManager.Instance.BulletSpawner.GetComponentsInChildren<EnemyBullet>()
+            .Select(b => b.damage / boss.Damage3).Distinct().OrderBy(d => d).ToArray();
+        Assert.True(Until(() => segments().Length == 5, 2.5f));
+        Assert.Equal(new[] { 1f, 2f, 3f, 4f, 5f }, segments());
+        Assert.Empty(Boot.Errors);
+    }
+
+    [Fact]
+    public void AFlyingEnemyFliesAtThePlayerFacingTheWayItGoes()
+    {
+        Play();
+        var prefab = Prefab("Enemy4", typeof(Enemy4Controller), typeof(EnemyFly));
+        var flyer = prefab.GetComponent<Enemy4Controller>();
+        flyer.EType = EnemyType.Enemy4;
+        Object.DestroyImmediate(flyer.Move.gameObject);
+        var enemy = Spawn<Enemy4Controller>(EnemyType.Enemy4, prefab, 8f);
+
+        Boot.Wait(1f);
+        Assert.InRange(enemy.transform.position.x, 4.7f, 5.3f);
+        Assert.True(enemy.MoveFly.IsFacingLeft);
+        Assert.Equal(-1f, enemy.transform.localScale.x);
+    }
+
+    [Fact]
+    public void TheSwordsmansBladeHurtsThePlayerItTouchesAndNothingElse()
+    {
+        var player = Play();
+        var enemy = Spawn<Enemy10Controller>(EnemyType.Enemy10, Swordsman(), 3f);
+        var blade = enemy.TriggerAttack1.GetComponent<Enemy10AttackTrigger>();
+        var hp = Hp(player);
+
+        Touch(blade, enemy);
+        Assert.Equal(hp, Hp(player));
+        Touch(blade, Body(player));
+        Assert.Equal(hp - enemy.Damage1, Hp(player), 3);
+    }
+}

@@ -1,0 +1,345 @@
+// Game flow and modes (issue 5): a story level from the level select to its result, endless and defense runs,
+// the souls and experience enemies drop, the hit counter, and the revive at a checkpoint. No physics runs: where
+// the game waits on a trigger or a collision, the test sends the message as Unity would.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class FlowTests
+{
+    const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+    static GamePopup Popup => PageManager.Instance.GamePopup;
+    static PlayerController Player => PlayerController.Instance;
+
+    /// <summary>A player back after the tutorials, at the title; the fight's enemies in EnemyManager's lists.</summary>
+    static void Title()
+    {
+        Boot.Start(path => File.WriteAllText(path, "{\"FinishTutorial\":1,\"PlayStoryTutorial\":1}"));
+        // The player's limits as a fresh start has them, whatever an earlier run in this process left.
+        PlayerController.LimitLeftPos = -1000f;
+        PlayerController.LimitRightPos = 1000f;
+        var boss = EngineLoop.Prefab("Boss2", typeof(Boss2Controller));
+        boss.GetComponent<BossController>().BossIndex = 4;   // a boss with no story intro after it
+        EnemyManager.Instance.Boss.Add(boss.transform);
+        var enemy = EngineLoop.Prefab("Enemy10", typeof(Enemy10Controller), typeof(EnemyMove), typeof(Rigidbody2D), typeof(BoxCollider2D));
+        enemy.tag = "E";
+        enemy.GetComponent<Enemy>().EType = EnemyType.Enemy10;
+        while (EnemyManager.Instance.Enemies.Count < (int)EnemyType.Enemy10) EnemyManager.Instance.Enemies.Add(null);
+        EnemyManager.Instance.Enemies.Add(enemy.transform);
+        if (Player.GetComponent<Collider2D>() == null) Player.gameObject.AddComponent<BoxCollider2D>();
+    }
+
+    static void Tap(string button, float seconds = 1f)
+    {
+        Assert.True(Host.Tap(button), button);
+        Boot.Wait(seconds);
+    }
+
+    /// <summary>From the title: story, the level's gate in zone 1 (a second tap plays it), the start button. A
+    /// gate past the first is opened as winning the level before it does.</summary>
+    static void PlayStory(int level)
+    {
+        Title();
+        if (level > 0) GameData.Instance.ZonePageDt.UnlockGate(0, level);
+        Tap("btnPlayGame");
+        Tap("BtnStory");
+        var gate = PageManager.Instance.ZonePage.LevelGroupObj.Items[level].GetComponent<Button>();
+        gate.onClick.Invoke();
+        Boot.Wait(0.5f);
+        gate.onClick.Invoke();
+        Boot.Wait(1f);
+        Tap("BtnStart", 2f);
+    }
+
+    /// <summary>From the title: survival or defense on the mode list, its play button, the start button. Each
+    /// number is a wave of that many enemies, in the mode's list of waves.</summary>
+    static void PlayRun(string mode, params int[] waves)
+    {
+        Title();
+        RunFromTitle(mode, waves);
+    }
+
+    static void RunFromTitle(string mode, params int[] waves)
+    {
+        var list = mode == "BtnSurvival" ? EndlessWaves : Defense.Waves;
+        foreach (var count in waves)
+        {
+            var wave = new SceneInfor.Wave();
+            for (int i = 0; i < count; i++) wave.Enemies.Add(new SceneInfor.EnemyInfor { Type = EnemyType.Enemy10 });
+            list.Add(wave);
+        }
+        GameData.NumLevelOpened = 5;   // survival opens after five levels, defense at twenty stars
+        GameData.NumStars = 20;
+        Tap("btnPlayGame");
+        Tap(mode);
+        if (mode == "BtnSurvival") Object.FindObjectOfType<EndlessModeGroup>().ButtonPlayClick();
+        else Object.FindObjectOfType<DefenseModeGroup>().ButtonPlayClick();
+        Boot.Wait(1f);
+        Tap("BtnStart", 1.5f);
+    }
+
+    static List<SceneInfor.Wave> EndlessWaves => (List<SceneInfor.Wave>)typeof(GameController).GetField("_endlessWaves", Any).GetValue(GameController.Instance);
+    static DefenseModeController Defense => (DefenseModeController)typeof(GameController).GetField("_defenseMode", Any).GetValue(GameController.Instance);
+    static List<Enemy> Standing => EnemyManager.Instance.GetComponentsInChildren<Enemy>().Where(e => e.IsLive).ToList();
+
+    /// <summary>The player walks into the level's arena, whose one wave is the boss; its bar fills before it takes hits.</summary>
+    static BossController MeetTheBoss()
+    {
+        var arena = MapManager.Instance.SceneInforObjs[0];
+        var wave = new SceneInfor.Wave { IsBossWave = true };
+        wave.Enemies.Add(new SceneInfor.EnemyInfor());
+        arena.SceneInfor.Waves.Add(wave);
+        arena.TriggerBoundaries.OnEnteredTrigger();
+        Boot.Wait(6f);
+        return (BossController)arena.Enemies.Single();
+    }
+
+    /// <summary>The player falls into a hole: the kill zone's collision.</summary>
+    static void Fall()
+    {
+        var hole = new GameObject("BottomCheck", typeof(BoxCollider2D), typeof(BottomCheck));
+        hole.GetComponent<BottomCheck>().SendMessage("OnCollisionEnter2D", new Collision2D(Player.GetComponent<Collider2D>()));
+    }
+
+    [Fact]
+    public void AStoryLevelPickedOnItsGateIsWonWhenItsBossDiesAndItsResultOpensTheNextGate()
+    {
+        PlayStory(0);
+        Assert.True(GameController.IsPlaying);
+        Assert.Equal(1, GameController.Zone);
+        Assert.Equal(0, GameController.Level);
+
+        MeetTheBoss().HitDam(1e6f, false);
+        Boot.Wait(12f);
+
+        Assert.True(Popup.PopupGameComplete.activeInHierarchy);
+        Assert.Contains("关卡 1 - 1", Host.Screen());
+        var gates = GameData.Instance.ZonePageDt.ZoneData[0].Gates;
+        Assert.Equal(2, gates[0].GateState);
+        Assert.Equal(1, gates[1].GateState);
+        Assert.Equal(1, GameData.NumStars);
+    }
+
+    [Fact]
+    public void WithNoCheckpointPassedADeathInAStoryLevelEndsItWithGameOver()
+    {
+        PlayStory(0);
+        Fall();
+        Boot.Wait(3f);
+
+        Assert.False(Player.IsLive);
+        Assert.False(Popup.PopupRevive.activeInHierarchy);
+        Assert.True(Popup.PopupGameover.activeInHierarchy);
+    }
+
+    [Fact]
+    public void AfterACheckpointADeathOffersARevivePaidInGemsThatPutsThePlayerBackOnIt()
+    {
+        PlayStory(0);
+        var checkpoint = new GameObject("CheckPoint", typeof(Animator), typeof(BoxCollider2D), typeof(CheckPoint));
+        checkpoint.transform.position = new Vector3(30, 1, 0);
+        checkpoint.GetComponent<CheckPoint>().OnTriggerEnter2D(Player.GetComponent<Collider2D>());
+        Player.transform.position = new Vector3(42, 1, 0);
+        PrefData.UpdateGem(15);
+
+        Fall();
+        Boot.Wait(3f);
+        Assert.True(Popup.PopupRevive.activeInHierarchy);
+        Popup.ButtonContinueWithSoul();
+        Boot.Wait(0.5f);
+
+        Assert.True(Player.IsLive);
+        Assert.True(GameController.IsPlaying);
+        Assert.Equal(new Vector3(30, 1, 0), Player.transform.position);
+        Assert.Equal(5, PrefData.NumGem);
+        Assert.False(Popup.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
+    public void EndlessModePlaysItsWavesOverOneLoopHigherWithTougherEnemiesOnceTheLastIsBeaten()
+    {
+        PlayRun("BtnSurvival", 2);
+        Assert.Equal(PlayMode.Endless, GameController.PlayMode);
+        Assert.Equal(1, EndlessModeGroup.Loop);
+        var first = Standing;
+        Assert.Equal(2, first.Count);
+        float hp = first[0].CurrentHp;
+
+        foreach (var enemy in first) enemy.HitDam(1e6f);
+        Boot.Wait(3f);
+
+        Assert.Equal(2, EndlessModeGroup.Loop);
+        Assert.Equal(2, Standing.Count);
+        Assert.Equal(hp * 2, Standing[0].CurrentHp);
+        Assert.Equal(2, GameController.NumEnemiesKilled);
+    }
+
+    [Fact]
+    public void DefenseModeEndsInGameOverWhenTheEnemiesBringTheTowerDown()
+    {
+        PlayRun("BtnDefense", 1);
+        Assert.Equal(PlayMode.Defence, GameController.PlayMode);
+        var enemy = (EnemyController)Defense.EnemiesInWave.Single();
+        var tower = Defense.CurTower;
+        tower.tag = "T";
+
+        for (int i = 0; i < 100 && GameController.IsPlaying; i++) enemy.TriggerEnter(0, tower.transform);
+        Boot.Wait(1f);
+
+        Assert.False(GameController.IsPlaying);
+        Assert.True(Popup.PopupGameover.activeInHierarchy);
+        Assert.Equal(1, ZonePage._numberGamePlay);
+        enemy.TriggerEnter(0, tower.transform);
+        Assert.Equal(1, ZonePage._numberGamePlay);
+    }
+
+    [Fact]
+    public void AKilledEnemyDropsSoulsAndExperienceThePlayerPicksUpOnceTheyHaveSettledAndTheResultPaysTheSouls()
+    {
+        PlayRun("BtnSurvival", 1, 1);
+        Standing.Single().HitDam(1e6f);
+        var drops = ItemManager.Instance.GetComponentsInChildren<Coin>().ToList();
+        int soulDrops = drops.Count(d => !(d is Exp));
+        Assert.InRange(soulDrops, 2, 4);   // Enemy10's two souls, doubled while the soul booster runs
+        Assert.Single(drops.OfType<Exp>());
+
+        // The player's item detection: the big circle pulls, the small one collects.
+        foreach (var drop in drops) { drop.TriggerWithPlayerRegion(); drop.CollectCoin(); }
+        Assert.Equal(0, GameController.Instance.NumSoul);
+        Boot.Wait(1.6f);
+        foreach (var drop in drops) { drop.TriggerWithPlayerRegion(); drop.CollectCoin(); }
+
+        Assert.Equal(soulDrops, GameController.Instance.NumSoul);
+        Assert.Equal(1, GameController.Instance.Exp);
+        Assert.Equal(soulDrops.ToString(), PageManager.Instance.GamePage.TxtSoul.text);
+        int souls = PrefData.NumSoul;
+        Fall();
+        Boot.Wait(3f);
+        Assert.True(Popup.PopupGameover.activeInHierarchy);
+        Assert.Equal(souls + soulDrops, PrefData.NumSoul);
+    }
+
+    [Fact]
+    public void TheHitCounterCountsLandedHitsDropsBackAfterAPauseAndTheResultShowsTheBestRun()
+    {
+        PlayRun("BtnSurvival", 1);
+        var enemy = Standing.Single();
+        var strike = new GameObject("Strike", typeof(PlayerAttackTriggerFollowEffect)).GetComponent<PlayerAttackTriggerFollowEffect>();
+        strike.Init(1f);
+        var text = (Text)typeof(HitControl).GetField("_txtHit", Any).GetValue(PageManager.Instance.HitControl);
+
+        for (int i = 0; i < 3; i++) strike.OnTriggerEnter2D(enemy.GetComponent<Collider2D>());
+        Assert.Equal("3 HITS", text.text);
+        Boot.Wait(2.5f);
+        Assert.False(text.gameObject.activeInHierarchy);
+        strike.OnTriggerEnter2D(enemy.GetComponent<Collider2D>());
+        Assert.Equal("1 HITS", text.text);
+
+        Fall();
+        Boot.Wait(3f);
+        Assert.Equal("3", ((Text)typeof(GamePopup).GetField("_txtMaxCombo", Any).GetValue(Popup)).text);
+    }
+
+    [Fact]
+    public void AWonLevelCompletesItsGateAndOpensTheNextOnceOnlyTheLastOfAZoneOpensTheNextZoneAtItsStarsAndTheTutorialNothing()
+    {
+        Title();
+        var zones = GameData.Instance.ZonePageDt.ZoneData;
+        GameController.Zone = 1;
+
+        GameController.Level = -1;
+        GameController.UnlockLevel();
+        Assert.Equal(0, GameData.NumStars);
+        Assert.Equal(new[] { 1, 0 }, zones[0].Gates.Take(2).Select(g => g.GateState));
+
+        GameController.Level = 0;
+        GameController.UnlockLevel();
+        int opened = GameData.NumLevelOpened;
+        GameController.UnlockLevel();   // the same level won again
+        Assert.Equal(new[] { 2, 1, 0 }, zones[0].Gates.Take(3).Select(g => g.GateState));
+        Assert.Equal(opened, GameData.NumLevelOpened);
+        Assert.Equal(1, GameData.NumStars);
+
+        GameController.Level = 9;
+        GameData.NumStars = 18;   // 19 with this level's star: one short of zone 2's twenty
+        GameController.UnlockLevel();
+        Assert.False(zones[1].IsOpen);
+        GameData.NumStars = 20;
+        GameController.UnlockLevel();
+        Assert.True(zones[1].IsOpen);
+        Assert.Equal(1, zones[1].Gates[0].GateState);
+    }
+
+    [Fact]
+    public void InSurvivalADeathEndsTheRunAtOnceEvenPastACheckpointAndInAStoryLevelAReviveNotTakenEndsInGameOver()
+    {
+        PlayRun("BtnSurvival", 1);
+        Player.SetCheckPointPosition(new Vector3(5, 0, 0));
+        PrefData.UpdateGem(50);
+        Fall();
+        Boot.Wait(2.5f);
+        Assert.False(Popup.PopupRevive.activeInHierarchy);
+        Assert.True(Popup.PopupGameover.activeInHierarchy);
+
+        PlayStory(0);
+        Player.SetCheckPointPosition(new Vector3(5, 0, 0));
+        Fall();
+        Boot.Wait(2.5f);
+        Assert.True(Popup.PopupRevive.activeInHierarchy);
+        Boot.Wait(6.5f);
+        Assert.False(Popup.PopupRevive.activeInHierarchy);
+        Assert.True(Popup.PopupGameover.activeInHierarchy);
+        Assert.False(Player.IsLive);
+    }
+
+    [Fact]
+    public void ReplayAndNextStartAFreshRunNextAfterAZonesLastLevelOnTheNextZonesFirstMap()
+    {
+        PlayRun("BtnSurvival", 1, 1);
+        Standing.Single().HitDam(1e6f);
+        PageManager.Instance.HitControl.UpdateText();
+        Boot.Wait(3f);
+        Fall();
+        Boot.Wait(3f);
+        Tap("btnReplay", 2f);
+        Assert.True(GameController.IsPlaying);
+        Assert.True(Player.IsLive);
+        Assert.Equal(1, EndlessModeGroup.Loop);
+        Assert.Equal((0, 0, 0, 0), (GameController.Score, GameController.NumEnemiesKilled, HitControl.MaxHit, GameController.Instance.NumSoul));
+        Assert.Single(Standing);
+        Assert.Equal(1, GameController.NumberOfEnermyOfWave);
+
+        PlayStory(9);
+        GameData.NumStars = 19;   // twenty with this level's star: zone 2 opens
+        Player.SetCheckPointPosition(new Vector3(5, 0, 0));
+        MeetTheBoss().HitDam(1e6f, false);
+        Boot.Wait(12f);
+        Tap("btnNext", 2f);
+
+        Assert.Equal((2, 0), (GameController.Zone, GameController.Level));
+        Assert.True(GameController.IsPlaying);
+        Assert.Equal("Map11(Clone)", MapManager.Instance.SceneInforObjs.Single().name);
+        Assert.Single(MapManager.Instance.transform.Cast<Transform>().Where(t => t.name.StartsWith("Map")));
+        Assert.Equal(1, Player.CountCheckPoint);
+    }
+
+    [Fact]
+    public void EachFireRateUpgradeMakesTheTowerShootMoreOften()
+    {
+        Title();
+        for (int i = 0; i < 5; i++) GameData.Instance.UpgradeTowerFirerate(0);
+        RunFromTitle("BtnDefense", 1);
+        var enemy = Defense.EnemiesInWave.Single();
+        float hp = enemy.CurrentHp;
+
+        Boot.Wait(6.1f);
+
+        // A new tower shoots 20 once a second: six or seven shots in this time.
+        Assert.True(hp - enemy.CurrentHp > 140, "damage " + (hp - enemy.CurrentHp));
+    }
+}
