@@ -148,6 +148,9 @@ public class AdventureModeController : MonoBehaviour
 
             CurrentLevel++;
             CurrentWave = 0;
+            EnemyManager.Instance.DespawnAllEnemies();
+            Enemies.Clear();
+            GameController.NumberOfEnermyOfWave = 0;
             BuildMap();
         }
 
@@ -191,7 +194,7 @@ public class AdventureModeController : MonoBehaviour
         float timeLimit = Data.GetTimeLimitOfWave(CurrentChapter, CurrentLevel, CurrentWave);
         float startTime = Time.time;
         yield return new WaitUntil(() => GameController.NumberOfEnermyOfWave <= 0
-                                         || (timeLimit > 0 && Time.time - startTime >= timeLimit));
+                                         || (timeLimit > 0 && GameController.IsPlaying && Time.time - startTime >= timeLimit));
         Enemies.RemoveAll(e => !e.IsLive);
     }
 

@@ -343,11 +343,15 @@ public class GameController : MonoBehaviour
     /// </summary>
     public static void UnlockLevel()
     {
+        // Winning the tutorial level ends the first tutorial; winning a story level ends the play tutorial
+        // that leads the player to it.
         if (Level < 0)
         {
+            PrefData.FinishTutorial = true;
             return;
         }
 
+        PrefData.FinishPlayStoryTutorial = true;
         var data = SingletonBind<GameData>.Instance;
         int zoneIndex = Zone - 1;
         data.SetStarRanking(zoneIndex * 10 + Level, data.GetLevelMode());

@@ -1,59 +1,178 @@
-using System;
+// Adventure mode (issue 5): a chapter is a row of levels, each on a freshly generated map, each a row of waves of
+// the chapter's enemies; beating the last wave of the last level completes the chapter. No physics runs: the
+// player's strikes are the hits they would land.
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
-using Object = UnityEngine.Object;
 
 public class AdventureTests
 {
     const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-    readonly ITestOutputHelper output;
-    public AdventureTests(ITestOutputHelper o) { output = o; }
-    void Dump(string at) { output.WriteLine("== " + at + ": " + string.Join("\n", Boot.Errors.GroupBy(e => e).Select(g => g.Count() + "x " + g.Key))); Boot.Errors.Clear(); }
 
-    static GameObject Prefab(string name, EnemyType type, params Type[] components)
+    /// <summary>A returning player's run of the first chapter, started as its menu starts it: the adventure menu's
+    /// play button, then the start page's. What the assets hold and JSON cannot (the chapter data's enemy
+    /// prefabs, the background art) is arranged as they would have it.</summary>
+    static AdventureModeController Play()
     {
-        var prefab = EngineLoop.Prefab(name, components.Concat(new[] { typeof(Rigidbody2D), typeof(BoxCollider2D) }).ToArray());
+        Boot.Start();
+        PrefData.FinishPlayStoryTutorial = true;
+        var menu = PageManager.Instance.ZonePage.AdventureGroup;
+        typeof(AdventureChapterData).GetField("enemies", Any).SetValue(menu.Data,
+            new[] { Prefab<Enemy1Controller>(EnemyType.Enemy1), Prefab<Enemy3Controller>(EnemyType.Enemy3) });
+        var art = BackgroundData.Instance;
+        art.Grass = Art(); art.Tower = Art(); art.Pipe = Art(); art.Stone = Art();
+        art.BackgroundUnderLayer = new List<GameObject> { EngineLoop.Prefab("Background1", typeof(SpriteRenderer)) };
+
+        menu.gameObject.SetActive(true);
+        menu.ButtonPlayClick();
+        Boot.Wait(1f);
+        PageManager.Instance.StartPage.OnButtonStartClick();
+        Boot.Wait(1f);
+        return AdventureModeController.Instance;
+    }
+
+    static Enemy Prefab<T>(EnemyType type) where T : Enemy
+    {
+        var prefab = EngineLoop.Prefab(type.ToString(), typeof(T), typeof(EnemyMove), typeof(Rigidbody2D), typeof(BoxCollider2D));
         prefab.tag = "E";
-        prefab.GetComponent<Enemy>().EType = type;
-        return prefab;
+        var enemy = prefab.GetComponent<T>();
+        enemy.EType = type;
+        return enemy;
+    }
+
+    static List<BackgroundSprite> Art()
+    {
+        return new List<BackgroundSprite> { new BackgroundSprite { sprite = new Sprite() } };
+    }
+
+    /// <summary>Waits for the wave's enemies to come: each one 0.1 to 0.5 s after the one before.</summary>
+    static void Spawned(AdventureModeController adventure)
+    {
+        var data = adventure.Data.GetEnemyCountOfWave(adventure.CurrentChapter, adventure.CurrentLevel, adventure.CurrentWave);
+        Boot.Wait(data.y * 0.5f);
+        Assert.InRange(adventure.Enemies.Count, data.x, data.y);
+        Assert.All(adventure.Enemies, e => Assert.Contains(e.EType, new[] { EnemyType.Enemy1, EnemyType.Enemy3 }));
+        Assert.All(adventure.Enemies, e => Assert.True(e.IsLive && e.gameObject.activeInHierarchy));
+        Assert.Equal(adventure.Enemies.Count, GameController.NumberOfEnermyOfWave);
+    }
+
+    /// <summary>The player's ultimate lands on every enemy of the wave, a blow none of them survives.</summary>
+    static void Clear(AdventureModeController adventure)
+    {
+        foreach (var enemy in adventure.Enemies.ToArray()) enemy.HitDam(100000f, false, true);
+        Assert.Equal(0, GameController.NumberOfEnermyOfWave);
+    }
+
+    static Vector3 StartCell(AdventureModeController adventure)
+    {
+        var map = adventure.MapGenerator;
+        return map.transform.position + new Vector3(1, -map.gen.mapData.startIndex.y + 1);
     }
 
     [Fact]
-    public void Scratch()
+    public void AChapterPlaysItsLevelsOnGeneratedMapsWaveByWaveAndIsCompleteAfterTheLastWave()
     {
-        Boot.Start();
-        Dump("boot");
-        var group = PageManager.Instance.ZonePage.AdventureGroup;
-        var data = group.Data;
-        var prefabs = new[] { Prefab("Enemy1", EnemyType.Enemy1, typeof(Enemy1Controller), typeof(EnemyMove)), Prefab("Enemy2", EnemyType.Enemy2, typeof(Enemy2Controller), typeof(EnemyMove2)) };
-        typeof(AdventureChapterData).GetField("enemies", Any).SetValue(data, prefabs.Select(p => p.GetComponent<Enemy>()).ToArray());
-        output.WriteLine("same data? " + (data == ((AdventureModeController)typeof(GameController).GetField("_adventureMode", Any).GetValue(GameController.Instance)).Data));
-        var bg = BackgroundData.Instance;
-        Func<System.Collections.Generic.List<BackgroundSprite>> one = () => new System.Collections.Generic.List<BackgroundSprite> { new BackgroundSprite { sprite = new Sprite() } };
-        bg.Grass = one(); bg.Tower = one(); bg.Pipe = one(); bg.Stone = one();
-        bg.BackgroundUnderLayer = new System.Collections.Generic.List<GameObject> { EngineLoop.Prefab("Background1", typeof(SpriteRenderer)) };
-        var adv0 = (AdventureModeController)typeof(GameController).GetField("_adventureMode", Any).GetValue(GameController.Instance);
-        adv0.MapGenerator.backgroundPrefab = EngineLoop.Prefab("Sprite", typeof(SpriteRenderer)).transform;
-        group.gameObject.SetActive(true);
-        group.ButtonPlayClick();
-        Boot.Wait(2f);
-        Dump("menu");
-        output.WriteLine(Host.Screen());
-        PageManager.Instance.StartPage.OnButtonStartClick();
-        Boot.Wait(2f);
-        Dump("start");
-        var adv = AdventureModeController.Instance;
-        output.WriteLine("adv " + adv + " playing " + GameController.IsPlaying + " wave " + adv?.CurrentLevel + "/" + adv?.CurrentWave + " enemies " + adv?.Enemies.Count + " num " + GameController.NumberOfEnermyOfWave);
-        output.WriteLine("grid " + adv.MapGenerator.gen.mapData.grid + " colliders " + adv.MapGenerator.GetComponents<EdgeCollider2D>().Length + " player " + GameController.PlayerTrans.position);
-        for (int round = 0; round < 5; round++)
+        var adventure = Play();
+        var popup = PageManager.Instance.GamePopup;
+        Assert.True(GameController.IsPlaying);
+        Assert.Equal(2, PrefData.NumberReviveLeftInAdventureMode);
+
+        GenerateMapController map = null;
+        for (int level = 0; level < 2; level++)
         {
-            foreach (var e in adv.Enemies.ToArray()) { output.WriteLine(e.name + " " + e.EType + " live " + e.IsLive + " hp " + e.CurrentHp + "/" + e.MaxHP + " pos " + e.transform.position + " active " + e.gameObject.activeInHierarchy + " imm " + e.Immortal + " dodge " + e.CurrentDodge + " armor " + e.Armor+ " nse " + e.ImmortalAndNoStillEffect + " immRNG " + PlayerController.Instance.EnemyImmotalRNG); e.HitDam(100000, false, true); output.WriteLine(" -> live " + e.IsLive + " hp " + e.CurrentHp); }
-            Boot.Wait(3f);
-            Dump("kill " + round);
-            output.WriteLine("level " + adv.CurrentLevel + " wave " + adv.CurrentWave + " enemies " + adv.Enemies.Count + " num " + GameController.NumberOfEnermyOfWave + " complete " + PageManager.Instance.GamePopup.PopupGameComplete.activeInHierarchy);
+            // Each level is a new map: its ground is the generator's colliders, the player starts on its first cell.
+            Assert.Equal(level, adventure.CurrentLevel);
+            Assert.NotSame(map, adventure.MapGenerator.gen);
+            map = adventure.MapGenerator.gen;
+            Assert.NotEmpty(adventure.MapGenerator.GetComponents<EdgeCollider2D>());
+            Assert.Equal(StartCell(adventure), PlayerController.Instance.transform.position);
+
+            int waves = adventure.Data.GetWaveCount(0, level);
+            for (int wave = 0; wave < waves; wave++)
+            {
+                Assert.Equal(wave, adventure.CurrentWave);
+                Spawned(adventure);
+                Assert.All(adventure.Enemies, e => Assert.InRange(e.transform.position.x, PlayerController.LimitLeftPos, PlayerController.LimitRightPos));
+                Assert.False(popup.PopupGameComplete.activeInHierarchy);
+                Clear(adventure);
+                Boot.Wait(2.5f);
+            }
         }
+
+        Assert.False(GameController.IsPlaying);
+        Assert.True(popup.PopupGameComplete.activeInHierarchy);
+        Assert.True(popup.ChapterComplete.activeSelf);
+        Assert.False(popup.LevelComplete.activeSelf);
+        Assert.Equal(2, PrefData.GetAdventureTopStage(0));
+        Assert.Equal(GameController.NumEnemiesKilled, PrefData.GetAdventureBestKill(0));
+        Assert.Empty(Boot.Errors);
+    }
+
+    [Fact]
+    public void ATimedWaveMovesOnWhenItsTimeIsUpAndTheNextLevelStartsWithOnlyItsOwnEnemies()
+    {
+        var adventure = Play();
+        Spawned(adventure);
+        Clear(adventure);
+        Boot.Wait(2.5f);
+
+        // The first level's last wave lasts 30 s: left alone, it gives way to the next level, on a new map.
+        Spawned(adventure);
+        Boot.Wait(25f);
+        Assert.Equal(0, adventure.CurrentLevel);
+        Boot.Wait(7.5f);
+        Assert.Equal(1, adventure.CurrentLevel);
+        Spawned(adventure);
+        Assert.Empty(Boot.Errors);
+    }
+
+    [Fact]
+    public void DeathInAChapterSpendsItsRevivesThenEndsTheRunWhichGoesNoFurtherUntilReplayedFromTheStart()
+    {
+        var adventure = Play();
+        var popup = PageManager.Instance.GamePopup;
+        var player = PlayerController.Instance;
+        Spawned(adventure);
+
+        // While the chapter's two revives last, death offers one, and taking it spends one; the wave goes on.
+        for (int revives = 2; revives > 0; revives--)
+        {
+            player.SetPlayerDie();
+            Boot.Wait(2.5f);
+            Assert.True(popup.PopupRevive.activeInHierarchy);
+            popup.ButtonWatchVideoClick();
+            Assert.Equal(revives - 1, PrefData.NumberReviveLeftInAdventureMode);
+            Assert.True(GameController.IsPlaying);
+            Assert.True(player.IsLive);
+            Assert.Equal(0, adventure.CurrentWave);
+            Assert.True(GameController.NumberOfEnermyOfWave > 0);
+        }
+
+        // With none left, death ends the run; the timed wave's time running out behind the result moves nothing on.
+        Clear(adventure);
+        Boot.Wait(2.5f);
+        Spawned(adventure);
+        player.SetPlayerDie();
+        Boot.Wait(2.5f);
+        Assert.False(popup.PopupRevive.activeInHierarchy);
+        Assert.True(popup.PopupGameover.activeInHierarchy);
+        Boot.Wait(35f);
+        Assert.Equal(0, adventure.CurrentLevel);
+        Assert.Equal(1, adventure.CurrentWave);
+        Assert.True(popup.PopupGameover.activeInHierarchy);
+        Assert.False(popup.PopupGameComplete.activeInHierarchy);
+
+        // Replay starts the chapter over from its first level, with its revives back.
+        popup.ButtonReplayClick();
+        Boot.Wait(1f);
+        adventure = AdventureModeController.Instance;
+        Assert.Equal(0, adventure.CurrentLevel);
+        Assert.Equal(0, adventure.CurrentWave);
+        Assert.Equal(2, PrefData.NumberReviveLeftInAdventureMode);
+        Assert.True(GameController.IsPlaying);
+        Spawned(adventure);
+        Assert.Empty(Boot.Errors);
     }
 }

@@ -20,9 +20,6 @@ public class FlowTests
     static void Title()
     {
         Boot.Start(path => File.WriteAllText(path, "{\"FinishTutorial\":1,\"PlayStoryTutorial\":1}"));
-        // The player's limits as a fresh start has them, whatever an earlier run in this process left.
-        PlayerController.LimitLeftPos = -1000f;
-        PlayerController.LimitRightPos = 1000f;
         var boss = EngineLoop.Prefab("Boss2", typeof(Boss2Controller));
         boss.GetComponent<BossController>().BossIndex = 4;   // a boss with no story intro after it
         EnemyManager.Instance.Boss.Add(boss.transform);
@@ -246,19 +243,24 @@ public class FlowTests
     }
 
     [Fact]
-    public void AWonLevelCompletesItsGateAndOpensTheNextOnceOnlyTheLastOfAZoneOpensTheNextZoneAtItsStarsAndTheTutorialNothing()
+    public void AWonLevelCompletesItsGateAndOpensTheNextOnceOnlyTheLastOfAZoneOpensTheNextZoneAtItsStarsAndTheTutorialOnlyEndsTheFirstTutorial()
     {
         Title();
         var zones = GameData.Instance.ZonePageDt.ZoneData;
         GameController.Zone = 1;
 
+        PrefData.FinishTutorial = false;
+        PrefData.FinishPlayStoryTutorial = false;
         GameController.Level = -1;
         GameController.UnlockLevel();
         Assert.Equal(0, GameData.NumStars);
         Assert.Equal(new[] { 1, 0 }, zones[0].Gates.Take(2).Select(g => g.GateState));
+        Assert.True(PrefData.FinishTutorial);
+        Assert.False(PrefData.FinishPlayStoryTutorial);
 
         GameController.Level = 0;
         GameController.UnlockLevel();
+        Assert.True(PrefData.FinishPlayStoryTutorial);
         int opened = GameData.NumLevelOpened;
         GameController.UnlockLevel();   // the same level won again
         Assert.Equal(new[] { 2, 1, 0 }, zones[0].Gates.Take(3).Select(g => g.GateState));

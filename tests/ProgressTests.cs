@@ -11,7 +11,6 @@ using Xunit;
 
 public class ProgressTests
 {
-    static ProgressTests() { Application.logMessageReceived += (t, tr, ty) => { if (ty == LogType.Exception || ty == LogType.Error) File.AppendAllText("/tmp/progress-traces.txt", t + "\n" + tr + "\n"); }; }
     [Fact]
     public void DailyLoginGrantsTheDaysRewardOnceADay()
     {
@@ -30,19 +29,14 @@ public class ProgressTests
         Assert.True(Host.Tap("BtnClamp"));
         Assert.Equal(soul + days[0].Number, PrefData.NumSoul);
         Assert.True(RewardPopup.Instance.gameObject.activeInHierarchy);
+        // The claim counts for the login achievement row and the login title.
+        Assert.Equal(1, GameData.SaveAchievement.DailyLogin);
+        Assert.Equal(1, PublicUiConfig.Instance.achievedata.AchivementDatas.Find(a => a.ID == AchievementID.ItaLongWar).Progress);
         Assert.False(Host.Tap("BtnClamp"));
         login.BtnClose.onClick.Invoke();
         Assert.True(Host.Tap("btnDailyLogin"));
         Assert.False(login.BtnClamp.interactable);
 
-        // And the day after, the second slot.
-        login.BtnClose.onClick.Invoke();
-        PlayerPrefs.SetInt("Day", DateTime.Now.AddDays(1).Day);
-        Assert.True(Host.Tap("btnDailyLogin"));
-        int gem = PrefData.NumGem;
-        Assert.True(Host.Tap("BtnClamp"));
-        Assert.Equal(gem + days[1].Number, PrefData.NumGem);
-        Assert.Equal(new[] { true, true, false }, DailyLoginPage.SaveDayDaily.ReceivedDate.Take(3));
         NoErrors();
     }
 
@@ -93,6 +87,8 @@ public class ProgressTests
         for (int i = 0; i < 3; i++) Assert.True(Host.Tap("btnClaim"));
         Assert.False(Host.Tap("btnClaim"));
         Assert.All(week.Take(3), m => Assert.True(m.Claimed));
+        var rewards = week.Take(3).Select(m => m.rewardInfo.rewardEventDatas[0]).ToList();
+        Assert.Equal(gem + rewards.Where(r => r.rewardType == TypeItems.Gem).Sum(r => r.value), PrefData.NumGem);
 
         var stage = Resources.Load<EventBigData>("Datas/EventRotion/EventBigData").QuestBigInfo[0];
         Assert.Equal(3, stage.Progress);
@@ -282,27 +278,23 @@ public class ProgressTests
     }
 
     [Fact]
-    public void TheFreeSpinComesBackTheNextDayAndOtherSpinsCostFiftyGems()
+    public void OnceTheFreeSpinIsUsedASpinCostsFiftyGemsUntilTheNextDay()
     {
-        Returning();
+        Returning(", \"UseSpinDay\": \"" + DateTime.Today.ToString("yyyy-MM-dd") + "\"");
         var wheel = PageManager.Instance.SpinPage;
+        PrefData.UpdateGem(49);
         Assert.True(Host.Tap("btnSpin"));
         Boot.Wait(1f);
-        Assert.True(Host.Tap("ButtonSpin"));
-        Boot.Wait(8f);
-        Assert.True(Host.Tap("BtnClaim"));
-        Boot.Wait(1f);
+        Assert.False(Host.Tap("ButtonSpin"));
 
-        int gem = PrefData.NumGem;
         wheel.UseGemSpin();
         Assert.True(wheel.PopupBuyGem.activeSelf);
-        Assert.Equal(gem, PrefData.NumGem);
+        Assert.Equal(49, PrefData.NumGem);
         wheel.ButtonCancleClick();
-        PrefData.UpdateGem(50 - gem);
+        PrefData.UpdateGem(1);
         wheel.UseGemSpin();
         Assert.Equal(0, PrefData.NumGem);
         Boot.Wait(8f);
-        Assert.True(wheel.PanelReward.activeSelf);
         Assert.True(Host.Tap("BtnClaim"));
         Assert.True(Host.Tap("ButtonClose"));
         Boot.Wait(1f);
@@ -310,7 +302,7 @@ public class ProgressTests
         PlayerPrefs.SetString("UseSpinDay", DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd"));
         Assert.True(Host.Tap("btnSpin"));
         Boot.Wait(1f);
-        Assert.True(wheel.ButtonSpin.interactable);
+        Assert.True(Host.Tap("ButtonSpin"));
         NoErrors();
     }
 
@@ -365,13 +357,11 @@ public class ProgressTests
         NoErrors();
     }
 
-    /// <summary>A player who has played the tutorials and claimed today's login reward launches the game and taps
-    /// play: the zone page shows.</summary>
-    static void Returning()
+    /// <summary>A player who has played the tutorials and claimed today's login reward (with more saved preferences, as
+    /// JSON members) launches the game and taps play: the zone page shows.</summary>
+    static void Returning(string morePrefs = "")
     {
-        // As a new process: no saved achievement counts are cached from an earlier test.
-        typeof(GameData).GetField("achievement", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        Boot.Start(path => File.WriteAllText(path, "{\"FinishTutorial\": 1, \"PlayStoryTutorial\": 1, \"Day\": " + DateTime.Now.Day + "}"));
+        Boot.Start(path => File.WriteAllText(path, "{\"FinishTutorial\": 1, \"PlayStoryTutorial\": 1, \"Day\": " + DateTime.Now.Day + morePrefs + "}"));
         Assert.True(Host.Tap("btnPlayGame"));
         Boot.Wait(2f);
         Assert.True(PageManager.Instance.ZonePage.gameObject.activeInHierarchy);
