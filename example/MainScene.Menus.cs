@@ -40,9 +40,7 @@ public static partial class MainScene
         SetUpShop(pages.ShopPrefab.GetComponent<ShopPage>());
         SetUpUpgradePage(pages.UpgradePrefab.GetComponent<UpgradePage>());
         SetUpPacks(pages);
-        // Only the title shows when the scene loads: the zone page and the hero choice open from it, and
-        // the zone page opens on its mode list.
-        pages.ZonePage.gameObject.SetActive(false);
+        // The zone page opens on its mode list; PageManager hides it when the title shows.
         var zone = pages.ZonePage;
         foreach (var group in new[] { zone.LevelGroupObj.gameObject, zone.EndlessOptionObj, zone.DefenseModeGroup.gameObject, zone.AdventureGroup.gameObject })
             group.SetActive(false);

@@ -2,6 +2,9 @@
 // the lucky wheel, achievements, the profile's titles and their reward popups. Only what no type can tell:
 // names, list counts of blank art, which component a template carries, which pages start hidden.
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
@@ -15,7 +18,8 @@ public static partial class MainScene
 
         // The heroes' upgrade portraits, by hero id (an event stage's hero reward shows the next one).
         var portraits = Find<GameData>(roots).PlayerUpgradeIcons;
-        for (int i = portraits.Count; i < Heroes.Length; i++) portraits.Add(new Sprite { name = "PlayerUpgrade" + (i + 1) });
+        for (int i = portraits.Count; i < Heroes.Length; i++)
+            portraits.Add(new Sprite { name = "PlayerUpgrade" + (i + 1) });
 
         // The ten achievement rows' data and current values, as the statistics' inspector button loads them.
         Find<DailyQuestStatitic>(roots).LoadDataAchievement();
@@ -23,20 +27,21 @@ public static partial class MainScene
         // Daily quests: one row under Center/Group (the page clones two more), the memory reward popup, the
         // enemy demos (ten enemies, then the four bosses) and their names, the refresh and back buttons.
         var quests = pages.DailyQuestPage;
-        var row = Child(quests.transform, "Center/Group/DailyQuest", typeof(DailyQuestItem)).GetComponent<DailyQuestItem>();
-        row.CountDown = null;   // the row adds its own in Start
-        RewardTemplate(Child(quests.transform, "PopupRewardailymision", typeof(PopupRewardailymision)).GetComponent<PopupRewardailymision>().prefab);
+        var row = Child(quests.transform, "Center/Group/DailyQuest", typeof(DailyQuestItem));
+        row.GetComponent<DailyQuestItem>().CountDown = null;   // the row adds its own in Start
+        var questReward = Child(quests.transform, "PopupRewardailymision", typeof(PopupRewardailymision));
+        RewardTemplate(questReward.GetComponent<PopupRewardailymision>().prefab);
         for (int i = 0; i < 14; i++)
         {
             quests.Demos.Add(Child(quests.GroupDemo.transform, "Demo" + i));
             quests.Names.Add(i < 10 ? ((EnemyType)i).ToString() : "Boss" + (i - 9));
         }
-        Child(quests.transform, "BtnRefresh", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddListener(quests.ButtonRefresh);
-        Child(quests.transform, "BtnQuestBack", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddListener(quests.ButtonBackClick);
+        WiredButton(quests.transform, "BtnRefresh", quests.ButtonRefresh);
+        WiredButton(quests.transform, "BtnQuestBack", quests.ButtonBackClick);
         quests.gameObject.SetActive(false);
 
-        // Daily login: the 28 slots are made from a slot template; the page keeps its
-        // own countdown; the reward popup sits on the page.
+        // Daily login: the 28 slots are made from a slot template; the page keeps its own countdown; the reward
+        // popup sits on the page.
         var login = pages.DailyLoginPage;
         login.ItemDaily = Prefab<ItemDailyLogin>();
         login.CountDown = Child(login.transform, "CountDown", typeof(LocalCountDown)).GetComponent<LocalCountDown>();
@@ -44,9 +49,9 @@ public static partial class MainScene
 
         // The event page: three stage buttons with their two sprite lists, and the weekly missions' list.
         var events = Find<ZonePage>(roots).EventPage;
-        var stages = new System.Collections.Generic.List<Button>();
-        var claimed = new System.Collections.Generic.List<Sprite>();
-        var unclaimed = new System.Collections.Generic.List<Sprite>();
+        var stages = new List<Button>();
+        var claimed = new List<Sprite>();
+        var unclaimed = new List<Sprite>();
         for (int i = 0; i < 3; i++)
         {
             stages.Add(Child(events.transform, "btnReward" + i, typeof(Button), typeof(Image)).GetComponent<Button>());
@@ -65,7 +70,7 @@ public static partial class MainScene
         {
             wheel.ButtonSpin.onClick.AddListener(wheel.FreeSpinClick);
             wheel.ButtonClose.onClick.AddListener(wheel.ButtonBackClick);
-            Child(wheel.PanelReward.transform, "BtnClaim", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddListener(wheel.ClampReward);
+            WiredButton(wheel.PanelReward.transform, "BtnClaim", wheel.ClampReward);
         }
         pages.LuckySpin.gameObject.SetActive(false);
 
@@ -73,20 +78,21 @@ public static partial class MainScene
         var achievements = pages.AchievementPage;
         achievements.ItemAchi = Prefab<ItemAchievement>();
         achievements.CreateItem();
-        Child(achievements.transform, "BtnAchievementBack", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddListener(achievements.ButtonBackClick);
+        WiredButton(achievements.transform, "BtnAchievementBack", achievements.ButtonBackClick);
         achievements.gameObject.SetActive(false);
 
-        // The zone page's buttons to these pages (the achievement one carries its red dot).
+        // The zone page's buttons to these pages (the mode list's mission button opens the quests; the achievement
+        // one carries its red dot).
         var zone = pages.ZonePage;
-        var quest = Child(zone.transform, "btnQuest", typeof(Button), typeof(Image));
-        quest.GetComponent<Button>().onClick.AddListener(() => zone.ButtonQuestClick(quest));
+        var mission = zone.ModeGroupObj.btnMission;
+        mission.onClick.AddListener(() => zone.ButtonQuestClick(mission.gameObject));
         zone.btnDailyLogin.onClick.AddListener(zone.ButtonDailyLoginClick);
-        Child(zone.transform, "btnAchievement", typeof(Button), typeof(Image), typeof(ButtonNotify)).GetComponent<Button>().onClick.AddListener(zone.ButtonAchievementClick);
-        Child(zone.transform, "btnSpin", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddListener(zone.ButtonSpinClick);
+        WiredButton(zone.transform, "btnAchievement", zone.ButtonAchievementClick, typeof(ButtonNotify));
+        WiredButton(zone.transform, "btnSpin", zone.ButtonSpinClick);
 
         // The profile: its statistics panel is a button, the avatar and name dialogs are prefabs (the avatar one's
-        // tabs are buttons), its achievement and title pages start hidden, the level bar sits in its frame and the title label on
-        // its backing.
+        // tabs are buttons), its achievement and title pages start hidden, the level bar sits in its frame and the
+        // title label on its backing.
         var profile = pages.PlayerProfilePrefab.GetComponent<PlayerProfile>();
         Child(profile.transform, "StatisticsPanel", typeof(Button), typeof(Image));
         Object.DestroyImmediate(profile.AvatarChangePrefab.gameObject);
@@ -99,14 +105,14 @@ public static partial class MainScene
         profile.transform.Find("TitlePage").gameObject.SetActive(false);
         foreach (var (field, holder) in new[] { ("progressionSlider", "ProgressionBar"), ("txtTitle", "TitleBg") })
         {
-            var part = (Component)typeof(PlayerProfile).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(profile);
+            var part = (Component)typeof(PlayerProfile).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(profile);
             part.transform.SetParent(PrefabChild(profile.transform, holder).transform, false);
         }
 
         // The titles window (Resources/UI/UI_Titles): the two tabs, each list's kind, the reward popup.
         var titles = Resources.Load<AUIBase>("UI/UI_Titles").gameObject;
         var content = titles.GetComponentInChildren<TitlesContent>(true);
-        var tabs = new System.Collections.Generic.List<TitleTypeToggle>();
+        var tabs = new List<TitleTypeToggle>();
         foreach (TitleToggleType type in Enum.GetValues(typeof(TitleToggleType)))
         {
             var tab = PrefabChild(content.transform, type.ToString(), typeof(TitleTypeToggle)).GetComponent<TitleTypeToggle>();
@@ -126,6 +132,14 @@ public static partial class MainScene
         var child = EngineLoop.Prefab(name, components);
         child.transform.SetParent(parent, false);
         return child;
+    }
+
+    /// <summary>A button (with any more components beside it) whose click entry in the scene is the given method.</summary>
+    static Button WiredButton(Transform parent, string name, UnityEngine.Events.UnityAction click, params Type[] more)
+    {
+        var button = Child(parent, name, new[] { typeof(Button), typeof(Image) }.Concat(more).ToArray()).GetComponent<Button>();
+        button.onClick.AddListener(click);
+        return button;
     }
 
     /// <summary>A reward popup's entry template: an icon, then the count text as its second child.</summary>

@@ -264,7 +264,7 @@ public class ZonePage : PageBase
         }
         else
         {
-            if (PrefData.FinishPlayStoryTutorial || GameData.NumLevelOpened > 0)
+            if (PrefData.FinishPlayStoryTutorial || GameData.NumLevelOpened > 1)
             {
                 // Once the play tutorial is no longer needed, the extra Canvas and raycaster on
                 // the play button are destroyed for good, and the Canvas check in

@@ -20,7 +20,10 @@ public class EnemyTests
         GameController.PlayMode = PlayMode.Story;
         GameController.Zone = 1;
         GameController.Level = 0;
+        // The statics a fresh start has, whatever an earlier run in this process left.
         GameController.SoulsBooster = false;
+        PlayerController.LimitLeftPos = -1000f;
+        PlayerController.LimitRightPos = 1000f;
         GameController.Instance.StartGame(false);
         if (wave != null) MapManager.Instance.SceneInforObjs[0].SceneInfor.Waves.Add(wave);
         Boot.Wait(0.1f);

@@ -45,7 +45,7 @@ public class ProgressTests
     {
         Returning();
         var page = PageManager.Instance.DailyQuestPage;
-        Assert.True(Host.Tap("btnQuest"));
+        Assert.True(Host.Tap("btnMission"));
         Boot.Wait(0.1f);
         Assert.Equal(3, page.Items.Count);
         var row = page.Items[0];
@@ -183,7 +183,7 @@ public class ProgressTests
     public void AClaimedQuestWaitsItsHourEvenOverARestartThenANewOneTakesItsRow()
     {
         Returning();
-        Assert.True(Host.Tap("btnQuest"));
+        Assert.True(Host.Tap("btnMission"));
         Boot.Wait(0.1f);
         var claimed = PageManager.Instance.DailyQuestPage.Items[0].Infor.Index;
         Complete(0);
@@ -192,7 +192,7 @@ public class ProgressTests
         Boot.Restart();
         Assert.True(Host.Tap("btnPlayGame"));
         Boot.Wait(2f);
-        Assert.True(Host.Tap("btnQuest"));
+        Assert.True(Host.Tap("btnMission"));
         Boot.Wait(0.1f);
         var row = PageManager.Instance.DailyQuestPage.Items[0];
         Assert.Equal((claimed, (int)QuestState.Claimed), (row.Infor.Index, row.Infor.State));
@@ -203,7 +203,7 @@ public class ProgressTests
         Boot.Restart();
         Assert.True(Host.Tap("btnPlayGame"));
         Boot.Wait(2f);
-        Assert.True(Host.Tap("btnQuest"));
+        Assert.True(Host.Tap("btnMission"));
         Boot.Wait(0.1f);
         row = PageManager.Instance.DailyQuestPage.Items[0];
         Assert.Equal((int)QuestState.Active, row.Infor.State);
@@ -219,7 +219,7 @@ public class ProgressTests
         Complete(0);
         PrefData.UpdateGem(10);
         DataBanHao.Instance.DailyQuestCount = 0;
-        Assert.True(Host.Tap("btnQuest"));
+        Assert.True(Host.Tap("btnMission"));
         Boot.Wait(0.1f);
         Assert.True(Host.Tap("BtnRefresh"));
         Assert.Equal(10, PrefData.NumGem);
@@ -232,7 +232,7 @@ public class ProgressTests
         var stats = DailyQuestStatitic.Instance;
         Assert.All(stats.DailyQuestData.UsedQuest, q => Assert.Equal((int)QuestState.Active, q.State));
         Assert.All(stats.QuestDataCount.QuestCountData, c => Assert.Equal(0, c));
-        Assert.True(Host.Tap("btnQuest"));
+        Assert.True(Host.Tap("btnMission"));
         Boot.Wait(0.1f);
         Assert.True(Host.Tap("BtnRefresh"));
         Assert.Equal(5, PrefData.NumGem);
