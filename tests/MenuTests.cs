@@ -162,6 +162,20 @@ public class MenuTests : System.IDisposable
     }
 
     [Fact]
+    public void OnceTheTutorialFightIsWonTheZonePageLeadsTheNewPlayerToTheFirstLevel()
+    {
+        Start(false);
+        GameController.Level = -1;
+        GameController.UnlockLevel();
+        var zone = PageManager.Instance.ZonePage;
+        zone.Show();
+        Boot.Wait(1f);
+        Assert.Equal(1, zone.numberTutorial);
+        Assert.True(zone.PanelPlayGameTutorial.activeInHierarchy);
+        Assert.True(Boot.Errors.Count == 0, string.Join("\n", Boot.Errors));
+    }
+
+    [Fact]
     public void TheHeroCarouselWrapsRoundAndSelectsOnlyOwnedHeroesForTheStart()
     {
         // A second hero owned: the next one that is not on the free trial the game drew.
