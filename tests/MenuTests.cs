@@ -5,11 +5,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class MenuTests : System.IDisposable
+public class MenuTests
 {
-    /// <summary>Leaves the statics the menus keep as a new process has them, for the tests that follow.</summary>
-    public void Dispose() { ResetStatics(); }
-
     [Fact]
     public void TypedInputWalksFromTheTitleThroughZoneLevelAndHeroChoiceToAFightTheKeysPlay()
     {
@@ -259,25 +256,13 @@ public class MenuTests : System.IDisposable
         return shop;
     }
 
-    /// <summary>Starts the game as a new process would: the statics that the menus keep from page to page start
-    /// over. A player past the tutorial goes from the title to the zone page.</summary>
+    /// <summary>Starts the game; a player past the tutorial goes from the title to the zone page.</summary>
     static void Start(bool finishedTutorial)
     {
-        ResetStatics();
         Boot.Start();
         PrefData.FinishTutorial = finishedTutorial;
     }
 
-    static void ResetStatics()
-    {
-        StoryModeGroup.CurZoneIndex = 0;
-        StartPage.CurWeaponquipped = 0;
-        PopupNotEnoughCoin.IsShowing = false;
-        GameController.IsPlaying = false;
-        GameController.PlayMode = PlayMode.Map;
-        GameController.Zone = 1;
-        GameController.Level = -1;
-    }
 
     static void Run(params string[] lines)
     {

@@ -15,15 +15,13 @@ public class PlayerTests : System.IDisposable
     }
 
     /// <summary>Starts the tutorial fight as the first intro does, the hero owning every combo, on the ground.</summary>
-    static PlayerController Fight(int hero = 0)
+    static PlayerController Fight(int hero = 0, System.Action before = null)
     {
         Boot.Start();
+        before?.Invoke();
         GameData.Instance.UnlockPlayer(hero);
         PrefData.CurrentPlayerID = hero;
         GameData.Instance.CurrentPlayer.OwnedInfo.UpgradeCombo();
-        // The tutorial map sets no limits of its own: those an earlier run's camera left must not hold the hero.
-        PlayerController.LimitLeftPos = -1000f;
-        PlayerController.LimitRightPos = 1000f;
         GameController.PlayMode = PlayMode.Story;
         GameController.Zone = 1;
         GameController.Level = -1;
@@ -308,27 +306,16 @@ public class PlayerTests : System.IDisposable
     [Fact]
     public void ArmorTakesItsPercentUnlessIgnoredAndTheImmortalSwitchTakesNothing()
     {
-        Boot.Start();
-        var level = GameData.Instance.CurrentPlayer.GetCurrentLevel(false);
-        level.Armor = 50;
-        try
-        {
-            var player = Fight();
-            player.TakeDam(null, 300f);
-            player.TakeDam(null, 90f);
-            Assert.True(player.IsLive);
-            PlayerController.Immortal = true;
-            player.TakeDam(null, 10000f, true, true);
-            Assert.True(player.IsLive);
-            PlayerController.Immortal = false;
-            player.TakeDam(null, 8f, true, true);
-            Assert.False(player.IsLive);
-        }
-        finally
-        {
-            level.Armor = 0;
-            PlayerController.Immortal = false;
-        }
+        var player = Fight(before: () => GameData.Instance.CurrentPlayer.GetCurrentLevel(false).Armor = 50);
+        player.TakeDam(null, 300f);
+        player.TakeDam(null, 90f);
+        Assert.True(player.IsLive);
+        PlayerController.Immortal = true;
+        player.TakeDam(null, 10000f, true, true);
+        Assert.True(player.IsLive);
+        PlayerController.Immortal = false;
+        player.TakeDam(null, 8f, true, true);
+        Assert.False(player.IsLive);
     }
 
     [Fact]

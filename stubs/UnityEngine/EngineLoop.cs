@@ -322,7 +322,7 @@ namespace UnityEngine
         /// <summary>Stand-in only: a blank prefab (an asset outside the scene) carrying the given components, its references filled as LoadScene fills them.</summary>
         public static GameObject Prefab(string name, params Type[] components) { return SceneBuilder.BlankPrefab(name, components); }
 
-        /// <summary>Forgets every object, coroutine and pending call, and resets the clock (for a fresh run in one process).</summary>
+        /// <summary>Forgets every object, loaded asset, coroutine and pending call, and resets the clock (for a fresh run in one process).</summary>
         public static void Reset()
         {
             foreach (var go in objects.Where(g => g.transform.parent == null).ToArray()) DestroyTree(go);
@@ -330,6 +330,7 @@ namespace UnityEngine
             QuitRequested = false;
             Time.Reset();
             Input.Reset();
+            Resources.ForgetLoaded();
         }
     }
 }

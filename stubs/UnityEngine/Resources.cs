@@ -101,6 +101,8 @@ namespace UnityEngine
                 .Where(o => o != null).ToArray();
         }
 
+        internal static void ForgetLoaded() { cache.Clear(); }
+
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
         public static void UnloadAsset(Object assetToUnload) { }
     }
