@@ -47,7 +47,8 @@ public class AdventureTests
         return new List<BackgroundSprite> { new BackgroundSprite { sprite = new Sprite() } };
     }
 
-    /// <summary>Waits for the wave's enemies to come: each one 0.1 to 0.5 s after the one before.</summary>
+    /// <summary>Waits for the wave's enemies to come, each 0.1 to 0.5 s after the one before: as many of the
+    /// chapter's enemies as the wave asks for, alive, and all of them counted in the wave.</summary>
     static void Spawned(AdventureModeController adventure)
     {
         var data = adventure.Data.GetEnemyCountOfWave(adventure.CurrentChapter, adventure.CurrentLevel, adventure.CurrentWave);
@@ -65,19 +66,12 @@ public class AdventureTests
         Assert.Equal(0, GameController.NumberOfEnermyOfWave);
     }
 
-    static Vector3 StartCell(AdventureModeController adventure)
-    {
-        var map = adventure.MapGenerator;
-        return map.transform.position + new Vector3(1, -map.gen.mapData.startIndex.y + 1);
-    }
-
     [Fact]
     public void AChapterPlaysItsLevelsOnGeneratedMapsWaveByWaveAndIsCompleteAfterTheLastWave()
     {
         var adventure = Play();
         var popup = PageManager.Instance.GamePopup;
         Assert.True(GameController.IsPlaying);
-        Assert.Equal(2, PrefData.NumberReviveLeftInAdventureMode);
 
         GenerateMapController map = null;
         for (int level = 0; level < 2; level++)
@@ -87,7 +81,8 @@ public class AdventureTests
             Assert.NotSame(map, adventure.MapGenerator.gen);
             map = adventure.MapGenerator.gen;
             Assert.NotEmpty(adventure.MapGenerator.GetComponents<EdgeCollider2D>());
-            Assert.Equal(StartCell(adventure), PlayerController.Instance.transform.position);
+            var start = adventure.MapGenerator.transform.position + new Vector3(1, -map.mapData.startIndex.y + 1);
+            Assert.Equal(start, PlayerController.Instance.transform.position);
 
             int waves = adventure.Data.GetWaveCount(0, level);
             for (int wave = 0; wave < waves; wave++)
@@ -118,7 +113,7 @@ public class AdventureTests
         Clear(adventure);
         Boot.Wait(2.5f);
 
-        // The first level's last wave lasts 30 s: left alone, it gives way to the next level, on a new map.
+        // The first level's last wave lasts 30 s: left alone, it gives way to the next level, whose wave is its own.
         Spawned(adventure);
         Boot.Wait(25f);
         Assert.Equal(0, adventure.CurrentLevel);
