@@ -86,26 +86,7 @@ public class DefenseModeController : MonoBehaviour
         {
             var infor = wave.Enemies[i];
             var spawn = i % 2 == 0 ? LeftSpawn : RightSpawn;
-            var enemy = (wave.IsBossWave
-                ? EnemyManager.Instance.SpawnBoss((int)infor.Type)
-                : EnemyManager.Instance.SpawnEnemy((int)infor.Type)).GetComponent<Enemy>();
-            enemy.transform.position = spawn.transform.position + infor.Position;
-            enemy.transform.SetParent(EnemyManager.Instance.transform);
-            enemy.UpdateFacing();
-            EnemiesInWave.Add(enemy);
-
-            var hit = Physics2D.Raycast(enemy.transform.position + Vector3.up * 2, Vector2.down, 10, GroundCheck);
-            if (hit.collider != null)
-            {
-                EffectManager.Instance.SpawnAppearEffectEnemy(infor.Type, hit.point);
-            }
-
-            if (wave.IsBossWave)
-            {
-                enemy.GetComponent<BossController>().StartBoss(3.3f, 2f);
-            }
-
-            SoundController.PlaySoundEffect(SoundController.Instance.EnemyAppear);
+            EnemiesInWave.Add(GameController.SpawnWaveEnemy(wave, infor, spawn.transform.position, GroundCheck));
             yield return new WaitForSeconds(Random.Range(0.1f, 0.5f));
         }
     }

@@ -236,27 +236,37 @@ public class GameController : MonoBehaviour
         NumberOfEnermyOfWave += wave.Enemies.Count;
         foreach (var infor in wave.Enemies)
         {
-            var enemy = (wave.IsBossWave
-                ? EnemyManager.Instance.SpawnBoss((int)infor.Type)
-                : EnemyManager.Instance.SpawnEnemy((int)infor.Type)).GetComponent<Enemy>();
-            enemy.transform.position = _endlessArena.position + infor.Position;
-            enemy.transform.SetParent(EnemyManager.Instance.transform);
-            enemy.UpdateFacing();
-
-            var hit = Physics2D.Raycast(enemy.transform.position + Vector3.up * 2, Vector2.down, 10, _groundCheck);
-            if (hit.collider != null)
-            {
-                EffectManager.Instance.SpawnAppearEffectEnemy(infor.Type, hit.point);
-            }
-
-            if (wave.IsBossWave)
-            {
-                enemy.GetComponent<BossController>().StartBoss(3.3f, 2f);
-            }
-
-            SoundController.PlaySoundEffect(SoundController.Instance.EnemyAppear);
+            SpawnWaveEnemy(wave, infor, _endlessArena.position, _groundCheck);
             yield return new WaitForSeconds(UnityEngine.Random.Range(0.1f, 0.5f));
         }
+    }
+
+    /// <summary>
+    /// One enemy of a wave: spawned at origin plus its offset, among EnemyManager's enemies, with its
+    /// appear effect where it stands on the ground; a boss wave's enemy starts its boss entrance.
+    /// </summary>
+    public static Enemy SpawnWaveEnemy(SceneInfor.Wave wave, SceneInfor.EnemyInfor infor, Vector3 origin, LayerMask ground)
+    {
+        var enemy = (wave.IsBossWave
+            ? EnemyManager.Instance.SpawnBoss((int)infor.Type)
+            : EnemyManager.Instance.SpawnEnemy((int)infor.Type)).GetComponent<Enemy>();
+        enemy.transform.position = origin + infor.Position;
+        enemy.transform.SetParent(EnemyManager.Instance.transform);
+        enemy.UpdateFacing();
+
+        var hit = Physics2D.Raycast(enemy.transform.position + Vector3.up * 2, Vector2.down, 10, ground);
+        if (hit.collider != null)
+        {
+            EffectManager.Instance.SpawnAppearEffectEnemy(infor.Type, hit.point);
+        }
+
+        if (wave.IsBossWave)
+        {
+            enemy.GetComponent<BossController>().StartBoss(3.3f, 2f);
+        }
+
+        SoundController.PlaySoundEffect(SoundController.Instance.EnemyAppear);
+        return enemy;
     }
 
     /// <summary>
