@@ -38,11 +38,11 @@ public class EnemyTests
         return prefab;
     }
 
-    /// <summary>Gives the skeleton an animation of the given length, with one event key.</summary>
-    static void Animation(SkeletonAnimation skeleton, string name, float duration, string evt = null, float at = 0f)
+    /// <summary>Gives the skeleton an animation of the given length, with its event keys.</summary>
+    static void Animation(SkeletonAnimation skeleton, string name, float duration, params (string name, float at)[] events)
     {
         var info = new SkeletonDataAsset.AnimationInfo { name = name, duration = duration };
-        if (evt != null) info.events.Add(new SkeletonDataAsset.EventInfo { name = evt, time = at });
+        foreach (var e in events) info.events.Add(new SkeletonDataAsset.EventInfo { name = e.name, time = e.at });
         skeleton.skeletonDataAsset.animations.Add(info);
     }
 
@@ -119,18 +119,17 @@ public class EnemyTests
         events.SpineAni = enemy.Ani.Ani;
         events.E2Controller = enemy;
         events.EndAttack = "EndAttack";
-        Animation(enemy.Ani.Ani, "Attack_01", 0.8f, "EndAttack", 0.4f);
+        Animation(enemy.Ani.Ani, "Attack_01", 0.8f, ("EndAttack", 0.4f));
         return prefab;
     }
 
-    /// <summary>Enemy10, the plain swordsman: any event of its skeleton turns its hit box on.</summary>
+    /// <summary>Enemy10, the plain swordsman (it strikes from the ground, which no cast finds here): its blade's hit box.</summary>
     static GameObject Swordsman()
     {
         var prefab = Prefab("Enemy10", typeof(Enemy10Controller), typeof(EnemyMove));
         var enemy = prefab.GetComponent<Enemy10Controller>();
         enemy.EType = EnemyType.Enemy10;
         HitBox<Enemy10AttackTrigger>(enemy.TriggerAttack1).Controller = enemy;
-        Animation(enemy.Ani.Ani, "Attack_01", 0.6f, "Hit", 0.3f);
         return prefab;
     }
 
@@ -263,8 +262,7 @@ public class EnemyTests
         boss.HandAttackPrefab = EngineLoop.Prefab("Hand", typeof(Boss2Hand));
         boss.MissleAttackPrefab = EngineLoop.Prefab("Missle", typeof(Boss2Missle));
         HitBox<EnemyAttackTrigger>(boss.TriggerDam).Controller = boss;
-        Animation(boss.Ani, "MissileAttack", 1f, "MissleLeft", 0.3f);
-        boss.Ani.skeletonDataAsset.animations[0].events.Add(new SkeletonDataAsset.EventInfo { name = "MissleRight", time = 0.6f });
+        Animation(boss.Ani, "MissileAttack", 1f, ("MissleLeft", 0.3f), ("MissleRight", 0.6f));
         return prefab;
     }
 
@@ -282,8 +280,8 @@ public class EnemyTests
         stamp.Controller = boss;
         stamp.TriggerIndex = 2;
         var skeleton = prefab.GetComponent<MiniBossAnimation>().Ani;
-        Animation(skeleton, "Attack_01", 1f, "Attack1", 0.5f);
-        Animation(skeleton, "Attack_03", 1f, "Attack3", 0.5f);
+        Animation(skeleton, "Attack_01", 1f, ("Attack1", 0.5f));
+        Animation(skeleton, "Attack_03", 1f, ("Attack3", 0.5f));
         return prefab;
     }
 
@@ -363,6 +361,7 @@ public class EnemyTests
         Assert.Empty(Boot.Errors);
     }
 
+    /// <summary>It wanders between the player and the gate on its side; the blank scene's gates stand at the origin.</summary>
     [Fact]
     public void AFlyingEnemyFliesAtThePlayerFacingTheWayItGoes()
     {
@@ -370,13 +369,15 @@ public class EnemyTests
         var prefab = Prefab("Enemy4", typeof(Enemy4Controller), typeof(EnemyFly));
         var flyer = prefab.GetComponent<Enemy4Controller>();
         flyer.EType = EnemyType.Enemy4;
-        Object.DestroyImmediate(flyer.Move.gameObject);
+        Object.DestroyImmediate(flyer.Move.gameObject);   // a flyer has no walking motor; the blank scene gave its Move field one
         var enemy = Spawn<Enemy4Controller>(EnemyType.Enemy4, prefab, 8f);
 
         Boot.Wait(1f);
         Assert.InRange(enemy.transform.position.x, 4.7f, 5.3f);
         Assert.True(enemy.MoveFly.IsFacingLeft);
         Assert.Equal(-1f, enemy.transform.localScale.x);
+        Boot.Wait(2f);
+        Assert.InRange(enemy.transform.position.x, -1f, 0f);
     }
 
     [Fact]
