@@ -90,6 +90,7 @@ public static partial class MainScene
 
         var player = Find<PlayerController>(roots);
         player.tag = "P";
+        Find<ProCamera2D>(roots).AddCameraTarget(player.transform);   // the camera follows the player
         player.GroundMask = 1 << LayerMask.NameToLayer("Ground");
         var heroes = new PlayerAttackBase[Heroes.Length];
         for (int i = 0; i < Heroes.Length; i++)
