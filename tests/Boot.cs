@@ -32,6 +32,7 @@ public static class Boot
         savedPrefs?.Invoke(path);
         PlayerPrefs.FilePath = path;
         Errors.Clear();
+        Random.InitState(1);
         MainScene.Load();
         EngineLoop.Step(1);
     }

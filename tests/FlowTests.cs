@@ -1,3 +1,4 @@
+using Com.LuisPedroFonseca.ProCamera2D;
 // Game flow and modes (issue 5): a story level from the level select to its result, endless and defense runs,
 // the souls and experience enemies drop, the hit counter, and the revive at a checkpoint. No physics runs: where
 // the game waits on a trigger or a collision, the test sends the message as Unity would.
@@ -29,6 +30,8 @@ public class FlowTests
         while (EnemyManager.Instance.Enemies.Count < (int)EnemyType.Enemy10) EnemyManager.Instance.Enemies.Add(null);
         EnemyManager.Instance.Enemies.Add(enemy.transform);
         if (Player.GetComponent<Collider2D>() == null) Player.gameObject.AddComponent<BoxCollider2D>();
+        // The blank maps' arenas stand where the player starts: the tests say when he walks in.
+        ProCamera2D.Instance.CameraTargets.Clear();
     }
 
     static void Tap(string button, float seconds = 1f)
