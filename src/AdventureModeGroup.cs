@@ -21,26 +21,6 @@ public class AdventureModeGroup : MonoBehaviour
         UpdateChapterInfor();
     }
 
-    public void ButtonNextChapterClick()
-    {
-        CurChapter++;
-        if (CurChapter >= Data.GetChapterCount())
-        {
-            CurChapter = 0;
-        }
-        UpdateChapterInfor();
-    }
-
-    public void ButtonBackChapterClick()
-    {
-        CurChapter--;
-        if (CurChapter < 0)
-        {
-            CurChapter = Data.GetChapterCount() - 1;
-        }
-        UpdateChapterInfor();
-    }
-
     public void ButtonPlayClick()
     {
         BlackLoading.Instance.Loading(OnButtonAdventureClick);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Com.LuisPedroFonseca.ProCamera2D;
 using Random = UnityEngine.Random;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Arena trigger that locks the camera to its boundaries on entry, spawns its waves in order, then

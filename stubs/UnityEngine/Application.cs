@@ -11,14 +11,11 @@ namespace UnityEngine
 
         public static event LogCallback logMessageReceived;
         public static bool isEditor { get { return true; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return false; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxEditor; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
         public static string version { get; set; } = "1.0";
         public static string identifier { get; set; } = "com.game.app";
         public static int targetFrameRate { get; set; } = -1;
-        public static string persistentDataPath { get { return System.AppContext.BaseDirectory; } }
 
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
         public static void Quit() { EngineLoop.QuitRequested = true; }

@@ -214,7 +214,6 @@ namespace UnityEngine
                     case WaitForSeconds w: co.waitLeft = w.seconds; co.waitingOn = w; return;
                     case WaitForEndOfFrame e: co.waitingOn = e; return;
                     case Coroutine other: co.waitingOn = other; return;
-                    case AsyncOperation op: co.waitingOn = op; return;
                     case CustomYieldInstruction custom: co.stack.Push(custom); return;
                     case IEnumerator nested: co.stack.Push(nested); continue;
                     default: return;   // null and anything else: the next frame
@@ -238,7 +237,6 @@ namespace UnityEngine
                         if (co.waitLeft > 1e-5f) continue;
                         break;
                     case Coroutine other when !other.done: continue;
-                    case AsyncOperation op when !op.isDone: continue;
                 }
                 Advance(co);
             }

@@ -20,7 +20,6 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -75,7 +74,6 @@ namespace UnityEngine
         }
 
         public static bool GetButtonDown(string buttonName) { foreach (var k in ButtonKeys(buttonName)) if (GetKeyDown(k)) return true; return false; }
-        public static bool GetButton(string buttonName) { foreach (var k in ButtonKeys(buttonName)) if (GetKey(k)) return true; return false; }
         public static bool GetButtonUp(string buttonName) { foreach (var k in ButtonKeys(buttonName)) if (GetKeyUp(k)) return true; return false; }
 
         public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }

@@ -103,7 +103,5 @@ namespace UnityEngine
 
         internal static void ForgetLoaded() { cache.Clear(); }
 
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 }
