@@ -105,6 +105,8 @@ public static partial class MainScene
             heroes[i] = (PlayerAttackBase)hero.GetComponent(Heroes[i]);
         }
         Set(player, "_heroes", heroes);
+        Child(((Player4Attack)heroes[3]).Trail, "Trail", typeof(TrailRenderer));
+        ((Player5Attack)heroes[4]).Player5Ulti = Prefab<PlayerCicleCastCheck>();
         // The combo hints over the fight: one row for each combo, in RecommendCombo's order.
         foreach (var name in new[] { "XXX", "DX", "XXH", "XXD", "XH" }) Child(Find<RecommendCombo>(roots).transform, name, typeof(ShowComboSelected));
         Find<SoundController>(roots).BackGroundMap = new[] { new SoundController.Sound() };
