@@ -26,7 +26,7 @@ public static class Boot
     public static void Start(System.Action<string> savedPrefs = null)
     {
         EngineLoop.Reset();
-        ForgetStaticListeners();
+        ResetStatics();
         string path = Path.Combine(Path.GetTempPath(), "game-tests-prefs-" + System.Environment.ProcessId + ".json");
         File.Delete(path);
         savedPrefs?.Invoke(path);
@@ -51,7 +51,7 @@ public static class Boot
     /// As a new process: the game's static fields go back to the values they had before the first run (plain
     /// values, nulls, and collections that started empty are emptied again).
     /// </summary>
-    static void ForgetStaticListeners()
+    static void ResetStatics()
     {
         if (initialStatics == null)
         {

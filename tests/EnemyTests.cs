@@ -20,10 +20,6 @@ public class EnemyTests
         GameController.PlayMode = PlayMode.Story;
         GameController.Zone = 1;
         GameController.Level = 0;
-        // The statics a fresh start has, whatever an earlier run in this process left.
-        GameController.SoulsBooster = false;
-        PlayerController.LimitLeftPos = -1000f;
-        PlayerController.LimitRightPos = 1000f;
         GameController.Instance.StartGame(false);
         if (wave != null) MapManager.Instance.SceneInforObjs[0].SceneInfor.Waves.Add(wave);
         Boot.Wait(0.1f);
@@ -239,14 +235,7 @@ public class EnemyTests
         var prefab = Swordsman();
         Set(prefab.GetComponent<Enemy>(), "tier", 3);
         GameController.SoulsBooster = true;
-        try
-        {
-            Strike(Spawn<Enemy10Controller>(EnemyType.Enemy10, prefab, 3f), 1000f);
-        }
-        finally
-        {
-            GameController.SoulsBooster = false;
-        }
+        Strike(Spawn<Enemy10Controller>(EnemyType.Enemy10, prefab, 3f), 1000f);
         var drops = ItemManager.Instance.GetComponentsInChildren<Coin>();
         Assert.Equal(4, drops.Count(c => !(c is Exp)));
         Assert.Equal(5, drops.OfType<Exp>().Count());
