@@ -1,7 +1,11 @@
-// What the player does, as a device would: a number runs that many frames; a key's name (A, D, W, Space,
-// B, V, N, M, Escape...) presses that key for a frame; the name of a button's object taps it; "screen"
-// shows the active pages and the texts and buttons on them.
+// What the player does, as a device and Unity's event system would: a number runs that many frames; a key's name
+// (A, D, W, Space, B, V, N, M, Escape...) presses that key for a frame; the name of a button's object taps it, and
+// a toggle's name flips it; "name = value" moves a slider or types into an input field; "name#2" is the second
+// active control of that name, in the order "screen" lists them; "screen" shows the active pages and the texts and
+// controls on them. An exception in a control's handler is logged, and the game goes on.
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -26,24 +30,69 @@ public static class Host
             EngineLoop.Step(1);
             return "";
         }
-        if (Tap(line))
+        int equals = line.IndexOf('=');
+        bool done = equals > 0 ? Set(line.Substring(0, equals).Trim(), line.Substring(equals + 1).Trim()) : Tap(line);
+        if (done)
         {
             EngineLoop.Step(1);
             return "";
         }
-        return "no key or active button named '" + line + "'";
+        return equals > 0 ? "no active slider or input field named '" + line.Substring(0, equals).Trim() + "'" : "no key or active button or toggle named '" + line + "'";
     }
 
-    /// <summary>Taps the active, interactable button whose object has this name.</summary>
+    /// <summary>Taps the active, interactable button whose object has this name (a toggle flips).</summary>
     public static bool Tap(string name)
     {
-        var button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name.Equals(name, StringComparison.OrdinalIgnoreCase) && b.interactable);
-        if (button == null) return false;
-        button.onClick.Invoke();
+        var control = (Selectable)Find<Button>(name) ?? Find<Toggle>(name);
+        if (control == null) return false;
+        Handle(() =>
+        {
+            if (control is Button button) button.onClick.Invoke();
+            else ((Toggle)control).isOn = !((Toggle)control).isOn;
+        });
         return true;
     }
 
-    /// <summary>The screen as a player would see it: the active pages, then their texts and buttons.</summary>
+    /// <summary>Moves the named slider to a value, or types the text into the named input field.</summary>
+    public static bool Set(string name, string value)
+    {
+        var control = (Selectable)Find<Slider>(name) ?? Find<InputField>(name);
+        if (control == null || (control is Slider && !float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out _))) return false;
+        Handle(() =>
+        {
+            if (control is Slider slider) slider.value = float.Parse(value, CultureInfo.InvariantCulture);
+            else ((InputField)control).text = value;
+        });
+        return true;
+    }
+
+    /// <summary>Unity's event system logs an exception in a handler and goes on.</summary>
+    static void Handle(Action action)
+    {
+        try { action(); }
+        catch (Exception e) { Debug.LogException(e); }
+    }
+
+    /// <summary>The active, interactable controls of a kind, as "screen" lists them, with their names ("name#2" for
+    /// the second of a name).</summary>
+    static List<KeyValuePair<string, T>> Controls<T>() where T : Selectable
+    {
+        var controls = Object.FindObjectsOfType<T>().Where(c => c.interactable).ToList();
+        return controls.Select((c, i) =>
+        {
+            int count = controls.Count(o => o.name == c.name), nth = controls.Take(i + 1).Count(o => o.name == c.name);
+            return new KeyValuePair<string, T>(count > 1 ? c.name + "#" + nth : c.name, c);
+        }).ToList();
+    }
+
+    static T Find<T>(string name) where T : Selectable
+    {
+        var controls = Controls<T>();
+        return controls.FirstOrDefault(c => c.Key.Equals(name, StringComparison.OrdinalIgnoreCase)).Value
+            ?? controls.FirstOrDefault(c => c.Value.name.Equals(name, StringComparison.OrdinalIgnoreCase)).Value;
+    }
+
+    /// <summary>The screen as a player would see it: the active pages, then their texts and controls.</summary>
     public static string Screen()
     {
         var sb = new StringBuilder();
@@ -52,7 +101,10 @@ public static class Host
             .Concat(Object.FindObjectsOfType<TMPro.TMP_Text>().Select(t => t.text))
             .Where(t => !string.IsNullOrEmpty(t));
         sb.AppendLine("texts: " + string.Join(" | ", texts));
-        sb.Append("buttons: " + string.Join(", ", Object.FindObjectsOfType<Button>().Where(b => b.interactable).Select(b => b.name)));
+        sb.AppendLine("buttons: " + string.Join(", ", Controls<Button>().Select(c => c.Key)));
+        sb.AppendLine("toggles: " + string.Join(", ", Controls<Toggle>().Select(c => c.Key + (c.Value.isOn ? " (on)" : " (off)"))));
+        sb.AppendLine("sliders: " + string.Join(", ", Controls<Slider>().Select(c => c.Key + " = " + c.Value.value.ToString(CultureInfo.InvariantCulture))));
+        sb.Append("inputs: " + string.Join(", ", Controls<InputField>().Select(c => c.Key + " = '" + c.Value.text + "'")));
         return sb.ToString();
     }
 }

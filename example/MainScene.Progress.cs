@@ -29,6 +29,9 @@ public static partial class MainScene
         var quests = pages.DailyQuestPage;
         var row = Child(quests.transform, "Center/Group/DailyQuest", typeof(DailyQuestItem));
         row.GetComponent<DailyQuestItem>().CountDown = null;   // the row adds its own in Start
+        // The claim button is the reward button's backing; the page's clones of the row carry its click entry.
+        var claim = row.GetComponent<DailyQuestItem>().BgRewardButton.gameObject.AddComponent<Button>();
+        claim.onClick.AddPersistentListener(row.GetComponent<DailyQuestItem>().ButtonClaimClick);
         var questReward = Child(quests.transform, "PopupRewardailymision", typeof(PopupRewardailymision));
         RewardTemplate(questReward.GetComponent<PopupRewardailymision>().prefab);
         for (int i = 0; i < 14; i++)

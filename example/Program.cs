@@ -1,5 +1,6 @@
 // The start: plays the host's part of Unity. It loads the game's one scene, then runs the frame loop on
-// what is typed, one command a line (see Host.Run), until the game quits or the input ends.
+// what is typed, one command a line (see Host.Run), until the game quits or the input ends; the end of the input
+// closes the window, which quits the game.
 using System;
 using UnityEngine;
 
@@ -15,5 +16,6 @@ public static class Program
             var output = Host.Run(line);
             if (output.Length > 0) Console.WriteLine(output);
         }
+        if (!EngineLoop.QuitRequested) Application.Quit();
     }
 }

@@ -25,6 +25,14 @@ public static class Boot
     /// <summary>Loads the scene for a new player (or with the given saved preferences) and runs its first frame.</summary>
     public static void Start(System.Action<string> savedPrefs = null)
     {
+        Fresh(savedPrefs);
+        MainScene.Load();
+        EngineLoop.Step(1);
+    }
+
+    /// <summary>A fresh engine and process with the given saved preferences, before the scene loads.</summary>
+    public static void Fresh(System.Action<string> savedPrefs = null)
+    {
         EngineLoop.Reset();
         ResetStatics();
         string path = Path.Combine(Path.GetTempPath(), "game-tests-prefs-" + System.Environment.ProcessId + ".json");
@@ -33,14 +41,12 @@ public static class Boot
         PlayerPrefs.FilePath = path;
         Errors.Clear();
         Random.InitState(1);
-        MainScene.Load();
-        EngineLoop.Step(1);
     }
 
-    /// <summary>Closes the game (which writes the preferences, unless told not to) and starts it again on them.</summary>
+    /// <summary>Quits the game (which writes the preferences, unless told not to) and starts it again on them.</summary>
     public static void Restart(bool save = true)
     {
-        if (save) PlayerPrefs.Save();
+        if (save) Application.Quit();
         string saved = File.Exists(PlayerPrefs.FilePath) ? File.ReadAllText(PlayerPrefs.FilePath) : "{}";
         Start(path => File.WriteAllText(path, saved));
     }

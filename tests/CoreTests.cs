@@ -190,4 +190,19 @@ public class CoreTests
         Input.PressKey(KeyCode.Escape);
         Boot.Wait(1f);
     }
+
+    [Fact]
+    public void ProgressEarnedInARunIsThereAtTheNextStartOnceTheTypedInputEnds()
+    {
+        Boot.Fresh(path => File.WriteAllText(path, "{\"FinishTutorial\": 1, \"PlayStoryTutorial\": 1, \"Day\": 0}"));
+        var input = System.Console.In;
+        System.Console.SetIn(new StringReader("btnPlayGame\n100\nbtnDailyLogin\nBtnClamp\n"));
+        try { Program.Main(); }
+        finally { System.Console.SetIn(input); }
+        int souls = PrefData.NumSoul;
+        Assert.True(souls > 0);
+
+        Boot.Restart(save: false);
+        Assert.Equal(souls, PrefData.NumSoul);
+    }
 }

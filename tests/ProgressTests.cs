@@ -359,6 +359,19 @@ public class ProgressTests
 
     /// <summary>A player who has played the tutorials and claimed today's login reward (with more saved preferences, as
     /// JSON members) launches the game and taps play: the zone page shows.</summary>
+    [Fact]
+    public void EachClonedQuestRowsClaimButtonClaimsItsOwnQuest()
+    {
+        Returning();
+        var page = PageManager.Instance.DailyQuestPage;
+        Assert.True(Host.Tap("btnMission"));
+        Boot.Wait(0.1f);
+        Complete(1);
+        page.Items[1].BgRewardButton.GetComponent<Button>().onClick.Invoke();
+        Assert.Equal((int)QuestState.Claimed, page.Items[1].Infor.State);
+        Assert.NotEqual((int)QuestState.Claimed, page.Items[0].Infor.State);
+    }
+
     static void Returning(string morePrefs = "")
     {
         Boot.Start(path => File.WriteAllText(path, "{\"FinishTutorial\": 1, \"PlayStoryTutorial\": 1, \"Day\": " + DateTime.Now.Day + morePrefs + "}"));

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Application: the program runs as in the editor's play mode, not on a phone; Quit ends the loop.
+// Stand-in for UnityEngine.Application: the program runs as in the editor's play mode, not on a phone; Quit writes the
+// saved preferences, as Unity does when the game quits, and ends the loop.
 namespace UnityEngine
 {
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
@@ -18,7 +19,11 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; } = -1;
 
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
-        public static void Quit() { EngineLoop.QuitRequested = true; }
+        public static void Quit()
+        {
+            EngineLoop.QuitRequested = true;
+            PlayerPrefs.Save();
+        }
 
         internal static void RaiseLog(string condition, string stackTrace, LogType type) { logMessageReceived?.Invoke(condition, stackTrace, type); }
     }
