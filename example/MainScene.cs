@@ -153,6 +153,8 @@ public static partial class MainScene
 
         SetUpMenus(roots);
         SetUpProgress(roots);
+        SetUpShopping(roots);
+        SetUpFight(roots);
     }
 
     /// <summary>The menu pages' scene content: title, zones, level select, hero choice, shop, packs (MainScene.Menus.cs).</summary>
@@ -160,6 +162,12 @@ public static partial class MainScene
 
     /// <summary>The progression pages' scene content: daily login, quests, events, wheel, achievements, titles (MainScene.Progress.cs).</summary>
     static partial void SetUpProgress(GameObject[] roots);
+
+    /// <summary>The shop's, upgrades' and packs' buttons and objects (MainScene.Shop.cs).</summary>
+    static partial void SetUpShopping(GameObject[] roots);
+
+    /// <summary>The fight's buttons, objects, prefabs and waves (MainScene.Fight.cs).</summary>
+    static partial void SetUpFight(GameObject[] roots);
 
     static T Find<T>(GameObject[] roots) where T : Component
     {
