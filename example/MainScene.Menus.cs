@@ -1,5 +1,5 @@
-// The menu pages' scene content: the zone page and its top bar, the level select, the hero choice, the fight's
-// popup, the shop, the upgrade page and the gift packs.
+// The menu pages' scene content: the title with its exit and more-games pages, the zone page and its top bar, the
+// settings, the level select, the hero choice, the fight's popup, the shop, the upgrade page and the gift packs.
 // Only what no type can tell: named children, the counts of blank art, which component a template or a
 // prefab carries, which object a reference points at, and the buttons' click entries of the scene.
 using System;
@@ -16,7 +16,14 @@ public static partial class MainScene
         // The heroes' portraits on the hero choice and the shop, by hero id.
         var icons = Find<GameData>(roots).PlayerSelectIcons;
         for (int i = 0; i < Heroes.Length; i++) icons.Add(new Sprite { name = "PlayerSelect" + (i + 1) });
+        SetUpTitle(pages.MainMenuPage);
         SetUpZonePage(pages.ZonePage);
+        SetUpSettings(pages.SettingPrefab.GetComponent<SettingPage>());
+        // Bloom is the main camera's effect; the account switch opens the login of the object tagged SwitchAccount.
+        Find<Camera>(roots).gameObject.AddComponent<UnityStandardAssets.ImageEffects.BloomOptimized>();
+        var account = Child(pages.transform, "Account");
+        account.tag = "SwitchAccount";
+        Child(account.transform, "SwitchAccount").SetActive(false);
         // The top bar's plus buttons open the soul and gem shops.
         var top = Find<TopMenu>(roots);
         foreach (var name in new[] { "_buttonSoul", "_buttonGem" })
@@ -30,8 +37,8 @@ public static partial class MainScene
         SetUpLevelSelect(pages.ZonePage, pages.ZonePage.LevelGroupObj);
         SetUpStartPage(pages.StartPage);
         SetUpGamePopup(pages.GamePopup, pages.ZonePage.LevelGroupObj);
-        // The wheels and the fight's popup carry their back key's event in the scene (their Awake adds none).
-        foreach (PageBase page in new PageBase[] { pages.SpinPage, pages.LuckySpin, pages.GamePopup })
+        // The title, the wheels and the fight's popup carry their back key's event in the scene (their Awake adds none).
+        foreach (PageBase page in new PageBase[] { pages.MainMenuPage, pages.SpinPage, pages.LuckySpin, pages.GamePopup })
         {
             var back = page.gameObject.AddComponent<BackButtonEvent>();
             back.BackEvent = new UnityEngine.Events.UnityEvent();
@@ -81,6 +88,53 @@ public static partial class MainScene
         Child(zone.transform, "BtnBack", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddListener(zone.ButtonBackClick);
         Child(zone.transform, "BtnShop", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddListener(() => zone.ButtonShopClick());
         zone.btnStartPack.onClick.AddListener(zone.OnClickPackGroup);
+        zone.BtnUpgrade.AddComponent<Image>();
+        zone.BtnUpgrade.AddComponent<Button>().onClick.AddPersistentListener(zone.ButtonUpgradeClick);
+        MenuButton(zone.transform, "BtnUpgradeTower", zone.ButtonUpgradeTower);
+        MenuButton(zone.transform, "BtnSetting", zone.ButtonSettingClick);
+        MenuButton(zone.transform, "BtnPack", zone.ButtonPackClick);
+        MenuButton(zone.transform, "BtnNoelOffer", zone.ButtonNoelOffterClick);
+        MenuButton(zone.transform, "BtnSpinNew", zone.ButtonSpinNewClick);
+        MenuButton(zone.transform, "BtnBox", zone.ButtonBoxClick);
+        MenuButton(zone.transform, "BtnChest", zone.ButtonChestClick);
+    }
+
+    /// <summary>The title's rate and second start buttons, the exit page its back key opens once the more-games
+    /// download was clicked, and the more-games page's prefab (the page destroys itself on closing).</summary>
+    static void SetUpTitle(MainMenuPage title)
+    {
+        MenuButton(title.transform, "BtnStart2", title.OnButtonStart2Click);
+        MenuButton(title.transform, "BtnRate", title.OnButtonRateClick);
+        var exit = (ExitPage)SceneField(title, "exitPage");
+        exit._isUseNormalBackground = false;   // the title shows no menu background
+        MenuButton(exit.transform, "BtnExit", exit.ButtonExit);
+        MenuButton(exit.transform, "BtnCancel", exit.ButtonCancel);
+        exit.gameObject.SetActive(false);
+        var moreGames = Prefab<MoreGamePage>();
+        var page = moreGames.GetComponent<MoreGamePage>();
+        PrefabPart(moreGames.transform, "BtnDownload", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(page.OnClickSwordmanDownloadButton);
+        PrefabPart(moreGames.transform, "BtnCloseMoreGames", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(page.Hide);
+        Set(title, "moreGamePrefab", moreGames);
+    }
+
+    /// <summary>The settings prefab: its buttons and the bloom toggle (the page's Start wires its sliders).</summary>
+    static void SetUpSettings(SettingPage settings)
+    {
+        var bloom = PrefabPart(settings.transform, "ToggleBloom", typeof(Toggle), typeof(Image)).GetComponent<Toggle>();
+        bloom.isOn = true;
+        bloom.onValueChanged.AddPersistentListener(settings.OnOffBloom);
+        var restore = (GameObject)SceneField(settings, "_buttonRestore");
+        restore.AddComponent<Image>();
+        restore.AddComponent<Button>().onClick.AddPersistentListener(settings.ButtonRestoreClick);
+        foreach (var click in new UnityEngine.Events.UnityAction[] { settings.ButtonCreditClick, settings.ButtonGiftCodeClick, settings.ButtonPolicy,
+                     settings.ButtonDiscord, settings.ButtonSaveClick, settings.ButtonLeaderboardClick, settings.ButtonAchivementClick, settings.OnButtonCloseClick })
+            PrefabPart(settings.transform, click.Method.Name, typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(click);
+    }
+
+    /// <summary>A button of the scene under parent, its click entry a method of a page.</summary>
+    static void MenuButton(Transform parent, string name, UnityEngine.Events.UnityAction click)
+    {
+        Child(parent, name, typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(click);
     }
 
     /// <summary>The story level select: ten gates on each zone's path, the zone arrows and the difficulty choice.</summary>
@@ -153,7 +207,8 @@ public static partial class MainScene
         Object.DestroyImmediate(start.ItemPrefab);
         var container = Child(start.transform, "ItemContainer");
         start.ItemContainer = container.transform;
-        start.ItemPrefab = Child(container.transform, "ItemGameItem", typeof(ItemGameItem));
+        start.ItemPrefab = Child(container.transform, "ItemGameItem", typeof(ItemGameItem), typeof(Button), typeof(Image));
+        start.ItemPrefab.GetComponent<Button>().onClick.AddPersistentListener(start.ItemPrefab.GetComponent<ItemGameItem>().OnClick);
 
         Child(start.BtnStart.transform, "Text", typeof(Text));
         start.BtnStart.onClick.AddListener(start.OnButtonStartClick);

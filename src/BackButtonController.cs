@@ -23,7 +23,7 @@ public class BackButtonController : MonoBehaviour
     public bool Spinging;
 
     /// <summary>
-    /// True while the more-games page shows.
+    /// True while the more-games page shows; the back key does nothing until it closes.
     /// </summary>
     public bool MoreGame;
 
@@ -56,7 +56,7 @@ public class BackButtonController : MonoBehaviour
 
     private void OnBack()
     {
-        if (Spinging)
+        if (Spinging || MoreGame)
             return;
 
         // A page destroyed without hiding leaves its event behind.

@@ -19,6 +19,8 @@ public class MainMenuPage : PageBase
     [SerializeField] private Sprite[] backgrounds;
     [SerializeField] private Button btnPlayGame;
     [SerializeField] private Button tapToPlay;
+    [SerializeField] private ExitPage exitPage;
+    [SerializeField] private GameObject moreGamePrefab;
     
     private Vector3 _curAcceleration;
     private Vector3 _oldAcceleration;
@@ -36,6 +38,8 @@ public class MainMenuPage : PageBase
 
     void Start()
     {
+        // The title first shows without Show, so its back key is registered here.
+        BackButtonController.AddBack(GetComponent<BackButtonEvent>());
         ShowAnimation();
     }
     
@@ -113,7 +117,20 @@ public class MainMenuPage : PageBase
         Application.OpenURL("https://play.google.com/store/apps/details?id=" + Application.identifier);
     }
 
+    /// <summary>
+    /// The back key shows the more-games page until its download has been clicked, and the exit
+    /// page after that. The more-games page destroys itself on Hide, so each showing is a new one.
+    /// </summary>
     public override void OnBackButtonClick()
     {
+        if (!PrefData.MoreGameClicked)
+        {
+            Instantiate(moreGamePrefab, transform);
+            BackButtonController.Instance.MoreGame = true;
+        }
+        else
+        {
+            exitPage.Show();
+        }
     }
 }

@@ -111,7 +111,7 @@ public class StartItem : MonoBehaviour
                 PrefData.CurrentPlayerID = Index;
                 StartPage.CurWeaponquipped = PrefData.CurrentPlayerID;
                 SingletonBind<GameData>.Instance.ReloadCurrentPlayer();
-                PageManager.Instance.StartPage.WeaponsUi[PrefData.CurrentPlayerID].UpdateState(1);
+                PageManager.Instance.StartPage.WeaponsUi[PrefData.CurrentPlayerID].UpdateState(0);
                 break;
             case 1:
                 PageManager.Instance.StartPage.WeaponsUi[SingletonBind<GameData>.Instance.CurrentPlayer.ID]
@@ -119,7 +119,7 @@ public class StartItem : MonoBehaviour
                 PrefData.CurrentPlayerID = Index;
                 StartPage.CurWeaponquipped = PrefData.CurrentPlayerID;
                 SingletonBind<GameData>.Instance.ReloadCurrentPlayer();
-                PageManager.Instance.StartPage.WeaponsUi[PrefData.CurrentPlayerID].UpdateState(1);
+                PageManager.Instance.StartPage.WeaponsUi[PrefData.CurrentPlayerID].UpdateState(0);
                 break;
 
             case 2:

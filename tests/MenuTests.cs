@@ -1,5 +1,5 @@
 // The menus (issue 8) as a player goes through them: the walk from the title to a fight, the shop, the gift
-// packs through billing, and the back key on the wheel and the popups.
+// packs through billing, and the back key on the title, the wheel and the popups.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -232,6 +232,29 @@ public class MenuTests
         Assert.Equal("20", levels.unlockRequire.text);
         Run("Gate", "30", "Gate", "50");
         Assert.False(PageManager.Instance.StartPage.gameObject.activeInHierarchy);
+        Assert.True(Boot.Errors.Count == 0, string.Join("\n", Boot.Errors));
+    }
+
+    [Fact]
+    public void TheBackKeyOnTheTitleOffersMoreGamesUntilItsDownloadIsClickedAndThenTheExitPage()
+    {
+        Start(false);
+        Run("Escape", "1");
+        var moreGames = Object.FindObjectOfType<MoreGamePage>();
+        Assert.True(moreGames != null);
+        Assert.True(BackButtonController.Instance.MoreGame);
+        Run("Escape", "1");
+        Assert.Single(Object.FindObjectsOfType<MoreGamePage>());
+        Run("BtnCloseMoreGames", "1");
+        Assert.True(moreGames == null);
+        Assert.False(BackButtonController.Instance.MoreGame);
+
+        PrefData.MoreGameClicked = true;   // as its download sets it (the stand-in has no internet)
+        Run("Escape", "1");
+        Assert.Null(Object.FindObjectOfType<MoreGamePage>());
+        Assert.True(Object.FindObjectOfType<ExitPage>() != null);
+        Run("BtnExit");
+        Assert.True(EngineLoop.QuitRequested);
         Assert.True(Boot.Errors.Count == 0, string.Join("\n", Boot.Errors));
     }
 
