@@ -1,6 +1,7 @@
 // The progression pages' part of the scene: daily login, daily quests, the event page and weekly missions,
-// the lucky wheel, achievements, the profile's titles and their reward popups. Only what no type can tell:
-// names, list counts of blank art, which component a template carries, which pages start hidden.
+// the lucky wheel, achievements, the profile (level rewards, avatar and border, name, titles) and their reward
+// popups. Only what no type can tell: names, list counts of blank art, which component a template carries, which
+// pages start hidden.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,10 +29,16 @@ public static partial class MainScene
         // enemy demos (ten enemies, then the four bosses) and their names, the refresh and back buttons.
         var quests = pages.DailyQuestPage;
         var row = Child(quests.transform, "Center/Group/DailyQuest", typeof(DailyQuestItem));
-        row.GetComponent<DailyQuestItem>().CountDown = null;   // the row adds its own in Start
-        // The claim button is the reward button's backing; the page's clones of the row carry its click entry.
-        var claim = row.GetComponent<DailyQuestItem>().BgRewardButton.gameObject.AddComponent<Button>();
-        claim.onClick.AddPersistentListener(row.GetComponent<DailyQuestItem>().ButtonClaimClick);
+        var quest = row.GetComponent<DailyQuestItem>();
+        quest.CountDown = null;   // the row adds its own in Start
+        // The claim button is the reward button's backing; the detail button shows the quest's enemy and the hide
+        // button closes it; the waiting group's unlock button plays a video. The page's clones of the row carry
+        // their click entries.
+        var claim = quest.BgRewardButton.gameObject.AddComponent<Button>();
+        claim.onClick.AddPersistentListener(quest.ButtonClaimClick);
+        WiredButton(row.transform, "BtnDetail", quest.ViewDetail);
+        WiredButton(row.transform, "BtnHideDetail", quest.HideDetail);
+        WiredButton(quest.WatingGroup.transform, "BtnUnlock", quest.ButtonUnlockClick);
         var questReward = Child(quests.transform, "PopupRewardailymision", typeof(PopupRewardailymision));
         RewardTemplate(questReward.GetComponent<PopupRewardailymision>().prefab);
         for (int i = 0; i < 14; i++)
@@ -68,12 +75,16 @@ public static partial class MainScene
         missions.itemPrefab = Prefab<QuestItem>();
         events.gameObject.SetActive(false);
 
-        // The wheels' free spin, claim and close buttons; the second wheel starts hidden like the first.
+        // The wheels' free, 50-gem and video spin, claim and close buttons, and the buy-gem popup's cancel; the
+        // second wheel starts hidden like the first.
         foreach (var wheel in new[] { pages.SpinPage, pages.LuckySpin })
         {
             wheel.ButtonSpin.onClick.AddListener(wheel.FreeSpinClick);
             wheel.ButtonClose.onClick.AddListener(wheel.ButtonBackClick);
             WiredButton(wheel.PanelReward.transform, "BtnClaim", wheel.ClampReward);
+            WiredButton(wheel.transform, "BtnGemSpin", wheel.UseGemSpin);
+            WiredButton(wheel.transform, "BtnSpinVideo", wheel.SpinVideo);
+            WiredButton(wheel.PopupBuyGem.transform, "BtnCancle", wheel.ButtonCancleClick);
         }
         pages.LuckySpin.gameObject.SetActive(false);
 
@@ -106,6 +117,58 @@ public static partial class MainScene
             Child(profile.AvatarChangePrefab.transform, tab, typeof(Button), typeof(Image));
         profile.transform.Find("Achievement2019Page").gameObject.SetActive(false);
         profile.transform.Find("TitlePage").gameObject.SetActive(false);
+        // The profile's avatar, name, augments and tutorial buttons (the tutorial starts hidden, its own button
+        // closes it), and the border rows' notice icons.
+        PrefabButton(profile.transform, "BtnAvatar", profile.OnClickAvatar);
+        PrefabButton(profile.transform, "BtnEditName", profile.OnClickChangeName);
+        PrefabButton(profile.transform, "BtnAugments", profile.BtnAugmentsClick);
+        PrefabButton(profile.transform, "BtnTutorial", profile.OnOpenTutorial);
+        var tutorial = profile.transform.Find("tutorial");
+        PrefabButton(tutorial, "BtnCloseTutorial", profile.OnCloseTutorial);
+        tutorial.gameObject.SetActive(false);
+        for (int i = 0; i < 5; i++) profile.iconNotifyBorder.Add(PrefabChild(profile.transform, "NotifyBorder" + i));
+
+        // The avatar page's border rows under its border panel (a row's sibling index is its border's index), sharing
+        // one selection frame, scan bar and lock warning; its close button.
+        var avatarPage = profile.AvatarChangePrefab.transform;
+        var shared = new Dictionary<string, object>
+        {
+            { "frame", PrefabChild(avatarPage, "SelectedFrame") },
+            { "scanProcessBar", PrefabChild(avatarPage, "ScanProcessBar", typeof(Image), typeof(Animator)).GetComponent<Image>() },
+            { "warning", PrefabChild(avatarPage, "LockWarning", typeof(ChangeAvatarWarning)).GetComponent<ChangeAvatarWarning>() },
+        };
+        avatarPage.Find("SelectedFrame").gameObject.SetActive(false);
+        avatarPage.Find("ScanProcessBar").gameObject.SetActive(false);
+        for (int i = 0; i < 5; i++)
+        {
+            var border = PrefabChild(avatarPage.Find("borderPanel"), "Border" + i, typeof(BorderItem)).GetComponent<BorderItem>();
+            border.transform.Find("OnClickBorder").name = "BtnBorder" + i;
+            foreach (var part in shared)
+            {
+                Object.DestroyImmediate(border.transform.Find(part.Key).gameObject);
+                Set(border, part.Key, part.Value);
+            }
+        }
+        PrefabButton(avatarPage, "BtnCloseAvatar", profile.AvatarChangePrefab.Close);
+
+        // The change-name dialog's input field shows what is typed in the text the dialog reads.
+        var rename = profile.ChangePlayerNamePrefab;
+        Set(rename.input, "m_TextComponent", rename.transform.Find("inputName").GetComponent<Text>());
+
+        // The level rewards: a row for each fifth level (the container clones the first), each with its claim
+        // button; the claim panel is the profile's placed one, holding the rewards shown, with its close button.
+        Object.DestroyImmediate(profile.ClaimPrefab.gameObject);
+        profile.ClaimPrefab = Prefab<ClaimRewardLevelProgression>().GetComponent<ClaimRewardLevelProgression>();
+        var rewards = PrefabChild(profile.transform, "LevelRewards", typeof(RewardPlayerProgressContainer)).GetComponent<RewardPlayerProgressContainer>();
+        Object.DestroyImmediate(rewards.claimPanelPrefab);
+        rewards.claimPanelPrefab = profile.claim.gameObject;
+        var display = rewards.transform.Find("rewardDisplayPrefab");
+        foreach (var part in new[] { "imgRewardDisplay1", "imgRewardDisplay2", "txtRewardDisplay1", "txtRewardDisplay2" })
+            rewards.transform.Find(part).SetParent(display, false);
+        display.SetParent(rewards.transform.Find("containerRewardDisplayOnPanel"), false);
+        rewards.transform.Find("containerRewardDisplayOnPanel").SetParent(profile.claim.transform, false);
+        PrefabButton(profile.claim.transform, "BtnCloseClaim", profile.claim.Close);
+        profile.claim.gameObject.SetActive(false);
         foreach (var (field, holder) in new[] { ("progressionSlider", "ProgressionBar"), ("txtTitle", "TitleBg") })
         {
             var part = (Component)typeof(PlayerProfile).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(profile);
@@ -141,8 +204,14 @@ public static partial class MainScene
     static Button WiredButton(Transform parent, string name, UnityEngine.Events.UnityAction click, params Type[] more)
     {
         var button = Child(parent, name, new[] { typeof(Button), typeof(Image) }.Concat(more).ToArray()).GetComponent<Button>();
-        button.onClick.AddListener(click);
+        button.onClick.AddPersistentListener(click);
         return button;
+    }
+
+    /// <summary>A button of a prefab whose click entry is the given method of the prefab.</summary>
+    static void PrefabButton(Transform parent, string name, UnityEngine.Events.UnityAction click)
+    {
+        PrefabChild(parent, name, typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(click);
     }
 
     /// <summary>A reward popup's entry template: an icon, then the count text as its second child.</summary>

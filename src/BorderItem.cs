@@ -38,6 +38,9 @@ public class BorderItem : MonoBehaviour
     {
         OnClickBorder.onClick.AddListener(OnSelect);
         EventDispatcher.AddListener(EventKey.OnUnLockBorder, DisableLockFrameBorder);
+        // A border owned before this row existed shows unlocked too.
+        if (SingletonBind<GameData>.Instance.HasBorderAvatar(transform.GetSiblingIndex()))
+            DisableLockFrameBorder(transform.GetSiblingIndex());
         StateBorder();
     }
 
@@ -150,6 +153,10 @@ public class BorderItem : MonoBehaviour
 
     private void DisableLockFrameBorder(object param)
     {
+        if ((int)param != transform.GetSiblingIndex())
+            return;
+        imgBlockFrame.gameObject.SetActive(false);
+        StateBorder();
     }
 
     private void SetAlpha(float alpha)

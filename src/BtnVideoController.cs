@@ -82,6 +82,7 @@ public class BtnVideoController : MonoBehaviour
     }
     void WatchVideoClick()
     {
+        Global.Instance.ShowRewardedVideo(VideoComplete);
     }
     void RewardWatchVideo(int processing)
     {

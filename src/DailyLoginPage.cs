@@ -141,6 +141,7 @@ public class DailyLoginPage : PageBase
 
         BtnVideo.onClick.AddListener(() =>
         {
+            Global.Instance.ShowRewardedVideo(VideoComplete);
         });
 
         openTime++;

@@ -202,6 +202,7 @@ public class DailyQuestItem : MonoBehaviour
     }
     public void ButtonUnlockClick()
     {
+        Global.Instance.ShowRewardedVideo(VideoComplete);
     }
 
     /// <summary>

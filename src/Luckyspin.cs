@@ -21,6 +21,7 @@ public class Luckyspin : PageBase
     Vector3 vt_angle;
     float delta_angle, angle_default;
     private int IndexItemSpin;
+    private int MemoryID;
     private CanvasGroup canvas;
 
     public bool isSpin;
@@ -162,9 +163,8 @@ public class Luckyspin : PageBase
         PanelReward.SetActive(true);
         if (LuckyData.SpinDatas[IndexItemSpin].Type == TypeItemSpin.RandomMemory)
         {
-            // Gives 0 to 6. Only the icon is random, and CheckItemSpinDone grants nothing for this
-            // type.
-            int MemoryID = Random.Range(0, 7);
+            // Gives 0 to 6: the hero whose memory is shown and granted in CheckItemSpinDone.
+            MemoryID = Random.Range(0, 7);
             TxtValueReward.text = LuckyData.SpinDatas[IndexItemSpin].Value.ToString();
             IconItem.sprite = GameResources.Instance.PlayerDatas.GetSpriteMemory(MemoryID);
         }
@@ -238,6 +238,7 @@ public class Luckyspin : PageBase
                 EventDispatcher.Dispatch(EventKey.CollectItemSpin, LuckyData.SpinDatas[id].Value);
                 break;
             case TypeItemSpin.RandomMemory:
+                PrefData.UpdateMemory(MemoryID, LuckyData.SpinDatas[id].Value);
                 break;
             default:
                 break;
@@ -278,7 +279,7 @@ public class Luckyspin : PageBase
 
     public void SpinVideo()
     {
-
+        Global.Instance.ShowRewardedVideo(VideoComplete);
     }
 
     void VideoComplete(bool result)

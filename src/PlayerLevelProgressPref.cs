@@ -16,7 +16,7 @@ public class PlayerLevelProgressPref
 {
     public string PlayerName;
     public PlayerRewardProgress[] RewardLevels;
-    private int currentLv;
+    [SerializeField] private int currentLv;
     public int CurrentLv
     {
         get

@@ -48,10 +48,11 @@ public class TVRewardOB : TVRNGOB
     }
 
     /// <summary>
-    /// Overrides the slot-machine tap with a no-op.
+    /// Overrides the slot-machine tap: a rewarded video grants the reward shown.
     /// </summary>
     protected override IEnumerator OnTap()
     {
+        Global.Instance.ShowRewardedVideo(OnWatchVideoComplete);
         yield return null;
     }
 

@@ -357,8 +357,6 @@ public class ProgressTests
         NoErrors();
     }
 
-    /// <summary>A player who has played the tutorials and claimed today's login reward (with more saved preferences, as
-    /// JSON members) launches the game and taps play: the zone page shows.</summary>
     [Fact]
     public void EachClonedQuestRowsClaimButtonClaimsItsOwnQuest()
     {
@@ -372,6 +370,85 @@ public class ProgressTests
         Assert.NotEqual((int)QuestState.Claimed, page.Items[0].Infor.State);
     }
 
+    [Fact]
+    public void TheDailyLoginsVideoButtonGrantsTheDaysRewardTwiceOver()
+    {
+        Returning();
+        var days = PageManager.Instance.DailyLoginPage.DailyDatas.ListDailyDays;
+        PlayerPrefs.SetInt("Day", DateTime.Now.AddDays(1).Day);
+        Assert.True(Host.Tap("btnDailyLogin"));
+        int soul = PrefData.NumSoul;
+        Assert.True(Host.Tap("BtnVideo"));
+        Assert.Equal(soul + 2 * days[0].Number, PrefData.NumSoul);
+        Assert.False(Host.Tap("BtnVideo"));
+        NoErrors();
+    }
+
+    [Fact]
+    public void TheWheelsMemorySlotGrantsTheMemoryShown()
+    {
+        Returning();
+        var wheel = PageManager.Instance.SpinPage;
+        Assert.True(Host.Tap("btnSpin"));
+        Boot.Wait(1f);
+        var before = Enumerable.Range(0, 7).Select(PrefData.GetMemory).ToArray();
+        UnityEngine.Random.InitState(15);   // a run whose spin stops on the memory slot
+        Assert.True(Host.Tap("ButtonSpin"));
+        Boot.Wait(8f);
+        var slot = wheel.LuckyData.SpinDatas[7];
+        Assert.Equal((TypeItemSpin.RandomMemory, slot.Value.ToString()), (slot.Type, wheel.TxtValueReward.text));
+        Assert.True(Host.Tap("BtnClaim"));
+        Assert.Equal(new[] { slot.Value }, Enumerable.Range(0, 7).Select(i => PrefData.GetMemory(i) - before[i]).Where(g => g != 0));
+        NoErrors();
+    }
+
+    [Fact]
+    public void ThePlayersLevelStaysOverARestart()
+    {
+        Returning();
+        GameData.Instance.AddPlayerExpLvProgress(125);   // the exp of levels 1 and 2
+        Assert.True(Host.Tap("btnAvatarProfile"));
+        Boot.Wait(1f);
+        Assert.Equal(2, GameData.Instance.GetCurrentLevel());
+        Boot.Restart();
+        Assert.Equal(2, GameData.Instance.GetCurrentLevel());
+        NoErrors();
+    }
+
+    [Fact]
+    public void ALevelsBorderRewardUnlocksItsRowOnTheAvatarPageAlsoAfterARestart()
+    {
+        Returning();
+        GameData.Instance.AddPlayerExpLvProgress(9625);   // the exp of levels 1 to 10
+        Assert.True(Host.Tap("btnAvatarProfile"));
+        Boot.Wait(1f);
+        Assert.True(Host.Tap("BtnAvatar"));
+        Boot.Wait(0.1f);
+        Assert.True(Host.Tap("borderTab"));
+        int soul = PrefData.NumSoul;
+        Assert.True(Host.Tap("btnClaim#2"));   // level 10: border 1 and 2000 souls
+        Assert.Equal(soul + 2000, PrefData.NumSoul);
+        Assert.False(Host.Tap("btnClaim#2"));
+        Assert.True(Host.Tap("BtnBorder1"));
+        Assert.False(Host.Tap("Ok"));   // no lock warning
+        Assert.Equal(1, GameData.Instance.GetCurrentBorder());
+
+        Boot.Restart();
+        Assert.True(Host.Tap("btnPlayGame"));
+        Boot.Wait(2f);
+        Assert.True(Host.Tap("btnAvatarProfile"));
+        Boot.Wait(1f);
+        Assert.True(Host.Tap("BtnAvatar"));
+        Boot.Wait(0.1f);
+        Assert.True(Host.Tap("BtnBorder2"));
+        Assert.True(Host.Tap("Ok"));   // a border not owned stays locked
+        Assert.True(Host.Tap("BtnBorder1"));
+        Assert.False(Host.Tap("Ok"));
+        NoErrors();
+    }
+
+    /// <summary>A player who has played the tutorials and claimed today's login reward (with more saved preferences, as
+    /// JSON members) launches the game and taps play: the zone page shows.</summary>
     static void Returning(string morePrefs = "")
     {
         Boot.Start(path => File.WriteAllText(path, "{\"FinishTutorial\": 1, \"PlayStoryTutorial\": 1, \"Day\": " + DateTime.Now.Day + morePrefs + "}"));
