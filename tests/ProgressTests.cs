@@ -1,5 +1,5 @@
 // The progression jobs through the pages' own buttons and methods: daily login, daily quests, weekly missions
-// and the event page, the lucky wheel, achievements and titles.
+// and the event page, the lucky wheel, achievements and titles, the player's level and the profile's borders.
 using System;
 using System.IO;
 using System.Linq;
