@@ -180,7 +180,7 @@ public static partial class MainScene
     }
 
     /// <summary>A combo list: six combos (the base one, then dash, XXHX, XXD, hold-release, ultimate), a buy button each but
-    /// the base; in the scene or in a prefab.</summary>
+    /// the base, the buy panel's and the list's close buttons; hidden, in the scene or in a prefab.</summary>
     static void SetUpComboView(ViewComboControl view, bool inPrefab = false)
     {
         Func<Transform, string, Type[], GameObject> part = inPrefab ? (Func<Transform, string, Type[], GameObject>)PrefabPart : Child;
@@ -200,10 +200,18 @@ public static partial class MainScene
             if (i > 0)
             {
                 var buy = part(buys.transform, "BtnBuy" + i, new[] { typeof(Button), typeof(Image) });
-                if (!inPrefab) buy.GetComponent<Button>().onClick.AddListener(() => view.OnButtonBuy(buy.transform));
+                buy.GetComponent<Button>().onClick.AddPersistentListener<Transform>(view.OnButtonBuy, buy.transform);
             }
         }
         part(buys.transform, "TxtBuy", new[] { typeof(Text) });
+        // The buy panel (gems or memories) opens from a buy button; its close, and the list's close.
+        var buyPanel = (GameObject)SceneField(view, "buySkillPanel");
+        buyPanel.SetActive(false);
+        foreach (var field in new[] { "buyByGem", "buyByMemmory", "iconBuy", "iconBuyMemory", "txtCountGem", "txtCountMemory" })
+            ((Component)SceneField(view, field)).transform.SetParent(buyPanel.transform, false);
+        part(buyPanel.transform, "BtnCloseBuySkill", new[] { typeof(Button), typeof(Image) }).GetComponent<Button>().onClick.AddPersistentListener(view.ClosePanelBuySkill);
+        part(view.transform, "BtnCloseCombo", new[] { typeof(Button), typeof(Image) }).GetComponent<Button>().onClick.AddPersistentListener(view.ButtonCloseClick);
+        view.gameObject.SetActive(false);   // its page opens it for a hero
         Set(view, "_items", items);
         Set(view, "comboName", names);
         var icons = new Sprite[Heroes.Length];
@@ -211,8 +219,9 @@ public static partial class MainScene
         Set(view, "ultiIcons", icons);
     }
 
-    /// <summary>The upgrade prefab: a tab each for the heroes and the towers, the hero row and its marker, the level
-    /// bars (ten steps, five tiers of ten levels), the tower list and its level pips.</summary>
+    /// <summary>The upgrade prefab: a tab each for the heroes and the towers, the back button, the hero row and its marker,
+    /// the memory conversion, the level bars (ten steps, five tiers of ten levels), the tower list, its upgrade buttons and
+    /// level pips.</summary>
     static void SetUpUpgradePage(UpgradePage upgrade)
     {
         var heroes = upgrade.upgradePlayerPanel;
@@ -222,12 +231,26 @@ public static partial class MainScene
         {
             var tab = PrefabPart(upgrade.transform, "Tabs/Tab" + i, typeof(ShopTabButton), typeof(Button), typeof(Image)).GetComponent<ShopTabButton>();
             tab.TabIndex = i;
+            tab.GetComponent<Button>().onClick.AddPersistentListener<ShopTabButton>(upgrade.OnSelectTab, tab);
             upgrade.Tabs.Add(tab);
             upgrade.Contents.Add(contents[i]);
         }
+        var back = ((RectTransform)SceneField(upgrade, "_btnBack")).gameObject;
+        back.AddComponent<Image>();
+        back.AddComponent<Button>().onClick.AddPersistentListener(upgrade.ButtonBackClick);
         upgrade.ContainerItems = (RectTransform)PrefabPart(heroes.transform, "ContainerItems").transform;
-        PrefabPart(upgrade.ContainerItems, "Hero", typeof(UpgradeItem), typeof(Image), typeof(Button));
+        var hero = PrefabPart(upgrade.ContainerItems, "Hero", typeof(UpgradeItem), typeof(Image), typeof(Button));
+        hero.GetComponent<Button>().onClick.AddPersistentListener(hero.GetComponent<UpgradeItem>().OnClick);
         upgrade._selectTrans = (RectTransform)PrefabPart(upgrade.ContainerItems, "Select").transform;
+        // The memory card opens the conversion to souls: the count's arrows, convert and close.
+        ((Image)SceneField(heroes, "memmoryCard")).gameObject.AddComponent<Button>().onClick.AddPersistentListener(heroes.OnButtonMemmoryCard);
+        ShopButton(heroes.transform, "BtnViewCombo", heroes.OnButtonViewComboClick);
+        var convert = (GameObject)SceneField(heroes, "ConvertMemmory");
+        convert.SetActive(false);
+        ShopButton(convert.transform, "BtnArrowUp", heroes.OnButtonArrowUp);
+        ShopButton(convert.transform, "BtnArrowDown", heroes.OnButtonArrowDown);
+        ShopButton(convert.transform, "BtnConvert").onClick.AddPersistentListener<GameObject>(heroes.Convert, convert);
+        ShopButton(convert.transform, "BtnCloseConvert").onClick.AddPersistentListener<GameObject>(heroes.CloseConvert, convert);
 
         foreach (var bar in new[] { "HpSteps", "DamageSteps" })
             Set(heroes, bar == "HpSteps" ? "progressHPBar1" : "progressDamageBar1", Images(heroes.transform, bar, 10));
@@ -241,6 +264,10 @@ public static partial class MainScene
         SetUpComboView((ViewComboControl)SceneField(heroes, "_viewComboControl"), true);
 
         Replace(towers, "ItemPrefab", PrefabPart(towers.transform, "Items/Tower", typeof(UpgradeTowerItem), typeof(Image), typeof(Button)));
+        towers.ItemPrefab.GetComponent<Button>().onClick.AddPersistentListener(towers.ItemPrefab.GetComponent<UpgradeTowerItem>().OnClick);
+        towers.BtnUpgradeHp.onClick.AddPersistentListener(towers.ButtonUpgradeHpClick);
+        towers.BtnUpgradeDam.onClick.AddPersistentListener(towers.ButtonUpgradeDamClick);
+        towers.BtnUpgradeFirerate.onClick.AddPersistentListener(towers.ButtonUpgradeFirerateClick);
         Set(towers, "_selectTrans", (RectTransform)PrefabPart(towers.transform, "Items/Select").transform);
         foreach (var progress in new[] { towers.HpProgress, towers.DamProgress, towers.FirerateProgress })
             progress.Items.AddRange(Images(progress.transform, "Pips", 10));
@@ -254,7 +281,8 @@ public static partial class MainScene
         return images;
     }
 
-    /// <summary>The shop prefab: a tab and a content each, at the indexes the pages open (2 souls, 3 gems, 4 items).</summary>
+    /// <summary>The shop prefab: a tab and a content each, at the indexes the pages open (2 souls, 3 gems, 4 items), the back
+    /// button, and the rows' buy buttons (a tower row wires its own).</summary>
     static void SetUpShop(ShopPage shop)
     {
         var contents = new[]
@@ -269,9 +297,11 @@ public static partial class MainScene
         {
             var tab = PrefabPart(shop.transform, "Tabs/Tab" + i, typeof(ShopTabButton), typeof(Button), typeof(Image)).GetComponent<ShopTabButton>();
             tab.TabIndex = i;
+            tab.GetComponent<Button>().onClick.AddPersistentListener<ShopTabButton>(shop.OnSelectTab, tab);
             shop.Tabs.Add(tab);
             shop.Contents.Add(contents[i]);
         }
+        ShopButton(shop.transform, "BtnShopBack", shop.ButtonBackClick);
 
         // Heroes: a row template that the group moves into its container and clones once a hero.
         var heroes = contents[0].GetComponent<WeaponsGroup>();
@@ -280,7 +310,7 @@ public static partial class MainScene
         var hero = heroes.Template.transform;
         PrefabPart(hero, "Name", typeof(Text));
         PrefabPart(hero, "Icon", typeof(Image));
-        PrefabPart(hero, "BtnBuy", typeof(Button), typeof(Image));
+        PrefabPart(hero, "BtnBuy", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(heroes.Template.GetComponent<ShopWeaponItem>().ButtonBuyGemClick);
         PrefabPart(hero, "BtnBuy/Icon", typeof(Image));
         PrefabPart(hero, "BtnBuy/IconGem", typeof(Image));
         PrefabPart(hero, "BtnBuy/TxtPrice", typeof(Text));
@@ -305,17 +335,23 @@ public static partial class MainScene
 
         // Gems: a row each pack of the data.
         for (int i = 0; i < Resources.Load<ShopData>("Datas/ShopData").Gems.Count; i++)
-            PrefabPart(contents[3].transform, "Container/Row" + i, typeof(ShopGemItem), typeof(Button), typeof(Image)).GetComponent<ShopGemItem>().Index = i;
+        {
+            var gems = PrefabPart(contents[3].transform, "Container/Row" + i, typeof(ShopGemItem), typeof(Button), typeof(Image)).GetComponent<ShopGemItem>();
+            gems.Index = i;
+            gems.GetComponent<Button>().onClick.AddPersistentListener(gems.ButtonBuyClick2);
+        }
 
         // Items: the first child of the list is the row the group clones once an item.
         var items = contents[4].GetComponent<ItemGroup>();
         items.Container = (RectTransform)PrefabPart(items.transform, "Container", typeof(VerticalLayoutGroup)).transform;
         var row = PrefabPart(items.Container, "Row", typeof(ItemShopItem)).GetComponent<ItemShopItem>();
         Replace(row, "group", items);
+        row.m_btn.onClick.AddPersistentListener(row.ButtonClick);
     }
 
-    /// <summary>The gift packs: the pack page is a prefab that the zone page makes on first use; the special
-    /// pack panel and its packs show only when asked.</summary>
+    /// <summary>The gift packs: the pack page is a prefab that the zone page makes on first use, a content each group
+    /// of the pack data with a row each pack (its name, and its buy button showing the price), the confirm popup's yes
+    /// and no; the special pack panel and its packs show only when asked.</summary>
     static void SetUpPacks(PageManager pages)
     {
         Object.DestroyImmediate(pages.PackGroup.gameObject);
@@ -323,7 +359,27 @@ public static partial class MainScene
         var deal = pages.PackGroup.GetComponent<PackGroupDifferentSystemDeal>();
         var contents = (GameObject)SceneField(deal, "contents");
         Replace(deal, "horiz", contents.AddComponent<HorizontalLayoutGroup>());
-        for (int i = 0; i < 2; i++) pages.PackGroup.ContentPack.Add(PrefabPart(contents.transform, "Pack" + i));
+        var groups = Resources.Load<PackData>("Datas/PackData").PackDatas;
+        for (int g = 0; g < groups.Count; g++)
+        {
+            var content = PrefabPart(contents.transform, "Group" + g);
+            pages.PackGroup.ContentPack.Add(content);
+            for (int i = 0; i < groups[g].PackDataInfor.Count; i++)
+            {
+                var pack = PrefabPart(content.transform, "Pack" + i);
+                PrefabPart(pack.transform, "Name", typeof(Text)).GetComponent<Text>().text = groups[g].PackDataInfor[i].PackName;
+                var buy = PrefabPart(pack.transform, "Price/BtnBuyPack" + i, typeof(Button), typeof(Image), typeof(OnBtnBuyLoad)).GetComponent<OnBtnBuyLoad>();
+                PrefabPart(buy.transform, "Text", typeof(Text));
+                Set(buy, "indexGroupPack", g);
+                Set(buy, "indexGroup", i);
+                buy.GetComponent<Button>().onClick.AddPersistentListener(buy.OnBtnBuy);
+            }
+        }
+        var confirm = pages.PackGroup.ConfirmPack;
+        confirm.gameObject.SetActive(false);
+        ShopButton(confirm.transform, "BtnYes").onClick.AddPersistentListener<bool>(confirm.OnConfirm, true);
+        ShopButton(confirm.transform, "BtnNo").onClick.AddPersistentListener<bool>(confirm.OnConfirm, false);
+        pages.PackGroup.choosePack.SetActive(false);
 
         var panel = (SpecialPackPanel)SceneField(pages.ZonePage.SpecialPackManager, "specialPackPanel");
         panel.gameObject.SetActive(false);

@@ -167,14 +167,14 @@ public class HeroPackPanel : PageBase
     private string useKey = "";
     private string baseKey = "";
 
-    private readonly DateTime _weekOne = DateTime.Parse("12/4/2018", new CultureInfo("es-US"));
-    private readonly DateTime _weekTwo = DateTime.Parse("12/12/2018", new CultureInfo("es-US"));
-    private readonly DateTime _weekEnd = DateTime.Parse("12/19/2018", new CultureInfo("es-US"));
-    private readonly DateTime _sale = DateTime.Parse("01/06/2019", new CultureInfo("es-US"));
+    private readonly DateTime _weekOne = DateTime.Parse("12/4/2018", new CultureInfo("en-US"));
+    private readonly DateTime _weekTwo = DateTime.Parse("12/12/2018", new CultureInfo("en-US"));
+    private readonly DateTime _weekEnd = DateTime.Parse("12/19/2018", new CultureInfo("en-US"));
+    private readonly DateTime _sale = DateTime.Parse("01/06/2019", new CultureInfo("en-US"));
 
 
-    private readonly DateTime[] _specialDate = new DateTime[] {DateTime.Parse("12/26/2018", new CultureInfo("es-US")),
-    DateTime.Parse("01/01/2019", new CultureInfo("es-US"))};
+    private readonly DateTime[] _specialDate = new DateTime[] {DateTime.Parse("12/26/2018", new CultureInfo("en-US")),
+    DateTime.Parse("01/01/2019", new CultureInfo("en-US"))};
 }
 
 [System.Serializable]

@@ -156,6 +156,10 @@ public class SpecialPackManager : MonoBehaviour
 
     public void ShowStarterPack()
     {
+        if (IsStarterPackAvailable)
+        {
+            specialPackPanel.ShowStarterPack();
+        }
     }
 
     public void ShowPremiumPack()

@@ -209,7 +209,7 @@ public class ViewComboControl : MonoBehaviour
         if (!BuyCombo1(Currency.Gem))
         {
             buySkillPanel.SetActive(false);
-            PageManager.Instance.NotEnoughCoin.OpenPopup(PageManager.Instance.UpGradePage, 0);
+            PageManager.Instance.NotEnoughCoin.OpenPopup(PageManager.Instance.UpGradePage, 1);
             return;
         }
         UnlockNewSkill();

@@ -139,6 +139,7 @@ public class ZonePage : PageBase
         if (PrefData.FinishTutorial && PrefData.FinisUpgradeDamage && PrefData.FinisUpgradeHp)
         {
             showedPack = true;
+            SpecialPackManager.StartShowPack();
             return;
         }
     }
