@@ -383,6 +383,11 @@ public static partial class MainScene
 
         var panel = (SpecialPackPanel)SceneField(pages.ZonePage.SpecialPackManager, "specialPackPanel");
         panel.gameObject.SetActive(false);
+        // The starter pack's offer runs a day on its own countdown (not the wheel button's).
+        var starter = (StarterPackItem)SceneField(panel, "starterPack");
+        var countDown = Child(starter.transform, "StarterPackCountDown", typeof(LocalCountDown)).GetComponent<LocalCountDown>();
+        countDown.MaxTime = 24 * 60 * 60;
+        Set(starter, "_countDown", countDown);
         foreach (var pack in panel.GetComponentsInChildren<MonoBehaviour>(true))
             if (pack.transform.parent == panel.transform) pack.gameObject.SetActive(false);
     }
