@@ -24,10 +24,6 @@ public static partial class MainScene
         // The age check's warning stands active in the scene so that its Awake finds it; it then hides.
         Child(pages.transform, "LimitChargeWarning", typeof(LimitChargeWarning));
 
-        // The upgrade button of the zone page (for the console; the zone page's buttons are the menus' part).
-        zone.BtnUpgrade.AddComponent<Image>();
-        zone.BtnUpgrade.AddComponent<Button>().onClick.AddPersistentListener(zone.ButtonUpgradeClick);
-
         // The hero bundles' page and the holiday offer: a close button each; the offer's content as its inspector
         // sets it, its buttons first under its panel (the close hides them while it fades).
         var package = pages.PackagePrefab.GetComponent<PackagePage>();
