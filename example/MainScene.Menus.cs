@@ -168,7 +168,8 @@ public static partial class MainScene
         SetUpComboView((ViewComboControl)SceneField(start, "viewComboControl"));
     }
 
-    /// <summary>The fight's popups: the next button's icon and label, and the story map they advance.</summary>
+    /// <summary>The fight's popups: the next button's icon and label, on the win panel only, the results' double souls,
+    /// the revive panel's revives and exit, the pause panel's combo hints switch, and the story map they advance.</summary>
     static void SetUpGamePopup(GamePopup popup, StoryModeGroup levels)
     {
         Object.DestroyImmediate(popup.gameMap.gameObject);
@@ -177,6 +178,20 @@ public static partial class MainScene
         Child(next.transform, "Icon", typeof(Image));
         Child(next.transform, "Text", typeof(Text));
         SetUpComboView((ViewComboControl)SceneField(popup, "viewComboControl"));
+        var nextOnWin = ((GameObject)SceneField(popup, "btnNextOnWin")).transform;
+        nextOnWin.SetParent(popup.PopupGameComplete.transform, false);
+        next.transform.SetParent(nextOnWin, false);
+        popup.btnContinue.transform.SetParent(nextOnWin, false);
+        Child(popup.GameFinish.transform, "BtnX2Coin", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(popup.OnButtonX2CoinClick);
+        var revive = popup.PopupRevive.transform;
+        Child(revive, "BtnContinueWithSoul", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(popup.ButtonContinueWithSoul);
+        Child(revive, "BtnContinueWithRewardVideo", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(popup.ButtonContinueWithRewardVideo);
+        Child(revive, "BtnWatchVideo", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(popup.ButtonWatchVideoClick);
+        Child(revive, "BtnExitOnRevive", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(popup.ButtonExitOnReviveClick);
+        var combo = (Slider)SceneField(popup, "trainingSlider");
+        combo.transform.SetParent(popup.PopupPause.transform, false);
+        combo.onValueChanged.AddPersistentListener(popup.OnSliderRecommendComboValueChanged);
+        Child(popup.PopupPause.transform, "BtnRecommendCombo", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(popup.OnButtonRecommendComboChanged);
     }
 
     /// <summary>A combo list: six combos (the base one, then dash, XXHX, XXD, hold-release, ultimate), a buy button each but

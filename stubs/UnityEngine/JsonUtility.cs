@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.JsonUtility: public and [SerializeField] fields, handed on to Newtonsoft.Json.
+// Stand-in for UnityEngine.JsonUtility: public and [SerializeField] fields, handed on to Newtonsoft.Json. A data asset's
+// file (a ScriptableObject, a prefab's fields) holds a reference to another asset as that asset's path under Resources.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,9 +13,10 @@ namespace UnityEngine
     {
         class UnityFields : DefaultContractResolver
         {
+            public bool Assets;
             protected override List<MemberInfo> GetSerializableMembers(Type objectType)
             {
-                return SerializedFields.Of(objectType).Where(f => !typeof(Object).IsAssignableFrom(f.FieldType)).Cast<MemberInfo>().ToList();
+                return SerializedFields.Of(objectType).Where(f => Assets || !typeof(Object).IsAssignableFrom(f.FieldType)).Cast<MemberInfo>().ToList();
             }
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
             {
@@ -31,6 +33,28 @@ namespace UnityEngine
             MissingMemberHandling = MissingMemberHandling.Ignore,
             NullValueHandling = NullValueHandling.Include,
             ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
+        };
+
+        /// <summary>A reference to an asset, read from its path under Resources (data written in place stays as it is).</summary>
+        class AssetPath : JsonConverter
+        {
+            public override bool CanConvert(Type type) { return typeof(Object).IsAssignableFrom(type) && !typeof(ScriptableObject).IsAssignableFrom(type); }
+            public override bool CanWrite { get { return false; } }
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) { throw new NotSupportedException(); }
+            public override object ReadJson(JsonReader reader, Type type, object existing, JsonSerializer serializer)
+            {
+                if (reader.TokenType == JsonToken.String) return Resources.Load((string)reader.Value, type);
+                reader.Skip();
+                return existing;
+            }
+        }
+
+        static readonly JsonSerializerSettings assetSettings = new JsonSerializerSettings
+        {
+            ContractResolver = new UnityFields { Assets = true },
+            Converters = { new AssetPath() },
+            ObjectCreationHandling = ObjectCreationHandling.Replace,
+            MissingMemberHandling = MissingMemberHandling.Ignore,
         };
 
         public static string ToJson(object obj) { return ToJson(obj, false); }
@@ -50,6 +74,12 @@ namespace UnityEngine
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
             if (!string.IsNullOrEmpty(json)) JsonConvert.PopulateObject(json, objectToOverwrite, settings);
+        }
+
+        /// <summary>Stand-in only: reads a data asset's file into it (Resources), its references to assets as their paths.</summary>
+        internal static void FromAssetJson(string json, object asset)
+        {
+            JsonConvert.PopulateObject(json, asset, assetSettings);
         }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.Resources: assets under src/Resources/ (copied beside the program). A ScriptableObject
-// is read from the JSON file at its path, a TextAsset is the file's text, a prefab path gives a blank object
-// carrying the components its file names one a line (a .prefab file), else the one named by the path's last part
-// (where such a class exists), and art is blank.
+// is read from the JSON file at its path (a reference to another asset is that asset's path), a TextAsset is the
+// file's text, a prefab path gives a blank object carrying the components its file names one a line (a .prefab
+// file; a name may be followed by the JSON of that component's fields, and "child/Name" puts one on a child that the
+// blank prefab has), else the one named by the path's last part (where such a class exists), and art is blank.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -58,7 +59,7 @@ namespace UnityEngine
             {
                 if (file == null || type.IsAbstract) return null;
                 var so = ScriptableObject.CreateBlank(type);
-                JsonUtility.FromJsonOverwrite(File.ReadAllText(file), so);
+                JsonUtility.FromAssetJson(File.ReadAllText(file), so);
                 so.name = name;
                 so.Loaded();
                 return so;
@@ -67,10 +68,14 @@ namespace UnityEngine
                 return file == null ? null : new TextAsset(File.ReadAllText(file)) { name = name };
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) || type == typeof(Object))
             {
-                var named = file == null ? new Type[0] : File.ReadAllLines(file).Select(l => FindType(l.Trim())).Where(t => t != null).ToArray();
+                var lines = file == null ? new string[0][] : File.ReadAllLines(file).Select(l => l.Trim().Split(new[] { ' ' }, 2)).ToArray();
+                var named = lines.Select(l => FindType(l[0])).Where(t => t != null).ToArray();
                 var component = typeof(Component).IsAssignableFrom(type) && !type.IsAbstract ? type : FindType(name);
                 if (component == null && file == null) return null;
                 var go = SceneBuilder.BlankPrefab(name, named.Length > 0 ? named : new[] { component });
+                foreach (var line in lines.Where(l => l.Length > 1)) JsonUtility.FromAssetJson(line[1], go.GetComponent(FindType(line[0])));
+                foreach (var part in lines.Select(l => l[0]).Where(n => n.Contains('/')))
+                    go.transform.Find(Path.GetDirectoryName(part)).gameObject.AddComponent(FindType(Path.GetFileName(part)));
                 return type == typeof(GameObject) || type == typeof(Object) ? (Object)go : go.GetComponent(type);
             }
             if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null) return null;

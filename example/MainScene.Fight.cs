@@ -1,0 +1,84 @@
+// The fight's part of the scene: the modes' play buttons and the defense tower cards, survival's and defense's
+// waves, the enemies EnemyManager spawns, the player's pickup detection, the defense tower, the adventure run's
+// slot machine TV, the not-enough-gems popup's OK button and the debug page. Only what no type can tell: names,
+// which component an object carries, tags, the waves, and the buttons' click entries of the scene.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public static partial class MainScene
+{
+    static partial void SetUpFight(GameObject[] roots)
+    {
+        var pages = Find<PageManager>(roots);
+        var zone = pages.ZonePage;
+        // The adventure mode's button sits on the mode list beside survival and defense; each mode's menu has its
+        // play button (defense's is its next button, which only an owned tower enables).
+        Child(zone.ModeGroupObj.transform, "BtnAdventure", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(zone.ButtonAdventureClick);
+        var survival = zone.EndlessOptionObj.GetComponent<EndlessModeGroup>();
+        Child(survival.transform, "BtnPlay", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(survival.ButtonPlayClick);
+        var defense = zone.DefenseModeGroup;
+        defense.BtnNext.onClick.AddPersistentListener(defense.ButtonPlayClick);
+        zone.AdventureGroup.BtnPlay.onClick.AddPersistentListener(zone.AdventureGroup.ButtonPlayClick);
+
+        // The tower cards: the template is the carousel's first child, and its clones follow it in the towers' order.
+        var card = Child(defense.ScrollLoop.transform, "Tower", typeof(TowerStartItem), typeof(Button), typeof(Image));
+        Child(card.transform, "Name", typeof(Text));
+        Child(card.transform, "Icon", typeof(Image));
+        Child(card.transform, "Buy/Content", typeof(Text));
+        Child(card.transform, "ComSoon");
+        Replace(defense, "TowerItemPrefab", card);
+
+        // The enemies the waves spawn by type (a boss wave's boss is a story level's content).
+        var enemies = Find<EnemyManager>(roots);
+        enemies.Enemies.Add(Resources.Load<Transform>("Enemies/Enemy1"));
+        // The gunner's (Enemy3's) shots.
+        foreach (var bullet in new[] { "_enemy3Bullet", "_miniBoss3Bullet2" }) Set(enemies, bullet, Prefab<EnemyBullet>().transform);
+        // Survival's and defense's waves: two plain waves each.
+        var game = Find<GameController>(roots);
+        var defenseMode = (DefenseModeController)SceneField(game, "_defenseMode");
+        foreach (var waves in new[] { (List<SceneInfor.Wave>)SceneField(game, "_endlessWaves"), defenseMode.Waves })
+            foreach (var count in new[] { 2, 3 })
+            {
+                var wave = new SceneInfor.Wave();
+                for (int i = 0; i < count; i++) wave.Enemies.Add(new SceneInfor.EnemyInfor { Type = EnemyType.Enemy1, Position = new Vector3(2 * i, 0, 0) });
+                waves.Add(wave);
+            }
+        // The enemies look for the tower by its tag.
+        defenseMode.CurTower.tag = Const.GameTag.TowerTag;
+
+        // The player picks up the drops that come into its collect region.
+        var detect = Find<PlayerController>(roots).CollectRegion.gameObject.AddComponent<PlayerItemDetect>();
+        detect.BigRange = 3f;
+        detect.SmallRange = 0.5f;
+
+        // The adventure run's slot machine TV, which the player walks up to and taps; it starts over with each run.
+        Child(((Component)SceneField(game, "_adventureMode")).transform, "TVRNG", typeof(Animator), typeof(BoxCollider2D), typeof(TVRNGOB));
+
+        // Too few gems to revive: the popup, saved hidden until it opens, and its OK, which hands back to the fight's popup.
+        pages.PopupNotEnoughCoinPrefab2.SetActive(false);
+        var notEnough = pages.PopupNotEnoughCoinPrefab2.GetComponent<PopupNotEnoughCoin2>();
+        PrefabPart(notEnough.transform, "BtnOk", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(notEnough.ButtonOkClick);
+
+        SetUpDebugPage(pages.DebugPrefab.GetComponent<DebugPage>());
+    }
+
+    /// <summary>The debug prefab: its show button, and the panel it shows, which holds the cheats' fields and buttons.</summary>
+    static void SetUpDebugPage(DebugPage debug)
+    {
+        var show = debug.BtnShowDebug.AddComponent<Button>();
+        debug.BtnShowDebug.AddComponent<Image>();
+        show.onClick.AddPersistentListener(debug.OnButtonShowDebugClick);
+        foreach (var field in new[] { "inputCurrencyValue", "btnAddSouls", "btnAddGems", "btnAddAll", "btnGotoLevel", "txtLevel", "txtWave" })
+            ((Component)SceneField(debug, field)).transform.SetParent(debug.Group.transform, false);
+        foreach (UnityAction handler in new UnityAction[]
+                 {
+                     debug.AddStar, debug.SetPlayerDamage, debug.SetLevelInAdventure, debug.SendDamageToAllEnemy, debug.KillAllEnemies,
+                     debug.SetWin, debug.SetGameover, debug.SetImmortal, debug.GotoLastScene, debug.UnlockAllLevel, debug.FillMission,
+                     debug.FillQuest, debug.ResetIntro, debug.ResetUpgradeWeapons, debug.ResetUpgradeArmors, debug.ShowFPS,
+                     debug.ShowHideControl, debug.OnButtonHideDebugClick,
+                 })
+            PrefabPart(debug.Group.transform, handler.Method.Name, typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(handler);
+    }
+}
