@@ -198,8 +198,14 @@ public class GamePopup : PageBase
 		soundSlider.onValueChanged.AddListener(OnSoundSliderValueChange);	
 	}
 
+	/// <summary>
+	/// The player is back from the not-enough-gem popup: the revive countdown starts over.
+	/// </summary>
 	private void OnUserOkPopupCoin()
 	{
+		_isBack = false;
+		StopReviveCountDown();
+		_coroutineReviveCountDown = StartCoroutine(ReviveCountDown());
 	}
 
 	/// <summary>

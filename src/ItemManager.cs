@@ -47,6 +47,7 @@ public class ItemManager : MonoBehaviour
         var number = pool.Spawn(_hpUp.transform, transform);
         number.position = position;
         number.GetComponent<TextMeshPro>().text = value > 0 ? "+" + value : value.ToString();
-        number.DOMoveY(position.y + 1f, 0.5f).OnComplete(() => pool.Despawn(number));
+        // A run that stops meanwhile takes the number back with the rest of its items.
+        number.DOMoveY(position.y + 1f, 0.5f).OnComplete(() => { if (pool.IsSpawned(number)) pool.Despawn(number); });
     }
 }

@@ -18,5 +18,6 @@ public class PopupNotEnoughCoin2 : PageBase
 
     public void OpenPopup(PageBase page)
     {
+        Show();
     }
 }

@@ -43,8 +43,8 @@ public class TowerController : MonoBehaviour
         {
             _isLive = false;
             StopAllCoroutines();
-            GameController.IsPlaying = false;
-            PageManager.Instance.GamePopup.SetGameover();
+            // The run ends as at the player's death, once: later hits find the player already down.
+            PlayerController.Instance.SetPlayerDie();
         }
     }
 

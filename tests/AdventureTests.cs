@@ -1,50 +1,25 @@
 // Adventure mode (issue 5): a chapter is a row of levels, each on a freshly generated map, each a row of waves of
 // the chapter's enemies; beating the last wave of the last level completes the chapter. No physics runs: the
 // player's strikes are the hits they would land.
-using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class AdventureTests
 {
-    const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
     /// <summary>A returning player's run of the first chapter, started as its menu starts it: the adventure menu's
-    /// play button, then the start page's. What the assets hold and JSON cannot (the chapter data's enemy
-    /// prefabs, the background art) is arranged as they would have it.</summary>
+    /// play button, then the start page's.</summary>
     static AdventureModeController Play()
     {
         Boot.Start();
         PrefData.FinishPlayStoryTutorial = true;
         var menu = PageManager.Instance.ZonePage.AdventureGroup;
-        typeof(AdventureChapterData).GetField("enemies", Any).SetValue(menu.Data,
-            new[] { Prefab<Enemy1Controller>(EnemyType.Enemy1), Prefab<Enemy3Controller>(EnemyType.Enemy3) });
-        var art = BackgroundData.Instance;
-        art.Grass = Art(); art.Tower = Art(); art.Pipe = Art(); art.Stone = Art();
-        art.BackgroundUnderLayer = new List<GameObject> { EngineLoop.Prefab("Background1", typeof(SpriteRenderer)) };
-
         menu.gameObject.SetActive(true);
         menu.ButtonPlayClick();
         Boot.Wait(1f);
         PageManager.Instance.StartPage.OnButtonStartClick();
         Boot.Wait(1f);
         return AdventureModeController.Instance;
-    }
-
-    static Enemy Prefab<T>(EnemyType type) where T : Enemy
-    {
-        var prefab = EngineLoop.Prefab(type.ToString(), typeof(T), typeof(EnemyMove), typeof(Rigidbody2D), typeof(BoxCollider2D));
-        prefab.tag = "E";
-        var enemy = prefab.GetComponent<T>();
-        enemy.EType = type;
-        return enemy;
-    }
-
-    static List<BackgroundSprite> Art()
-    {
-        return new List<BackgroundSprite> { new BackgroundSprite { sprite = new Sprite() } };
     }
 
     /// <summary>Waits for the wave's enemies to come, each 0.1 to 0.5 s after the one before: as many of the

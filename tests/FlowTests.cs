@@ -57,7 +57,7 @@ public class FlowTests
     }
 
     /// <summary>From the title: survival or defense on the mode list, its play button, the start button. Each
-    /// number is a wave of that many enemies, in the mode's list of waves.</summary>
+    /// number is a wave of that many enemies, the mode's list of waves.</summary>
     static void PlayRun(string mode, params int[] waves)
     {
         Title();
@@ -67,6 +67,7 @@ public class FlowTests
     static void RunFromTitle(string mode, params int[] waves)
     {
         var list = mode == "BtnSurvival" ? EndlessWaves : Defense.Waves;
+        list.Clear();
         foreach (var count in waves)
         {
             var wave = new SceneInfor.Wave();
@@ -77,9 +78,7 @@ public class FlowTests
         GameData.NumStars = 20;
         Tap("btnPlayGame");
         Tap(mode);
-        if (mode == "BtnSurvival") Object.FindObjectOfType<EndlessModeGroup>().ButtonPlayClick();
-        else Object.FindObjectOfType<DefenseModeGroup>().ButtonPlayClick();
-        Boot.Wait(1f);
+        Tap(mode == "BtnSurvival" ? "BtnPlay" : "BtnNext");
         Tap("BtnStart", 1.5f);
     }
 
@@ -180,22 +179,54 @@ public class FlowTests
     }
 
     [Fact]
-    public void DefenseModeEndsInGameOverWhenTheEnemiesBringTheTowerDown()
+    public void DefenseModeEndsOnceInGameOverWhenTheEnemiesBringTheTowerDownThoughTheyFightOn()
     {
-        PlayRun("BtnDefense", 1);
+        PlayRun("BtnDefense", 2);
         Assert.Equal(PlayMode.Defence, GameController.PlayMode);
-        var enemy = (EnemyController)Defense.EnemiesInWave.Single();
+        Defense.EnemiesInWave[0].HitDam(1e6f);
+        Boot.Wait(1.6f);
+        foreach (var drop in ItemManager.Instance.GetComponentsInChildren<Coin>()) { drop.TriggerWithPlayerRegion(); drop.CollectCoin(); }
+        Assert.True(GameController.Instance.NumSoul > 0);
+        int souls = PrefData.NumSoul + GameController.Instance.NumSoul;
+        var enemy = (EnemyController)Defense.EnemiesInWave[1];
         var tower = Defense.CurTower;
-        tower.tag = "T";
 
         for (int i = 0; i < 100 && GameController.IsPlaying; i++) enemy.TriggerEnter(0, tower.transform);
-        Boot.Wait(1f);
+        for (int i = 0; i < 100; i++) { enemy.TriggerEnter(0, tower.transform); enemy.TriggerEnter(0, Player.transform); }
+        Boot.Wait(2.5f);
 
         Assert.False(GameController.IsPlaying);
         Assert.True(Popup.PopupGameover.activeInHierarchy);
         Assert.Equal(1, ZonePage._numberGamePlay);
-        enemy.TriggerEnter(0, tower.transform);
-        Assert.Equal(1, ZonePage._numberGamePlay);
+        Assert.Equal(souls, PrefData.NumSoul);
+    }
+
+    [Fact]
+    public void AHitsNumberStillRisingWhenThePausedRunIsLeftForTheMenuIsTakenBackOnlyWithTheRun()
+    {
+        PlayRun("BtnSurvival", 1);
+        Standing.Single().HitDam(10f);
+        PageManager.Instance.GamePage.OnButtonPauseClick();
+        Tap("btnMenuLose", 2f);
+        Assert.Empty(Boot.Errors);
+    }
+
+    [Fact]
+    public void AGemReviveShortOfGemsOpensTheNotEnoughPopupWhoseOkHandsBackToTheReviveWithItsCountdownStartedOver()
+    {
+        PlayStory(0);
+        Player.SetCheckPointPosition(new Vector3(5, 0, 0));
+        Fall();
+        Boot.Wait(2.5f);
+        Tap("BtnContinueWithSoul", 2f);
+        Assert.True(Object.FindObjectOfType<PopupNotEnoughCoin2>() != null);
+
+        Tap("BtnOk", 4f);
+        Assert.Null(Object.FindObjectOfType<PopupNotEnoughCoin2>());
+        Assert.True(Popup.PopupRevive.activeInHierarchy);
+        Boot.Wait(2.5f);
+        Assert.True(Popup.PopupGameover.activeInHierarchy);
+        Assert.False(Player.IsLive);
     }
 
     [Fact]
@@ -321,6 +352,7 @@ public class FlowTests
 
         PlayStory(9);
         GameData.NumStars = 19;   // twenty with this level's star: zone 2 opens
+        PrefData.FinisUpgradeHp = true;   // past the HP upgrade's tutorial, Next shows on the win panel
         Player.SetCheckPointPosition(new Vector3(5, 0, 0));
         MeetTheBoss().HitDam(1e6f, false);
         Boot.Wait(12f);
