@@ -32,15 +32,11 @@ public static class Host
         }
         int equals = line.IndexOf('=');
         bool done = equals > 0 ? Set(line.Substring(0, equals).Trim(), line.Substring(equals + 1).Trim()) : Tap(line);
-        if (done)
-        {
-            EngineLoop.Step(1);
-            return "";
-        }
+        if (done) return "";
         return equals > 0 ? "no active slider or input field named '" + line.Substring(0, equals).Trim() + "'" : "no key or active button or toggle named '" + line + "'";
     }
 
-    /// <summary>Taps the active, interactable button whose object has this name (a toggle flips).</summary>
+    /// <summary>Taps the active, interactable button whose object has this name (a toggle flips), in the next frame.</summary>
     public static bool Tap(string name)
     {
         var control = (Selectable)Find<Button>(name) ?? Find<Toggle>(name);
@@ -53,7 +49,7 @@ public static class Host
         return true;
     }
 
-    /// <summary>Moves the named slider to a value, or types the text into the named input field.</summary>
+    /// <summary>Moves the named slider to a value, or types the text into the named input field, in the next frame.</summary>
     public static bool Set(string name, string value)
     {
         var control = (Selectable)Find<Slider>(name) ?? Find<InputField>(name);
@@ -66,11 +62,14 @@ public static class Host
         return true;
     }
 
-    /// <summary>Unity's event system logs an exception in a handler and goes on.</summary>
+    /// <summary>Unity's event system handles the touch in a frame's update; it logs an exception in a handler and goes on.</summary>
     static void Handle(Action action)
     {
-        try { action(); }
-        catch (Exception e) { Debug.LogException(e); }
+        EngineLoop.Step(1, () =>
+        {
+            try { action(); }
+            catch (Exception e) { Debug.LogException(e); }
+        });
     }
 
     /// <summary>The active, interactable controls of a kind, as "screen" lists them, with their names ("name#2" for

@@ -30,19 +30,21 @@ namespace UnityEngine
         internal static void Register(GameObject go) { objects.Add(go); }
         internal static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => !g.isAsset && !g.destroyed).ToArray(); }
 
-        /// <summary>Runs the given number of frames.</summary>
-        public static void Step(int frames = 1)
+        /// <summary>Runs the given number of frames; a touch on the UI (input) is handled in the first, in its update
+        /// as Unity's event system handles it, after the new objects have started.</summary>
+        public static void Step(int frames = 1, Action input = null)
         {
-            for (int i = 0; i < frames; i++) Frame();
+            for (int i = 0; i < frames; i++) Frame(i == 0 ? input : null);
         }
 
-        static void Frame()
+        static void Frame(Action input)
         {
             Time.Advance(FrameTime);
             Input.BeginFrame();
             RunStarts();
             Broadcast("FixedUpdate");
             RunStarts();
+            input?.Invoke();
             Broadcast("Update");
             RunInvokes();
             ResumeCoroutines(false);
