@@ -90,25 +90,25 @@ public static partial class MainScene
         zone.btnStartPack.onClick.AddListener(zone.OnClickPackGroup);
         zone.BtnUpgrade.AddComponent<Image>();
         zone.BtnUpgrade.AddComponent<Button>().onClick.AddPersistentListener(zone.ButtonUpgradeClick);
-        MenuButton(zone.transform, "BtnUpgradeTower", zone.ButtonUpgradeTower);
-        MenuButton(zone.transform, "BtnSetting", zone.ButtonSettingClick);
-        MenuButton(zone.transform, "BtnPack", zone.ButtonPackClick);
-        MenuButton(zone.transform, "BtnNoelOffer", zone.ButtonNoelOffterClick);
-        MenuButton(zone.transform, "BtnSpinNew", zone.ButtonSpinNewClick);
-        MenuButton(zone.transform, "BtnBox", zone.ButtonBoxClick);
-        MenuButton(zone.transform, "BtnChest", zone.ButtonChestClick);
+        WiredButton(zone.transform, "BtnUpgradeTower", zone.ButtonUpgradeTower);
+        WiredButton(zone.transform, "BtnSetting", zone.ButtonSettingClick);
+        WiredButton(zone.transform, "BtnPack", zone.ButtonPackClick);
+        WiredButton(zone.transform, "BtnNoelOffer", zone.ButtonNoelOffterClick);
+        WiredButton(zone.transform, "BtnSpinNew", zone.ButtonSpinNewClick);
+        WiredButton(zone.transform, "BtnBox", zone.ButtonBoxClick);
+        WiredButton(zone.transform, "BtnChest", zone.ButtonChestClick);
     }
 
     /// <summary>The title's rate and second start buttons, the exit page its back key opens once the more-games
     /// download was clicked, and the more-games page's prefab (the page destroys itself on closing).</summary>
     static void SetUpTitle(MainMenuPage title)
     {
-        MenuButton(title.transform, "BtnStart2", title.OnButtonStart2Click);
-        MenuButton(title.transform, "BtnRate", title.OnButtonRateClick);
+        WiredButton(title.transform, "BtnStart2", title.OnButtonStart2Click);
+        WiredButton(title.transform, "BtnRate", title.OnButtonRateClick);
         var exit = (ExitPage)SceneField(title, "exitPage");
         exit._isUseNormalBackground = false;   // the title shows no menu background
-        MenuButton(exit.transform, "BtnExit", exit.ButtonExit);
-        MenuButton(exit.transform, "BtnCancel", exit.ButtonCancel);
+        WiredButton(exit.transform, "BtnExit", exit.ButtonExit);
+        WiredButton(exit.transform, "BtnCancel", exit.ButtonCancel);
         exit.gameObject.SetActive(false);
         var moreGames = Prefab<MoreGamePage>();
         var page = moreGames.GetComponent<MoreGamePage>();
@@ -129,12 +129,6 @@ public static partial class MainScene
         foreach (var click in new UnityEngine.Events.UnityAction[] { settings.ButtonCreditClick, settings.ButtonGiftCodeClick, settings.ButtonPolicy,
                      settings.ButtonDiscord, settings.ButtonSaveClick, settings.ButtonLeaderboardClick, settings.ButtonAchivementClick, settings.OnButtonCloseClick })
             PrefabPart(settings.transform, click.Method.Name, typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(click);
-    }
-
-    /// <summary>A button of the scene under parent, its click entry a method of a page.</summary>
-    static void MenuButton(Transform parent, string name, UnityEngine.Events.UnityAction click)
-    {
-        Child(parent, name, typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(click);
     }
 
     /// <summary>The story level select: ten gates on each zone's path, the zone arrows and the difficulty choice.</summary>
