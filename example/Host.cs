@@ -53,10 +53,11 @@ public static class Host
     public static bool Set(string name, string value)
     {
         var control = (Selectable)Find<Slider>(name) ?? Find<InputField>(name);
-        if (control == null || (control is Slider && !float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out _))) return false;
+        float number = 0f;
+        if (control == null || (control is Slider && !float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out number))) return false;
         Handle(() =>
         {
-            if (control is Slider slider) slider.value = float.Parse(value, CultureInfo.InvariantCulture);
+            if (control is Slider slider) slider.value = number;
             else ((InputField)control).text = value;
         });
         return true;

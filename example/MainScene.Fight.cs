@@ -15,9 +15,9 @@ public static partial class MainScene
         var zone = pages.ZonePage;
         // The adventure mode's button sits on the mode list beside survival and defense; each mode's menu has its
         // play button (defense's is its next button, which only an owned tower enables).
-        Child(zone.ModeGroupObj.transform, "BtnAdventure", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(zone.ButtonAdventureClick);
+        WiredButton(zone.ModeGroupObj.transform, "BtnAdventure", zone.ButtonAdventureClick);
         var survival = zone.EndlessOptionObj.GetComponent<EndlessModeGroup>();
-        Child(survival.transform, "BtnPlay", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(survival.ButtonPlayClick);
+        WiredButton(survival.transform, "BtnPlay", survival.ButtonPlayClick);
         var defense = zone.DefenseModeGroup;
         defense.BtnNext.onClick.AddPersistentListener(defense.ButtonPlayClick);
         zone.AdventureGroup.BtnPlay.onClick.AddPersistentListener(zone.AdventureGroup.ButtonPlayClick);
@@ -59,7 +59,7 @@ public static partial class MainScene
         // Too few gems to revive: the popup, saved hidden until it opens, and its OK, which hands back to the fight's popup.
         pages.PopupNotEnoughCoinPrefab2.SetActive(false);
         var notEnough = pages.PopupNotEnoughCoinPrefab2.GetComponent<PopupNotEnoughCoin2>();
-        PrefabPart(notEnough.transform, "BtnOk", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(notEnough.ButtonOkClick);
+        PrefabButton(notEnough.transform, "BtnOk", notEnough.ButtonOkClick);
 
         SetUpDebugPage(pages.DebugPrefab.GetComponent<DebugPage>());
     }
@@ -79,6 +79,6 @@ public static partial class MainScene
                      debug.FillQuest, debug.ResetIntro, debug.ResetUpgradeWeapons, debug.ResetUpgradeArmors, debug.ShowFPS,
                      debug.ShowHideControl, debug.OnButtonHideDebugClick,
                  })
-            PrefabPart(debug.Group.transform, handler.Method.Name, typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(handler);
+            PrefabButton(debug.Group.transform, handler.Method.Name, handler);
     }
 }

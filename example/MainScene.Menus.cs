@@ -112,8 +112,8 @@ public static partial class MainScene
         exit.gameObject.SetActive(false);
         var moreGames = Prefab<MoreGamePage>();
         var page = moreGames.GetComponent<MoreGamePage>();
-        PrefabPart(moreGames.transform, "BtnDownload", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(page.OnClickSwordmanDownloadButton);
-        PrefabPart(moreGames.transform, "BtnCloseMoreGames", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(page.Hide);
+        PrefabButton(moreGames.transform, "BtnDownload", page.OnClickSwordmanDownloadButton);
+        PrefabButton(moreGames.transform, "BtnCloseMoreGames", page.Hide);
         Set(title, "moreGamePrefab", moreGames);
     }
 
@@ -128,7 +128,7 @@ public static partial class MainScene
         restore.AddComponent<Button>().onClick.AddPersistentListener(settings.ButtonRestoreClick);
         foreach (var click in new UnityEngine.Events.UnityAction[] { settings.ButtonCreditClick, settings.ButtonGiftCodeClick, settings.ButtonPolicy,
                      settings.ButtonDiscord, settings.ButtonSaveClick, settings.ButtonLeaderboardClick, settings.ButtonAchivementClick, settings.OnButtonCloseClick })
-            PrefabPart(settings.transform, click.Method.Name, typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(click);
+            PrefabButton(settings.transform, click.Method.Name, click);
     }
 
     /// <summary>The story level select: ten gates on each zone's path, the zone arrows and the difficulty choice.</summary>
@@ -231,16 +231,16 @@ public static partial class MainScene
         nextOnWin.SetParent(popup.PopupGameComplete.transform, false);
         next.transform.SetParent(nextOnWin, false);
         popup.btnContinue.transform.SetParent(nextOnWin, false);
-        Child(popup.GameFinish.transform, "BtnX2Coin", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(popup.OnButtonX2CoinClick);
+        WiredButton(popup.GameFinish.transform, "BtnX2Coin", popup.OnButtonX2CoinClick);
         var revive = popup.PopupRevive.transform;
-        Child(revive, "BtnContinueWithSoul", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(popup.ButtonContinueWithSoul);
-        Child(revive, "BtnContinueWithRewardVideo", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(popup.ButtonContinueWithRewardVideo);
-        Child(revive, "BtnWatchVideo", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(popup.ButtonWatchVideoClick);
-        Child(revive, "BtnExitOnRevive", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(popup.ButtonExitOnReviveClick);
+        WiredButton(revive, "BtnContinueWithSoul", popup.ButtonContinueWithSoul);
+        WiredButton(revive, "BtnContinueWithRewardVideo", popup.ButtonContinueWithRewardVideo);
+        WiredButton(revive, "BtnWatchVideo", popup.ButtonWatchVideoClick);
+        WiredButton(revive, "BtnExitOnRevive", popup.ButtonExitOnReviveClick);
         var combo = (Slider)SceneField(popup, "trainingSlider");
         combo.transform.SetParent(popup.PopupPause.transform, false);
         combo.onValueChanged.AddPersistentListener(popup.OnSliderRecommendComboValueChanged);
-        Child(popup.PopupPause.transform, "BtnRecommendCombo", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(popup.OnButtonRecommendComboChanged);
+        WiredButton(popup.PopupPause.transform, "BtnRecommendCombo", popup.OnButtonRecommendComboChanged);
     }
 
     /// <summary>A combo list: six combos (the base one, then dash, XXHX, XXD, hold-release, ultimate), a buy button each but
@@ -308,13 +308,13 @@ public static partial class MainScene
         upgrade._selectTrans = (RectTransform)PrefabPart(upgrade.ContainerItems, "Select").transform;
         // The memory card opens the conversion to souls: the count's arrows, convert and close.
         ((Image)SceneField(heroes, "memmoryCard")).gameObject.AddComponent<Button>().onClick.AddPersistentListener(heroes.OnButtonMemmoryCard);
-        ShopButton(heroes.transform, "BtnViewCombo", heroes.OnButtonViewComboClick);
+        PrefabButton(heroes.transform, "BtnViewCombo", heroes.OnButtonViewComboClick);
         var convert = (GameObject)SceneField(heroes, "ConvertMemmory");
         convert.SetActive(false);
-        ShopButton(convert.transform, "BtnArrowUp", heroes.OnButtonArrowUp);
-        ShopButton(convert.transform, "BtnArrowDown", heroes.OnButtonArrowDown);
-        ShopButton(convert.transform, "BtnConvert").onClick.AddPersistentListener<GameObject>(heroes.Convert, convert);
-        ShopButton(convert.transform, "BtnCloseConvert").onClick.AddPersistentListener<GameObject>(heroes.CloseConvert, convert);
+        PrefabButton(convert.transform, "BtnArrowUp", heroes.OnButtonArrowUp);
+        PrefabButton(convert.transform, "BtnArrowDown", heroes.OnButtonArrowDown);
+        PrefabButton(convert.transform, "BtnConvert").onClick.AddPersistentListener<GameObject>(heroes.Convert, convert);
+        PrefabButton(convert.transform, "BtnCloseConvert").onClick.AddPersistentListener<GameObject>(heroes.CloseConvert, convert);
 
         foreach (var bar in new[] { "HpSteps", "DamageSteps" })
             Set(heroes, bar == "HpSteps" ? "progressHPBar1" : "progressDamageBar1", Images(heroes.transform, bar, 10));
@@ -365,7 +365,7 @@ public static partial class MainScene
             shop.Tabs.Add(tab);
             shop.Contents.Add(contents[i]);
         }
-        ShopButton(shop.transform, "BtnShopBack", shop.ButtonBackClick);
+        PrefabButton(shop.transform, "BtnShopBack", shop.ButtonBackClick);
 
         // Heroes: a row template that the group moves into its container and clones once a hero.
         var heroes = contents[0].GetComponent<WeaponsGroup>();
@@ -374,7 +374,7 @@ public static partial class MainScene
         var hero = heroes.Template.transform;
         PrefabPart(hero, "Name", typeof(Text));
         PrefabPart(hero, "Icon", typeof(Image));
-        PrefabPart(hero, "BtnBuy", typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(heroes.Template.GetComponent<ShopWeaponItem>().ButtonBuyGemClick);
+        PrefabButton(hero, "BtnBuy", heroes.Template.GetComponent<ShopWeaponItem>().ButtonBuyGemClick);
         PrefabPart(hero, "BtnBuy/Icon", typeof(Image));
         PrefabPart(hero, "BtnBuy/IconGem", typeof(Image));
         PrefabPart(hero, "BtnBuy/TxtPrice", typeof(Text));
@@ -441,8 +441,8 @@ public static partial class MainScene
         }
         var confirm = pages.PackGroup.ConfirmPack;
         confirm.gameObject.SetActive(false);
-        ShopButton(confirm.transform, "BtnYes").onClick.AddPersistentListener<bool>(confirm.OnConfirm, true);
-        ShopButton(confirm.transform, "BtnNo").onClick.AddPersistentListener<bool>(confirm.OnConfirm, false);
+        PrefabButton(confirm.transform, "BtnYes").onClick.AddPersistentListener<bool>(confirm.OnConfirm, true);
+        PrefabButton(confirm.transform, "BtnNo").onClick.AddPersistentListener<bool>(confirm.OnConfirm, false);
         pages.PackGroup.choosePack.SetActive(false);
 
         var panel = (SpecialPackPanel)SceneField(pages.ZonePage.SpecialPackManager, "specialPackPanel");

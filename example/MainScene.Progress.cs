@@ -200,20 +200,6 @@ public static partial class MainScene
         return child;
     }
 
-    /// <summary>A button (with any more components beside it) whose click entry in the scene is the given method.</summary>
-    static Button WiredButton(Transform parent, string name, UnityEngine.Events.UnityAction click, params Type[] more)
-    {
-        var button = Child(parent, name, new[] { typeof(Button), typeof(Image) }.Concat(more).ToArray()).GetComponent<Button>();
-        button.onClick.AddPersistentListener(click);
-        return button;
-    }
-
-    /// <summary>A button of a prefab whose click entry is the given method of the prefab.</summary>
-    static void PrefabButton(Transform parent, string name, UnityEngine.Events.UnityAction click)
-    {
-        PrefabChild(parent, name, typeof(Button), typeof(Image)).GetComponent<Button>().onClick.AddPersistentListener(click);
-    }
-
     /// <summary>A reward popup's entry template: an icon, then the count text as its second child.</summary>
     static void RewardTemplate(GameObject template)
     {

@@ -4,7 +4,6 @@
 // Only what no type can tell: names, the values set in the inspector, which pages start hidden, and the buttons'
 // click entries of the scene.
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static partial class MainScene
@@ -15,11 +14,11 @@ public static partial class MainScene
         var zone = pages.ZonePage;
 
         var confirm = pages.PopupBuyConfirmPrefab.GetComponent<PopupBuyConfirm>();
-        ShopButton(confirm.transform, "BtnYes", confirm.OnButtonYesClick);
-        ShopButton(confirm.transform, "BtnNo", confirm.OnButtonNoClick);
+        PrefabButton(confirm.transform, "BtnYes", confirm.OnButtonYesClick);
+        PrefabButton(confirm.transform, "BtnNo", confirm.OnButtonNoClick);
         var notEnough = pages.PopupNotEnoughCoinPrefab.GetComponent<PopupNotEnoughCoin>();
-        ShopButton(notEnough.transform, "BtnGet", notEnough.OnButtonGetClick);
-        ShopButton(notEnough.transform, "BtnNo", notEnough.OnButtonNoClick);
+        PrefabButton(notEnough.transform, "BtnGet", notEnough.OnButtonGetClick);
+        PrefabButton(notEnough.transform, "BtnNo", notEnough.OnButtonNoClick);
 
         // The age check's warning stands active in the scene so that its Awake finds it; it then hides.
         Child(pages.transform, "LimitChargeWarning", typeof(LimitChargeWarning));
@@ -27,7 +26,7 @@ public static partial class MainScene
         // The hero bundles' page and the holiday offer: a close button each; the offer's content as its inspector
         // sets it, its buttons first under its panel (the close hides them while it fades).
         var package = pages.PackagePrefab.GetComponent<PackagePage>();
-        ShopButton(package.transform, "BtnClose", package.ButtonCloseClick);
+        PrefabButton(package.transform, "BtnClose", package.ButtonCloseClick);
         var offer = pages.NoelOfferPrefab.GetComponent<NoelOfferPopup>();
         offer.Gem = 300;
         offer.Sould = 10000;
@@ -35,17 +34,17 @@ public static partial class MainScene
         var panel = PrefabPart(offer.transform, "Panel").transform;
         panel.SetSiblingIndex(0);
         var buttons = PrefabPart(panel, "Buttons").transform;
-        ShopButton(buttons, "BtnBuy", offer.ButtonBuy);
-        ShopButton(buttons, "BtnClose", offer.ButtonCloseClick);
+        PrefabButton(buttons, "BtnBuy", offer.ButtonBuy);
+        PrefabButton(buttons, "BtnClose", offer.ButtonCloseClick);
         foreach (var text in new[] { offer.TxtGem, offer.TxtSould, offer.TxtHp }) text.transform.SetParent(panel, false);
 
         // The starter pack and the daily hero pack: panels on the zone page, hidden until their button opens them.
         var starter = Child(zone.transform, "StarterPack", typeof(CanvasGroup)).AddComponent<StarterPack>();
         Set(starter, "_zp", zone);
         EngineLoop.FillReferences(starter.gameObject);
-        ShopButton(starter.transform, "BtnStarterPackBuy", starter.ButtonBuy, true);
-        ShopButton(starter.transform, "BtnStarterPackClose", starter.ButtonCloseClick, true);
-        ShopButton(zone.transform, "BtnStarterPack", starter.ButtonOpen, true);
+        WiredButton(starter.transform, "BtnStarterPackBuy", starter.ButtonBuy);
+        WiredButton(starter.transform, "BtnStarterPackClose", starter.ButtonCloseClick);
+        WiredButton(zone.transform, "BtnStarterPack", starter.ButtonOpen);
         starter.gameObject.SetActive(false);
 
         // The hero packs as the data has them: shadow reaper (index 0) and light bringer (index 1).
@@ -66,18 +65,9 @@ public static partial class MainScene
         foreach (var price in new[] { "_origin", "_price", "_save" })
             Set(heroPack, price, new[] { Child(heroPack.transform, price.TrimStart('_'), typeof(Text)).GetComponent<Text>() });
         EngineLoop.FillReferences(heroPack.gameObject);
-        ShopButton(heroPack.transform, "BtnHeroPackBuy", heroPack.ButttonBuy, true);
-        ShopButton(heroPack.transform, "BtnHeroPackClose", heroPack.ButtonCloseClick, true);
-        ShopButton(zone.transform, "BtnHeroPack", heroPack.ButtonOpen, true);
+        WiredButton(heroPack.transform, "BtnHeroPackBuy", heroPack.ButttonBuy);
+        WiredButton(heroPack.transform, "BtnHeroPackClose", heroPack.ButtonCloseClick);
+        WiredButton(zone.transform, "BtnHeroPack", heroPack.ButtonOpen);
         heroPack.gameObject.SetActive(false);
-    }
-
-    /// <summary>A button of a prefab (or of the scene) calling the handler as the scene holds the call, so clones keep it.</summary>
-    static Button ShopButton(Transform parent, string name, UnityAction click = null, bool inScene = false)
-    {
-        var types = new[] { typeof(Button), typeof(Image) };
-        var button = (inScene ? Child(parent, name, types) : PrefabPart(parent, name, types)).GetComponent<Button>();
-        if (click != null) button.onClick.AddPersistentListener(click);
-        return button;
     }
 }

@@ -2,6 +2,7 @@
 // with blank art; by hand only what no type can tell, such as which component each prefab carries.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using DG.Tweening;
 using Sydelio.Common;
 using UnityEngine.UI;
@@ -195,6 +196,22 @@ public static partial class MainScene
         foreach (var t in components) parent.gameObject.AddComponent(t);
         EngineLoop.FillReferences(parent.gameObject);
         return parent.gameObject;
+    }
+
+    /// <summary>A button of the scene (with any more components beside it) whose click entry is the given method.</summary>
+    static Button WiredButton(Transform parent, string name, UnityEngine.Events.UnityAction click, params Type[] more)
+    {
+        var button = Child(parent, name, new[] { typeof(Button), typeof(Image) }.Concat(more).ToArray()).GetComponent<Button>();
+        button.onClick.AddPersistentListener(click);
+        return button;
+    }
+
+    /// <summary>A button of a prefab (it does not wake) whose click entry, where given, is the given method.</summary>
+    static Button PrefabButton(Transform parent, string path, UnityEngine.Events.UnityAction click = null)
+    {
+        var button = PrefabPart(parent, path, typeof(Button), typeof(Image)).GetComponent<Button>();
+        if (click != null) button.onClick.AddPersistentListener(click);
+        return button;
     }
 
     static GameObject Prefab<T>() where T : Component
