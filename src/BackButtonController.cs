@@ -13,7 +13,7 @@ public class BackButtonController : MonoBehaviour
     private static readonly List<BackButtonEvent> backs = new List<BackButtonEvent>();
 
     /// <summary>
-    /// True while a fight is paused.
+    /// True while a fight is paused; the back key does nothing until it resumes.
     /// </summary>
     public bool Pausing;
 
@@ -56,7 +56,7 @@ public class BackButtonController : MonoBehaviour
 
     private void OnBack()
     {
-        if (Spinging || MoreGame)
+        if (Spinging || MoreGame || Pausing)
             return;
 
         // A page destroyed without hiding leaves its event behind.

@@ -1283,6 +1283,35 @@ public class GameData : SingletonBindAlive<GameData>
         return PackData.GetValueData(indexPackGroup, indexPackInfor, indexValue).Sale;
     }
 
+    /// <summary>
+    /// Grants each content of a bought pack: souls, gems, the first hero's memory pieces, or items.
+    /// </summary>
+    public void GrantPack(int indexPackGroup, int indexPackInfor)
+    {
+        for (int i = 0; i < PackData.GetPackDataInfor(indexPackGroup, indexPackInfor).AmountData.Count; i++)
+        {
+            int amount = GetAmount(indexPackGroup, indexPackInfor, i);
+            switch (GetAmountType(indexPackGroup, indexPackInfor, i))
+            {
+                case PackType.Soul:
+                    PrefData.UpdateSoul(amount, true);
+                    break;
+                case PackType.Gem:
+                    PrefData.UpdateGem(amount, true);
+                    break;
+                case PackType.Memory:
+                    PrefData.UpdateMemory(0, amount, true);
+                    break;
+                case PackType.Hp:
+                    AddNumberItem(ItemGameType.Hp, amount);
+                    break;
+                case PackType.Dam:
+                    AddNumberItem(ItemGameType.Dam, amount);
+                    break;
+            }
+        }
+    }
+
     #endregion
 
     #region Reward

@@ -854,6 +854,10 @@ public class GamePopup : PageBase
 		SoundController.PlaySoundEffect(SoundController.Instance.TapButton);
 		_isBack = true;
 		GameController.Instance.IsDoubleSoul = true;
+		Global.Instance.ShowRewardedVideo(result =>
+		{
+			if (result) ViewComplete();
+		});
 	}
 
 	private void ViewComplete()

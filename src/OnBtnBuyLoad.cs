@@ -56,14 +56,18 @@ public class OnBtnBuyLoad : MonoBehaviour
 
            
             valueData = PackGroup.Instance.PackData.GetValueData(instance.GroupPackConfirm, instance.PackConfirm, instance.indexConfirm);
-            instance.choosePack.gameObject.SetActive(true);
-            for (int i = 0; i < instance.ContentPack.Count; i++)
+            Sydelio.Common.MonoService<UnityIap>.Instance.Buy(valueData.IAPKey, () =>
             {
-                instance.ContentPack[i].gameObject.SetActive(false);
-            }
-            PlayerPrefs.SetInt("OpenedPackGroup", valueData.Value);
-            DataBanHao.Instance.TodayBuyGiftCount--;
-            Debug.Log("购买礼包成功");
+                SingletonBind<GameData>.Instance.GrantPack(instance.GroupPackConfirm, instance.PackConfirm);
+                instance.choosePack.gameObject.SetActive(true);
+                for (int i = 0; i < instance.ContentPack.Count; i++)
+                {
+                    instance.ContentPack[i].gameObject.SetActive(false);
+                }
+                PlayerPrefs.SetInt("OpenedPackGroup", valueData.Value);
+                DataBanHao.Instance.TodayBuyGiftCount--;
+                Debug.Log("购买礼包成功");
+            });
             return;
         }
         else

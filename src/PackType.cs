@@ -1,7 +1,12 @@
 /// <summary>
-/// What one amount of a pack gives (PackData.AmountType.Type). No script names a member of it
-/// yet; the pack data holds the values.
+/// What one amount of a pack gives (PackData.AmountType.Type): souls, gems, memory pieces, or an
+/// item (GameData.GrantPack).
 /// </summary>
 public enum PackType
 {
+    Soul,
+    Gem,
+    Memory,
+    Hp,
+    Dam
 }

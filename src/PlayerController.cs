@@ -664,6 +664,9 @@ public class PlayerController : MonoBehaviour
         State.CanSwitchAttack = true;
         State.IsJumpAttack = false;
         State.CanMoveOnAttack = false;
+        // A stopped D-X strike never reaches its damage frame, which ends its dash.
+        State.IsDashing = false;
+        Attack.AniGhost.ghostingEnabled = false;
     }
 
     /// <summary>

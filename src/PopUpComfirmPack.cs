@@ -25,6 +25,7 @@ public class PopUpComfirmPack : MonoBehaviour
             if (success)
             {
                 DataBanHao.Instance.TodayBuyGiftCount--;
+                SingletonBind<GameData>.Instance.GrantPack(instance.GroupPackConfirm, instance.PackConfirm);
                 Debug.Log("购买礼包成功");
                 instance.choosePack.gameObject.SetActive(true);
                 for (int i = 0; i < instance.ContentPack.Count; i++)

@@ -66,10 +66,10 @@ public class RewardPlayerProgressItem : MonoBehaviour
 
         UpdateClaimState();
 
-        // The container builds one panel entry per row in level order, so level 5 is entry 0 and
-        // level 10 entry 1.
+        // Each panel entry is cloned before its row's rewards are written, so a row's rewards stand in the
+        // next entry: level 5 is entry 1, level 10 entry 2, and the last row the template, added last.
         var container = RewardPlayerProgressContainer.Instance;
         container.claimPanelPrefab.SetActive(true);
-        container.rewardDisplayOnPanel[_levelID / 5 - 1].SetActive(true);
+        container.rewardDisplayOnPanel[_levelID / 5].SetActive(true);
     }
 }

@@ -191,10 +191,11 @@ public class ViewComboControl : MonoBehaviour
     {
         indexBuy = obj.GetSiblingIndex();
         // Hero 0 gets the dash combo free: it is granted and saved without opening the purchase
-        // panel.
+        // panel, which finishes the command-list tutorial.
         if (heroID == 0 && indexBuy == 0)
         {
             SingletonBind<GameData>.Instance.OwnedPlayerDatas.GetPlayer(heroID).OwnedAttackType |= AttackType.DashAttack;
+            PlayerPrefs.SetInt(Key.FinishTutorialCommandList, 1);
             ShowCombo();
             SingletonBind<GameData>.Instance.OwnedPlayerDatas.SaveData();
             return;

@@ -230,6 +230,21 @@ public class FlowTests
     }
 
     [Fact]
+    public void AVideoReviveWatchedPutsThePlayerBackBeforeTheCountdownEndsTheRun()
+    {
+        PlayStory(0);
+        Player.SetCheckPointPosition(new Vector3(5, 0, 0));
+        Fall();
+        Boot.Wait(2.5f);
+        Tap("BtnContinueWithRewardVideo", 4f);
+
+        Assert.True(Player.IsLive);
+        Assert.True(GameController.IsPlaying);
+        Assert.False(Popup.gameObject.activeInHierarchy);
+        Assert.Empty(Boot.Errors);
+    }
+
+    [Fact]
     public void AKilledEnemyDropsSoulsAndExperienceThePlayerPicksUpOnceTheyHaveSettledAndTheResultPaysTheSouls()
     {
         PlayRun("BtnSurvival", 1, 1);

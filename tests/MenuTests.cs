@@ -159,6 +159,34 @@ public class MenuTests
     }
 
     [Fact]
+    public void TheTutorialFightsResultShowsWithNoLevelRecordToKeep()
+    {
+        Start(false);
+        Run("btnPlayGame", "30");
+        PageManager.Instance.Intro1.OnButtonSkipClick();
+        Boot.Wait(1f);
+        PageManager.Instance.GamePopup.SetComplete();
+        Assert.True(PageManager.Instance.GamePopup.PopupGameComplete.activeInHierarchy);
+        Assert.Contains("教程", Host.Screen());
+        Assert.True(Boot.Errors.Count == 0, string.Join("\n", Boot.Errors));
+    }
+
+    [Fact]
+    public void AnHpUpgradeIsFreeUntilTheFirstHeroTakesItsFreeDashAndCostsItsPriceAfter()
+    {
+        Start(true);
+        PrefData.FinisUpgradeHp = true;
+        PrefData.UpdateSoul(1000);
+        Run("btnPlayGame", "50", "BtnUpgrade", "50", "btnUpgradeHp", "5");
+        Assert.Equal(1000, PrefData.NumSoul);
+
+        Run("BtnViewCombo", "5", "BtnBuy1", "5", "BtnCloseCombo", "5", "btnUpgradeHp", "5");
+        var hero = SingletonFree<GameResources>.Instance.PlayerDatas.GetPlayer(0);
+        Assert.Equal(1000 - hero.GetLevel(hero.CurrentHPLevel).Price, PrefData.NumSoul);
+        Assert.True(Boot.Errors.Count == 0, string.Join("\n", Boot.Errors));
+    }
+
+    [Fact]
     public void OnceTheTutorialFightIsWonTheZonePageLeadsTheNewPlayerToTheFirstLevel()
     {
         Start(false);

@@ -304,6 +304,25 @@ public class PlayerTests : System.IDisposable
     }
 
     [Fact]
+    public void ABlowDuringTheDashAttackEndsItsDashSoTheHeroMovesAgain()
+    {
+        var player = Fight();
+        Press(KeyCode.V);
+        Press(KeyCode.B);
+        Assert.True(player.State.IsDashing);
+        player.TakeDam(null, 10f);
+        Boot.Wait(2f);
+
+        Assert.False(player.State.IsDashing);
+        for (int i = 0; i < 3; i++)
+        {
+            Input.PressKey(KeyCode.D);
+            EngineLoop.Step(1);
+        }
+        Assert.True(player.Rigid.velocity.x > 0);
+    }
+
+    [Fact]
     public void ArmorTakesItsPercentUnlessIgnoredAndTheImmortalSwitchTakesNothing()
     {
         var player = Fight(before: () => GameData.Instance.CurrentPlayer.GetCurrentLevel(false).Armor = 50);

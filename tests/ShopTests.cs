@@ -40,6 +40,18 @@ public class ShopTests
         Assert.True(Boot.Errors.Count == 0, string.Join("\n", Boot.Errors));
     }
 
+    [Fact]
+    public void ASoulGiftPackBoughtOnYesPaysItsContents()
+    {
+        Returning();
+        PrefData.UpdateSoul(2000);
+        Run("btnStartPack", "50", "BtnBuyPack0", "BtnYes", "5");
+        Assert.Equal(0, PrefData.NumSoul);
+        Assert.Equal(50, PrefData.NumGem);
+        Assert.Equal(2, GameData.GetNumberItem(ItemGameType.Hp));
+        Assert.True(Boot.Errors.Count == 0, string.Join("\n", Boot.Errors));
+    }
+
     /// <summary>A returning player (past the first fight and the story tutorial, today's login claimed) on the zone page.</summary>
     static void Returning(string morePrefs = "")
     {
