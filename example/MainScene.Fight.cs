@@ -30,9 +30,10 @@ public static partial class MainScene
         Child(card.transform, "ComSoon");
         Replace(defense, "TowerItemPrefab", card);
 
-        // The enemies the waves spawn by type (a boss wave's boss is a story level's content).
+        // The enemies the waves spawn by type, and the bosses a boss wave names by its entry's type.
         var enemies = Find<EnemyManager>(roots);
         enemies.Enemies.Add(Resources.Load<Transform>("Enemies/Enemy1"));
+        enemies.Boss.Add(Resources.Load<Transform>("Enemies/Boss2"));
         // The gunner's (Enemy3's) shots.
         foreach (var bullet in new[] { "_enemy3Bullet", "_miniBoss3Bullet2" }) Set(enemies, bullet, Prefab<EnemyBullet>().transform);
         // Survival's and defense's waves: two plain waves each.

@@ -1,4 +1,5 @@
-// Stand-in for ProCamera2D's triggers: TriggerBoundaries raises OnEnteredTrigger when the camera targets enter its box on the frame loop.
+// Stand-in for ProCamera2D's triggers: TriggerBoundaries, when the camera targets enter its box on the frame loop, moves the
+// camera's numeric boundaries to its own (relative to its position) and raises OnEnteredTrigger.
 using System;
 using UnityEngine;
 
@@ -37,7 +38,18 @@ namespace Com.LuisPedroFonseca.ProCamera2D
             var center = transform.position;
             var size = transform.lossyScale;
             var nowInside = Mathf.Abs(point.x - center.x) <= Mathf.Abs(size.x) / 2f && Mathf.Abs(point.y - center.y) <= Mathf.Abs(size.y) / 2f;
-            if (nowInside && !inside) OnEnteredTrigger?.Invoke();
+            if (nowInside && !inside)
+            {
+                var bounds = camera.GetComponent<ProCamera2DNumericBoundaries>();
+                if (bounds != null)
+                {
+                    bounds.TopBoundary = center.y + TopBoundary;
+                    bounds.BottomBoundary = center.y + BottomBoundary;
+                    if (UseLeftBoundary) bounds.LeftBoundary = center.x + LeftBoundary;
+                    if (UseRightBoundary) bounds.RightBoundary = center.x + RightBoundary;
+                }
+                OnEnteredTrigger?.Invoke();
+            }
             inside = nowInside;
         }
     }

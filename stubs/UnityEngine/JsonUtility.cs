@@ -35,27 +35,25 @@ namespace UnityEngine
             ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
         };
 
-        /// <summary>A reference to an asset, read from its path under Resources (data written in place stays as it is).</summary>
+        /// <summary>A reference to an asset, read from its path under Resources, or "." for the prefab being read (data
+        /// written in place stays as it is).</summary>
         class AssetPath : JsonConverter
         {
+            public GameObject Self;
             public override bool CanConvert(Type type) { return typeof(Object).IsAssignableFrom(type) && !typeof(ScriptableObject).IsAssignableFrom(type); }
             public override bool CanWrite { get { return false; } }
             public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) { throw new NotSupportedException(); }
             public override object ReadJson(JsonReader reader, Type type, object existing, JsonSerializer serializer)
             {
+                if (reader.TokenType == JsonToken.String && (string)reader.Value == "." && Self != null)
+                    return type == typeof(GameObject) ? (object)Self : Self.GetComponent(type);
                 if (reader.TokenType == JsonToken.String) return Resources.Load((string)reader.Value, type);
                 reader.Skip();
                 return existing;
             }
         }
 
-        static readonly JsonSerializerSettings assetSettings = new JsonSerializerSettings
-        {
-            ContractResolver = new UnityFields { Assets = true },
-            Converters = { new AssetPath() },
-            ObjectCreationHandling = ObjectCreationHandling.Replace,
-            MissingMemberHandling = MissingMemberHandling.Ignore,
-        };
+        static readonly UnityFields assetFields = new UnityFields { Assets = true };
 
         public static string ToJson(object obj) { return ToJson(obj, false); }
         public static string ToJson(object obj, bool prettyPrint)
@@ -76,10 +74,23 @@ namespace UnityEngine
             if (!string.IsNullOrEmpty(json)) JsonConvert.PopulateObject(json, objectToOverwrite, settings);
         }
 
-        /// <summary>Stand-in only: reads a data asset's file into it (Resources), its references to assets as their paths.</summary>
-        internal static void FromAssetJson(string json, object asset)
+        /// <summary>Stand-in only: reads a data asset's file into it (Resources), its references to assets as their paths,
+        /// "." as the prefab it is part of.</summary>
+        internal static void FromAssetJson(string json, object asset, GameObject self = null)
         {
-            JsonConvert.PopulateObject(json, asset, assetSettings);
+            // A prefab's Transform line holds its local position.
+            if (asset is Transform transform)
+            {
+                transform.localPosition = JsonConvert.DeserializeObject<Dictionary<string, Vector3>>(json)["localPosition"];
+                return;
+            }
+            JsonConvert.PopulateObject(json, asset, new JsonSerializerSettings
+            {
+                ContractResolver = assetFields,
+                Converters = { new AssetPath { Self = self } },
+                ObjectCreationHandling = ObjectCreationHandling.Replace,
+                MissingMemberHandling = MissingMemberHandling.Ignore,
+            });
         }
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for UnityEngine.Resources: assets under src/Resources/ (copied beside the program). A ScriptableObject
 // is read from the JSON file at its path (a reference to another asset is that asset's path), a TextAsset is the
 // file's text, a prefab path gives a blank object carrying the components its file names one a line (a .prefab
-// file; a name may be followed by the JSON of that component's fields, and "child/Name" puts one on a child that the
-// blank prefab has), else the one named by the path's last part (where such a class exists), and art is blank.
+// file; a name may be followed by the JSON of that component's fields, where "." refers to the prefab itself;
+// "child/Name" puts one on that child, made where the blank prefab has none, "child/UnityEngine.Transform" with its
+// localPosition places it, and "tag T" tags the object), else the one named by the path's last part (where such a
+// class exists), and art is blank.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -73,15 +75,41 @@ namespace UnityEngine
                 var component = typeof(Component).IsAssignableFrom(type) && !type.IsAbstract ? type : FindType(name);
                 if (component == null && file == null) return null;
                 var go = SceneBuilder.BlankPrefab(name, named.Length > 0 ? named : new[] { component });
-                foreach (var line in lines.Where(l => l.Length > 1)) JsonUtility.FromAssetJson(line[1], go.GetComponent(FindType(line[0])));
-                foreach (var part in lines.Select(l => l[0]).Where(n => n.Contains('/')))
-                    go.transform.Find(Path.GetDirectoryName(part)).gameObject.AddComponent(FindType(Path.GetFileName(part)));
+                bool building = EngineLoop.BuildingAssets;
+                EngineLoop.BuildingAssets = true;
+                foreach (var line in lines.Where(l => l[0] == "tag")) go.tag = line[1];
+                foreach (var line in lines.Where(l => l[0].Contains('/') || l.Length > 1 && l[0] != "tag"))
+                {
+                    var part = line[0].Contains('/') ? PartOf(go, line[0]) : go.GetComponent(FindType(line[0]));
+                    if (line.Length > 1) JsonUtility.FromAssetJson(line[1], part, go);
+                }
+                EngineLoop.BuildingAssets = building;
                 return type == typeof(GameObject) || type == typeof(Object) ? (Object)go : go.GetComponent(type);
             }
             if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null) return null;
             var blank = (Object)Activator.CreateInstance(type);
             blank.name = name;
             return blank;
+        }
+
+        /// <summary>"child/Type": that component of the prefab's child, added (the child made) where it is not there yet.</summary>
+        static Component PartOf(GameObject prefab, string path)
+        {
+            var parent = prefab.transform;
+            foreach (var name in Path.GetDirectoryName(path).Split('/'))
+            {
+                var next = parent.Find(name);
+                if (next == null)
+                {
+                    next = new GameObject(name).transform;
+                    next.SetParent(parent, false);
+                }
+                parent = next;
+            }
+            var type = FindType(Path.GetFileName(path));
+            var part = parent.GetComponent(type) ?? parent.gameObject.AddComponent(type);
+            new SceneBuilder(null).Fill(parent.gameObject, 2);
+            return part;
         }
 
         static Type FindType(string name)
