@@ -1,8 +1,8 @@
 // What the player does, as a device and Unity's event system would: a number runs that many frames; a key's name
 // (A, D, W, Space, B, V, N, M, Escape...) presses that key for a frame; the name of a button's object taps it, and
 // a toggle's name flips it; "name = value" moves a slider or types into an input field; "name#2" is the second
-// active control of that name, in the order "screen" lists them; "screen" shows the active pages and the texts and
-// controls on them. An exception in a control's handler is logged, and the game goes on.
+// active control of that name, in the order "screen" lists them; "screen" shows the active pages, the texts and
+// controls on them and the enemies standing. An exception in a control's handler is logged, and the game goes on.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -92,7 +92,7 @@ public static class Host
             ?? controls.FirstOrDefault(c => c.Value.name.Equals(name, StringComparison.OrdinalIgnoreCase)).Value;
     }
 
-    /// <summary>The screen as a player would see it: the active pages, then their texts and controls.</summary>
+    /// <summary>The screen as a player would see it: the active pages, their texts, the enemies standing, and the controls.</summary>
     public static string Screen()
     {
         var sb = new StringBuilder();
@@ -101,6 +101,7 @@ public static class Host
             .Concat(Object.FindObjectsOfType<TMPro.TMP_Text>().Select(t => t.text))
             .Where(t => !string.IsNullOrEmpty(t));
         sb.AppendLine("texts: " + string.Join(" | ", texts));
+        sb.AppendLine("enemies: " + string.Join(", ", Object.FindObjectsOfType<Enemy>().Where(e => e.IsLive).Select(e => e.name + " " + Mathf.CeilToInt(e.CurrentHp) + " hp")));
         sb.AppendLine("buttons: " + string.Join(", ", Controls<Button>().Select(c => c.Key)));
         sb.AppendLine("toggles: " + string.Join(", ", Controls<Toggle>().Select(c => c.Key + (c.Value.isOn ? " (on)" : " (off)"))));
         sb.AppendLine("sliders: " + string.Join(", ", Controls<Slider>().Select(c => c.Key + " = " + c.Value.value.ToString(CultureInfo.InvariantCulture))));

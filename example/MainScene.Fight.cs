@@ -1,6 +1,6 @@
 // The fight's part of the scene: the modes' play buttons and the defense tower cards, survival's and defense's
 // waves, the enemies EnemyManager spawns, the player's pickup detection, the defense tower, the adventure run's
-// slot machine TV, the not-enough-gems popup's OK button and the debug page. Only what no type can tell: names,
+// slot machine TV and its popup's slots, the not-enough-gems popup's OK button and the debug page. Only what no type can tell: names,
 // which component an object carries, tags, the waves, and the buttons' click entries of the scene.
 using System.Collections.Generic;
 using UnityEngine;
@@ -56,6 +56,13 @@ public static partial class MainScene
 
         // The adventure run's slot machine TV, which the player walks up to and taps; it starts over with each run.
         Child(((Component)SceneField(game, "_adventureMode")).transform, "TVRNG", typeof(Animator), typeof(BoxCollider2D), typeof(TVRNGOB));
+        // Its popup's three slots, each selected and chosen with its button, and the fight page's icons of the three
+        // enemy effects rolled.
+        for (int i = 0; i < 3; i++)
+        {
+            pages.ChooseItemPopup.Items.Add(Child(pages.ChooseItemPopup.transform, "Slot" + i, typeof(ChooseItemSlot)).GetComponent<ChooseItemSlot>());
+            pages.GamePage.RNGEnemyIcon.Add(Child(pages.GamePage.transform, "RNGEnemyIcon" + i, typeof(Image)).GetComponent<Image>());
+        }
 
         // Too few gems to revive: the popup, saved hidden until it opens, and its OK, which hands back to the fight's popup.
         pages.PopupNotEnoughCoinPrefab2.SetActive(false);

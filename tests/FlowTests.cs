@@ -1,4 +1,3 @@
-using Com.LuisPedroFonseca.ProCamera2D;
 // Game flow and modes (issue 5): a story level from the level select to its result, endless and defense runs,
 // the souls and experience enemies drop, the hit counter, and the revive at a checkpoint. No physics runs: where
 // the game waits on a trigger or a collision, the test sends the message as Unity would.
@@ -17,21 +16,16 @@ public class FlowTests
     static GamePopup Popup => PageManager.Instance.GamePopup;
     static PlayerController Player => PlayerController.Instance;
 
-    /// <summary>A player back after the tutorials, at the title; the fight's enemies in EnemyManager's lists.</summary>
+    /// <summary>A player back after the tutorials, at the title; the waves' enemy in EnemyManager's list.</summary>
     static void Title()
     {
         Boot.Start(path => File.WriteAllText(path, "{\"FinishTutorial\":1,\"PlayStoryTutorial\":1}"));
-        var boss = EngineLoop.Prefab("Boss2", typeof(Boss2Controller));
-        boss.GetComponent<BossController>().BossIndex = 4;   // a boss with no story intro after it
-        EnemyManager.Instance.Boss.Add(boss.transform);
         var enemy = EngineLoop.Prefab("Enemy10", typeof(Enemy10Controller), typeof(EnemyMove), typeof(Rigidbody2D), typeof(BoxCollider2D));
         enemy.tag = "E";
         enemy.GetComponent<Enemy>().EType = EnemyType.Enemy10;
         while (EnemyManager.Instance.Enemies.Count < (int)EnemyType.Enemy10) EnemyManager.Instance.Enemies.Add(null);
         EnemyManager.Instance.Enemies.Add(enemy.transform);
         if (Player.GetComponent<Collider2D>() == null) Player.gameObject.AddComponent<BoxCollider2D>();
-        // The blank maps' arenas stand where the player starts: the tests say when he walks in.
-        ProCamera2D.Instance.CameraTargets.Clear();
     }
 
     static void Tap(string button, float seconds = 1f)
@@ -86,14 +80,13 @@ public class FlowTests
     static DefenseModeController Defense => (DefenseModeController)typeof(GameController).GetField("_defenseMode", Any).GetValue(GameController.Instance);
     static List<Enemy> Standing => EnemyManager.Instance.GetComponentsInChildren<Enemy>().Where(e => e.IsLive).ToList();
 
-    /// <summary>The player walks into the level's arena, whose one wave is the boss; its bar fills before it takes hits.</summary>
+    /// <summary>The level's arena, where the player starts: its first wave beaten, the boss comes; its bar fills before
+    /// it takes hits.</summary>
     static BossController MeetTheBoss()
     {
         var arena = MapManager.Instance.SceneInforObjs[0];
-        var wave = new SceneInfor.Wave { IsBossWave = true };
-        wave.Enemies.Add(new SceneInfor.EnemyInfor());
-        arena.SceneInfor.Waves.Add(wave);
-        arena.TriggerBoundaries.OnEnteredTrigger();
+        Boot.Wait(1.5f);
+        foreach (var enemy in arena.Enemies.ToArray()) enemy.HitDam(1e6f);
         Boot.Wait(6f);
         return (BossController)arena.Enemies.Single();
     }
@@ -125,6 +118,29 @@ public class FlowTests
     }
 
     [Fact]
+    public void TheTutorialsBossDyingOnItsShippedMapEndsTheTutorialKeepsThePlayerInTheArenaAndTheNextStartGoesToTheZones()
+    {
+        Boot.Start();
+        Tap("btnPlayGame");
+        PageManager.Instance.Intro1.OnButtonSkipClick();
+        Boot.Wait(1f);
+        var arena = MapManager.Instance.SceneInforObjs[0];
+        Assert.IsType<Boss2Controller>(MeetTheBoss());
+
+        arena.Enemies.Single().HitDam(1e6f, false);
+        Boot.Wait(12f);
+        Assert.True(PrefData.FinishTutorial);
+        Assert.True(Popup.PopupGameComplete.activeInHierarchy);
+        Assert.InRange(PlayerController.LimitLeftPos, arena.transform.position.x + arena.SceneInfor.Left, 0f);
+        Assert.InRange(PlayerController.LimitRightPos, 0f, arena.transform.position.x + arena.SceneInfor.Right);
+        Assert.Empty(Boot.Errors);
+
+        Boot.Restart();
+        Tap("btnPlayGame");
+        Assert.True(PageManager.Instance.ZonePage.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
     public void WithNoCheckpointPassedADeathInAStoryLevelEndsItWithGameOver()
     {
         PlayStory(0);
@@ -141,9 +157,9 @@ public class FlowTests
     {
         PlayStory(0);
         var checkpoint = new GameObject("CheckPoint", typeof(Animator), typeof(BoxCollider2D), typeof(CheckPoint));
-        checkpoint.transform.position = new Vector3(30, 1, 0);
+        checkpoint.transform.position = new Vector3(5, 1, 0);
         checkpoint.GetComponent<CheckPoint>().OnTriggerEnter2D(Player.GetComponent<Collider2D>());
-        Player.transform.position = new Vector3(42, 1, 0);
+        Player.transform.position = new Vector3(8, 1, 0);
         PrefData.UpdateGem(15);
 
         Fall();
@@ -154,7 +170,7 @@ public class FlowTests
 
         Assert.True(Player.IsLive);
         Assert.True(GameController.IsPlaying);
-        Assert.Equal(new Vector3(30, 1, 0), Player.transform.position);
+        Assert.Equal(new Vector3(5, 1, 0), Player.transform.position);
         Assert.Equal(5, PrefData.NumGem);
         Assert.False(Popup.gameObject.activeInHierarchy);
     }
@@ -375,7 +391,7 @@ public class FlowTests
 
         Assert.Equal((2, 0), (GameController.Zone, GameController.Level));
         Assert.True(GameController.IsPlaying);
-        Assert.Equal("Map11(Clone)", MapManager.Instance.SceneInforObjs.Single().name);
+        Assert.Equal("Map11(Clone)", MapManager.Instance.SceneInforObjs.Single().transform.parent.name);
         Assert.Single(MapManager.Instance.transform.Cast<Transform>().Where(t => t.name.StartsWith("Map")));
         Assert.Equal(1, Player.CountCheckPoint);
     }
