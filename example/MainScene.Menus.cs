@@ -177,7 +177,8 @@ public static partial class MainScene
         Child(levels.transform, "ModeColor", typeof(ChangeColorFoMode));
     }
 
-    /// <summary>The hero choice: a card a hero in the carousel, the item row and the start button.</summary>
+    /// <summary>The hero choice: a card a hero in the carousel, with its story button, the item row and the start
+    /// button.</summary>
     static void SetUpStartPage(StartPage start)
     {
         // The carousel is the hero scroll itself; its first child is the card template.
@@ -196,6 +197,7 @@ public static partial class MainScene
         Child(card.transform, "Buy");
         Child(card.transform, "SaleOffBg/SaleOffPrice", typeof(Text));
         Child(card.transform, "ComSoon");
+        WiredButton(card.transform, "OnStoryClick", item.OnStoryClick);
 
         // The item row: its first child is the template the page clones once an item.
         Object.DestroyImmediate(start.ItemPrefab);

@@ -74,6 +74,11 @@ public class StartItem : MonoBehaviour
         page.ScrollLoop.FocusItem(GetComponent<RectTransform>());
     }
 
+    public void OnStoryClick()
+    {
+        info.SetShowPlayerStory(Index);
+    }
+
     public void HideCommingSoon()
     {
         Destroy(transform.Find("ComSoon").gameObject);

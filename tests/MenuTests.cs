@@ -224,6 +224,14 @@ public class MenuTests
     }
 
     [Fact]
+    public void AHeroCardsStoryButtonShowsThatHerosStory()
+    {
+        OpenHeroChoice();
+        Run("OnStoryClick#3");
+        Assert.Contains(GameResources.Instance.GetPlayer(2).Story, Host.Screen());
+    }
+
+    [Fact]
     public void TheShopOpenedFromTheHeroChoiceOnAnItemNoneOwnedOpensOnItemsAndGoesBackThere()
     {
         var start = OpenHeroChoice();
