@@ -1,7 +1,7 @@
-// The fight's part of the scene: the modes' play buttons and the defense tower cards, survival's and defense's
-// waves, the enemies EnemyManager spawns, the player's pickup detection, the defense tower, the adventure run's
-// slot machine TV, the not-enough-gems popup's OK button and the debug page. Only what no type can tell: names,
-// which component an object carries, tags, the waves, and the buttons' click entries of the scene.
+// The fight's part of the scene: the modes' play, difficulty and back buttons and the defense tower carousel,
+// survival's and defense's waves, the enemies EnemyManager spawns, the player's pickup detection, the defense tower,
+// the adventure run's slot machine TV, the not-enough-gems popup's OK button and the debug page. Only what no type
+// can tell: names, which component an object carries, tags, the waves, and the buttons' click entries of the scene.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
@@ -21,8 +21,19 @@ public static partial class MainScene
         var defense = zone.DefenseModeGroup;
         defense.BtnNext.onClick.AddPersistentListener(defense.ButtonPlayClick);
         zone.AdventureGroup.BtnPlay.onClick.AddPersistentListener(zone.AdventureGroup.ButtonPlayClick);
+        // Survival's and defense's difficulty arrows (NORMAL or HARD); defense's and adventure's back to the mode list.
+        WiredButton(survival.transform, "ButtonNextOptionClick", survival.ButtonNextOptionClick);
+        WiredButton(survival.transform, "ButtonBackOptionClick", survival.ButtonBackOptionClick);
+        WiredButton(defense.transform, "ButtonNextOptionClick", defense.ButtonNextOptionClick);
+        WiredButton(defense.transform, "ButtonBackOptionClick", defense.ButtonBackOptionClick);
+        WiredButton(defense.transform, "OnButtonBackClick", defense.OnButtonBackClick);
+        WiredButton(zone.AdventureGroup.transform, "OnButtonBackClick", zone.AdventureGroup.OnButtonBackClick);
 
-        // The tower cards: the template is the carousel's first child, and its clones follow it in the towers' order.
+        // The tower cards: the template is the carousel's first child, and its clones follow it in the towers' order
+        // (the carousel points CurChoose at the focused card); its arrows turn it.
+        Replace(defense.ScrollLoop, "CurChoose", null);
+        WiredButton(defense.transform, "NextItemClick", defense.ScrollLoop.NextItemClick);
+        WiredButton(defense.transform, "BackItemClick", defense.ScrollLoop.BackItemClick);
         var card = Child(defense.ScrollLoop.transform, "Tower", typeof(TowerStartItem), typeof(Button), typeof(Image));
         Child(card.transform, "Name", typeof(Text));
         Child(card.transform, "Icon", typeof(Image));

@@ -220,7 +220,8 @@ public static partial class MainScene
     }
 
     /// <summary>The fight's popups: the next button's icon and label, on the win panel only, the results' double souls,
-    /// the revive panel's revives and exit, the pause panel's combo hints switch, and the story map they advance.</summary>
+    /// the revive panel's revives and exit, the pause panel's combo hints switch, resume and combo list, the lose
+    /// panel's upgrades, and the story map they advance.</summary>
     static void SetUpGamePopup(GamePopup popup, StoryModeGroup levels)
     {
         Object.DestroyImmediate(popup.gameMap.gameObject);
@@ -243,6 +244,13 @@ public static partial class MainScene
         combo.transform.SetParent(popup.PopupPause.transform, false);
         combo.onValueChanged.AddPersistentListener(popup.OnSliderRecommendComboValueChanged);
         WiredButton(popup.PopupPause.transform, "BtnRecommendCombo", popup.OnButtonRecommendComboChanged);
+        WiredButton(popup.PopupPause.transform, "ButtonContinue", popup.ButtonContinueClick);
+        WiredButton(popup.PopupPause.transform, "OnViewButtonClicked", popup.OnViewButtonClicked);
+        // The lose panel's way to the upgrades.
+        var upgradeOnLose = (GameObject)SceneField(popup, "btnUpgradeOnLose");
+        upgradeOnLose.transform.SetParent(popup.PopupGameover.transform, false);
+        upgradeOnLose.AddComponent<Image>();
+        upgradeOnLose.AddComponent<Button>().onClick.AddPersistentListener(popup.ButtonUpgradeClick);
     }
 
     /// <summary>A combo list: six combos (the base one, then dash, XXHX, XXD, hold-release, ultimate), a buy button each but

@@ -75,8 +75,8 @@ public static partial class MainScene
         missions.itemPrefab = Prefab<QuestItem>();
         events.gameObject.SetActive(false);
 
-        // The wheels' free, 50-gem and video spin, claim and close buttons, and the buy-gem popup's cancel; the
-        // second wheel starts hidden like the first.
+        // The wheels' free, 50-gem and video spin, claim and close buttons, and the buy-gem popup's cancel and gem
+        // shop; the second wheel starts hidden like the first.
         foreach (var wheel in new[] { pages.SpinPage, pages.LuckySpin })
         {
             wheel.ButtonSpin.onClick.AddListener(wheel.FreeSpinClick);
@@ -85,6 +85,8 @@ public static partial class MainScene
             WiredButton(wheel.transform, "BtnGemSpin", wheel.UseGemSpin);
             WiredButton(wheel.transform, "BtnSpinVideo", wheel.SpinVideo);
             WiredButton(wheel.PopupBuyGem.transform, "BtnCancle", wheel.ButtonCancleClick);
+            Child(wheel.PopupBuyGem.transform, "ButtonShopClick", typeof(Button), typeof(Image)).GetComponent<Button>()
+                .onClick.AddPersistentListener<int>(wheel.ButtonShopClick, (int)ShopItemType.Gem);
         }
         pages.LuckySpin.gameObject.SetActive(false);
 
@@ -117,12 +119,13 @@ public static partial class MainScene
             Child(profile.AvatarChangePrefab.transform, tab, typeof(Button), typeof(Image));
         profile.transform.Find("Achievement2019Page").gameObject.SetActive(false);
         profile.transform.Find("TitlePage").gameObject.SetActive(false);
-        // The profile's avatar, name, augments and tutorial buttons (the tutorial starts hidden, its own button
-        // closes it), and the border rows' notice icons.
+        // The profile's avatar, name, augments, tutorial and achievement buttons (the tutorial starts hidden, its own
+        // button closes it), and the border rows' notice icons.
         PrefabButton(profile.transform, "BtnAvatar", profile.OnClickAvatar);
         PrefabButton(profile.transform, "BtnEditName", profile.OnClickChangeName);
         PrefabButton(profile.transform, "BtnAugments", profile.BtnAugmentsClick);
         PrefabButton(profile.transform, "BtnTutorial", profile.OnOpenTutorial);
+        PrefabButton(profile.transform, "ButtonAchievementClick", profile.ButtonAchievementClick);
         var tutorial = profile.transform.Find("tutorial");
         PrefabButton(tutorial, "BtnCloseTutorial", profile.OnCloseTutorial);
         tutorial.gameObject.SetActive(false);
@@ -166,6 +169,7 @@ public static partial class MainScene
         foreach (var part in new[] { "imgRewardDisplay1", "imgRewardDisplay2", "txtRewardDisplay1", "txtRewardDisplay2" })
             rewards.transform.Find(part).SetParent(display, false);
         display.SetParent(rewards.transform.Find("containerRewardDisplayOnPanel"), false);
+        display.gameObject.SetActive(false);   // the panel's last entry, shown when the last row is claimed
         rewards.transform.Find("containerRewardDisplayOnPanel").SetParent(profile.claim.transform, false);
         PrefabButton(profile.claim.transform, "BtnCloseClaim", profile.claim.Close);
         profile.claim.gameObject.SetActive(false);

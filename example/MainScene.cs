@@ -115,7 +115,12 @@ public static partial class MainScene
 
         // The scene's map and intro lists, as GameData's inspector button fills them.
         Find<GameData>(roots).UpdateResourcesData();
-        Find<PlayerBulletManager>(roots).Player2UltiPrefab = Prefab<AutoDestroyObj>();
+        // The Berserker's ultimate: a trigger that strikes what it overlaps, back to the pool after its life.
+        var ulti2 = Prefab<AutoDestroyObj>();
+        ulti2.AddComponent<Player2Ulti>();
+        ulti2.AddComponent<BoxCollider2D>().isTrigger = true;
+        Find<PlayerBulletManager>(roots).Player2UltiPrefab = ulti2;
+        Find<MapManager>(roots).Black.SetActive(false);   // the ultimates' black background shows while one plays
         // The adventure map's background pieces are spawned from a sprite prefab, not a point of the generator.
         Find<RandomMapGenerator>(roots).backgroundPrefab = Prefab<SpriteRenderer>().transform;
         Find<PlayerBulletManager>(roots).Player1SkillStartPrefab = Prefab<Player1Ulti>();
