@@ -177,7 +177,8 @@ public static partial class MainScene
         Child(levels.transform, "ModeColor", typeof(ChangeColorFoMode));
     }
 
-    /// <summary>The hero choice: a card a hero in the carousel, the item row and the start button.</summary>
+    /// <summary>The hero choice: a card a hero in the carousel, with its story button, the item row and the start
+    /// button.</summary>
     static void SetUpStartPage(StartPage start)
     {
         // The carousel is the hero scroll itself; its first child is the card template.
@@ -196,6 +197,7 @@ public static partial class MainScene
         Child(card.transform, "Buy");
         Child(card.transform, "SaleOffBg/SaleOffPrice", typeof(Text));
         Child(card.transform, "ComSoon");
+        WiredButton(card.transform, "OnStoryClick", item.OnStoryClick);
 
         // The item row: its first child is the template the page clones once an item.
         Object.DestroyImmediate(start.ItemPrefab);
@@ -218,7 +220,8 @@ public static partial class MainScene
     }
 
     /// <summary>The fight's popups: the next button's icon and label, on the win panel only, the results' double souls,
-    /// the revive panel's revives and exit, the pause panel's combo hints switch, and the story map they advance.</summary>
+    /// the revive panel's revives and exit, the pause panel's combo hints switch, resume and combo list, the lose
+    /// panel's upgrades, and the story map they advance.</summary>
     static void SetUpGamePopup(GamePopup popup, StoryModeGroup levels)
     {
         Object.DestroyImmediate(popup.gameMap.gameObject);
@@ -241,6 +244,13 @@ public static partial class MainScene
         combo.transform.SetParent(popup.PopupPause.transform, false);
         combo.onValueChanged.AddPersistentListener(popup.OnSliderRecommendComboValueChanged);
         WiredButton(popup.PopupPause.transform, "BtnRecommendCombo", popup.OnButtonRecommendComboChanged);
+        WiredButton(popup.PopupPause.transform, "ButtonContinue", popup.ButtonContinueClick);
+        WiredButton(popup.PopupPause.transform, "OnViewButtonClicked", popup.OnViewButtonClicked);
+        // The lose panel's way to the upgrades.
+        var upgradeOnLose = (GameObject)SceneField(popup, "btnUpgradeOnLose");
+        upgradeOnLose.transform.SetParent(popup.PopupGameover.transform, false);
+        upgradeOnLose.AddComponent<Image>();
+        upgradeOnLose.AddComponent<Button>().onClick.AddPersistentListener(popup.ButtonUpgradeClick);
     }
 
     /// <summary>A combo list: six combos (the base one, then dash, XXHX, XXD, hold-release, ultimate), a buy button each but
