@@ -218,6 +218,26 @@ public class FlowTests
     }
 
     [Fact]
+    public void EscapePausesTheRunASecondEscapeLeavesItPausedAndTheResumeButtonGoesOn()
+    {
+        PlayRun("BtnSurvival", 1);
+        Assert.Equal("", Host.Run("Escape"));
+        Boot.Wait(0.5f);
+        Assert.True(Popup.PopupPause.activeInHierarchy);
+
+        Assert.Equal("", Host.Run("Escape"));
+        Boot.Wait(0.5f);
+        Assert.True(Popup.PopupPause.activeInHierarchy);
+        Assert.False(GameController.IsPlaying);
+        Assert.Equal(0f, Time.timeScale);
+
+        Tap("ButtonContinue");
+        Assert.True(GameController.IsPlaying);
+        Assert.False(Popup.gameObject.activeInHierarchy);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
     public void AHitsNumberStillRisingWhenThePausedRunIsLeftForTheMenuIsTakenBackOnlyWithTheRun()
     {
         PlayRun("BtnSurvival", 1);
