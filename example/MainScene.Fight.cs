@@ -30,12 +30,17 @@ public static partial class MainScene
         Child(card.transform, "ComSoon");
         Replace(defense, "TowerItemPrefab", card);
 
-        // The enemies the waves spawn by type, and the bosses a boss wave names by its entry's type.
+        // The enemies the waves and summons spawn by type (no Enemy2 ships: its slot stays empty), the adventure
+        // mini-bosses by their type, and the bosses a boss wave names by its entry's type.
         var enemies = Find<EnemyManager>(roots);
-        enemies.Enemies.Add(Resources.Load<Transform>("Enemies/Enemy1"));
+        foreach (var type in new[] { "Enemy1", null, "Enemy3", "Enemy4", "Enemy5", "Enemy6", "Enemy7", "Enemy8" })
+            enemies.Enemies.Add(type == null ? null : Resources.Load<Transform>("Enemies/" + type));
+        for (var type = MiniBossType.MiniBoss1; type <= MiniBossType.MiniBoss6; type++)
+            enemies.MiniBoss.Add(type < MiniBossType.MiniBoss5 ? null : Resources.Load<Transform>("Enemies/" + type));
         enemies.Boss.Add(Resources.Load<Transform>("Enemies/Boss2"));
-        // The gunner's (Enemy3's) shots.
-        foreach (var bullet in new[] { "_enemy3Bullet", "_miniBoss3Bullet2" }) Set(enemies, bullet, Prefab<EnemyBullet>().transform);
+        // The gunner's (Enemy3's) and the flyer's (Enemy4's) shots, and MiniBoss5's ground wave and tornado.
+        foreach (var bullet in new[] { "_enemy3Bullet", "_miniBoss3Bullet2", "_enemy4Bullet", "_miniBoss5BumpLine" }) Set(enemies, bullet, Prefab<EnemyBullet>().transform);
+        Find<EffectManager>(roots).miniBoss5Tornado = Prefab<EffectAsBullet>().transform;
         // Survival's and defense's waves: two plain waves each.
         var game = Find<GameController>(roots);
         var defenseMode = (DefenseModeController)SceneField(game, "_defenseMode");

@@ -320,8 +320,8 @@ public class EnemyTests
         var player = Play();
         EffectManager.Instance.miniBoss5Tornado = EngineLoop.Prefab("Tornado", typeof(EffectAsBullet)).transform;
         Set(EnemyManager.Instance, "_miniBoss5BumpLine", EngineLoop.Prefab("BumpLine", typeof(EnemyBullet)).transform);
-        EnemyManager.Instance.MiniBoss.Add(MiniBoss().transform);
-        var boss = EnemyManager.Instance.SpawnMiniBoss(0).GetComponent<MiniBoss5Controller>();
+        EnemyManager.Instance.MiniBoss[(int)MiniBossType.MiniBoss5] = MiniBoss().transform;
+        var boss = EnemyManager.Instance.SpawnMiniBoss((int)MiniBossType.MiniBoss5).GetComponent<MiniBoss5Controller>();
         boss.transform.position = new Vector3(2, 0);
         boss.UpdateFacing();
         boss.StartBoss(3.3f, 2f);
