@@ -13,15 +13,14 @@ public class EnemyTests
 {
     const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-    /// <summary>A story run on the first level, the player standing at the origin.</summary>
-    static PlayerController Play(SceneInfor.Wave wave = null)
+    /// <summary>A story run on the first level, the player standing at the origin, in its arena.</summary>
+    static PlayerController Play()
     {
         Boot.Start();
         GameController.PlayMode = PlayMode.Story;
         GameController.Zone = 1;
         GameController.Level = 0;
         GameController.Instance.StartGame(false);
-        if (wave != null) MapManager.Instance.SceneInforObjs[0].SceneInfor.Waves.Add(wave);
         Boot.Wait(0.1f);
         return PlayerController.Instance;
     }
@@ -241,53 +240,16 @@ public class EnemyTests
         Assert.Equal(5, drops.OfType<Exp>().Count());
     }
 
-    /// <summary>Boss2, the story boss: its skeleton's missile events, its hands and missiles, its contact hit box.</summary>
-    static GameObject StoryBoss()
-    {
-        var prefab = Prefab("Boss2", typeof(Boss2Controller));
-        var boss = prefab.GetComponent<Boss2Controller>();
-        boss.MisllesLeftEvent = "MissleLeft";
-        boss.MisllesRightEvent = "MissleRight";
-        boss.HandAttackPrefab = EngineLoop.Prefab("Hand", typeof(Boss2Hand));
-        boss.MissleAttackPrefab = EngineLoop.Prefab("Missle", typeof(Boss2Missle));
-        HitBox<EnemyAttackTrigger>(boss.TriggerDam).Controller = boss;
-        Animation(boss.Ani, "MissileAttack", 1f, ("MissleLeft", 0.3f), ("MissleRight", 0.6f));
-        return prefab;
-    }
-
-    /// <summary>MiniBoss5: its first and third attacks' hit boxes turn on at their events; the third sends a ground wave.</summary>
-    static GameObject MiniBoss()
-    {
-        var prefab = Prefab("MiniBoss5", typeof(MiniBoss5Controller), typeof(MiniBossAnimation));
-        var boss = prefab.GetComponent<MiniBoss5Controller>();
-        Set(boss, "miniBossType", MiniBossType.MiniBoss5);
-        Set(boss, "atk1Event", "Attack1");
-        Set(boss, "atk3Event", "Attack3");
-        var strike = HitBox<EnemyAttackTrigger>((GameObject)typeof(MiniBoss5Controller).GetField("atk1Trigger", Any).GetValue(boss));
-        strike.Controller = boss;
-        var stamp = HitBox<EnemyAttackTrigger>((GameObject)typeof(MiniBoss5Controller).GetField("atk3Trigger", Any).GetValue(boss));
-        stamp.Controller = boss;
-        stamp.TriggerIndex = 2;
-        var skeleton = prefab.GetComponent<MiniBossAnimation>().Ani;
-        Animation(skeleton, "Attack_01", 1f, ("Attack1", 0.5f));
-        Animation(skeleton, "Attack_03", 1f, ("Attack3", 0.5f));
-        return prefab;
-    }
-
     [Fact]
     public void TheStoryBossSweepsDropsHandsSummonsAndCrossesThenAddsMissilesBelowSevenTenths()
     {
-        var wave = new SceneInfor.Wave { IsBossWave = true };
-        wave.Enemies.Add(new SceneInfor.EnemyInfor { Position = new Vector3(5, 0) });
-        var player = Play(wave);
-        EnemyManager.Instance.Boss.Add(StoryBoss().transform);
-        for (int i = 0; i < 14; i++) EnemyManager.Instance.Enemies.Add(Swordsman().transform);
+        // The level's arena, where the player starts: its first wave beaten, the boss comes.
+        var player = Play();
         var arena = MapManager.Instance.SceneInforObjs[0];
-        arena.TriggerBoundaries.LeftBoundary = -10;
-        arena.TriggerBoundaries.RightBoundary = 10;
-        arena.TriggerBoundaries.OnEnteredTrigger();
+        Boot.Wait(1.5f);
+        foreach (var enemy in arena.Enemies.ToArray()) Strike(enemy, 1e6f);
         Boot.Wait(1f);
-        var boss = (Boss2Controller)arena.Enemies[0];
+        var boss = (Boss2Controller)arena.Enemies.Single();
         boss.HitDam(100f, false);
         Assert.Equal(boss.MaxHP, boss.CurrentHp);
 
@@ -318,9 +280,6 @@ public class EnemyTests
     public void TheMiniBossSwingsAndSendsTornadoesThenBelowHalfHealthAGroundWaveOfHarderSegments()
     {
         var player = Play();
-        EffectManager.Instance.miniBoss5Tornado = EngineLoop.Prefab("Tornado", typeof(EffectAsBullet)).transform;
-        Set(EnemyManager.Instance, "_miniBoss5BumpLine", EngineLoop.Prefab("BumpLine", typeof(EnemyBullet)).transform);
-        EnemyManager.Instance.MiniBoss[(int)MiniBossType.MiniBoss5] = MiniBoss().transform;
         var boss = EnemyManager.Instance.SpawnMiniBoss((int)MiniBossType.MiniBoss5).GetComponent<MiniBoss5Controller>();
         boss.transform.position = new Vector3(2, 0);
         boss.UpdateFacing();

@@ -75,14 +75,14 @@ namespace UnityEngine
         }
 
         /// <summary>Stand-in only: reads a data asset's file into it (Resources), its references to assets as their paths,
-        /// "." as the prefab it is part of.</summary>
-        internal static void FromAssetJson(string json, object asset, GameObject self = null)
+        /// "." as the prefab it is part of; gives the names of the fields the file sets.</summary>
+        internal static IEnumerable<string> FromAssetJson(string json, object asset, GameObject self = null)
         {
             // A prefab's Transform line holds its local position.
             if (asset is Transform transform)
             {
                 transform.localPosition = JsonConvert.DeserializeObject<Dictionary<string, Vector3>>(json)["localPosition"];
-                return;
+                return new string[0];
             }
             JsonConvert.PopulateObject(json, asset, new JsonSerializerSettings
             {
@@ -91,6 +91,7 @@ namespace UnityEngine
                 ObjectCreationHandling = ObjectCreationHandling.Replace,
                 MissingMemberHandling = MissingMemberHandling.Ignore,
             });
+            return Newtonsoft.Json.Linq.JObject.Parse(json).Properties().Select(p => p.Name);
         }
     }
 }

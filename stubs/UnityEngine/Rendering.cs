@@ -55,7 +55,7 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        private Vector3[] positions = { Vector3.zero, new Vector3(0f, 0f, 1f) };
+        [SerializeField] private Vector3[] positions = { Vector3.zero, new Vector3(0f, 0f, 1f) };
 
         public float widthMultiplier { get; set; } = 1f;
 

@@ -74,14 +74,21 @@ namespace UnityEngine
                 var named = lines.Select(l => FindType(l[0])).Where(t => t != null).ToArray();
                 var component = typeof(Component).IsAssignableFrom(type) && !type.IsAbstract ? type : FindType(name);
                 if (component == null && file == null) return null;
-                var go = SceneBuilder.BlankPrefab(name, named.Length > 0 ? named : new[] { component });
+                // A field the file sets is not filled as blank art, nor one it leaves empty (null).
+                var set = new HashSet<(object, string)>();
+                var go = SceneBuilder.BlankPrefab(name, named.Length > 0 ? named : new[] { component }, set, prefab =>
+                {
+                    foreach (var line in lines.Where(l => l[0] == "tag")) prefab.tag = line[1];
+                    foreach (var line in lines.Where(l => l.Length > 1 && l[0] != "tag" && !l[0].Contains('/')))
+                        Apply(line[1], prefab.GetComponent(FindType(line[0])), prefab, set);
+                });
                 bool building = EngineLoop.BuildingAssets;
                 EngineLoop.BuildingAssets = true;
-                foreach (var line in lines.Where(l => l[0] == "tag")) go.tag = line[1];
-                foreach (var line in lines.Where(l => l[0].Contains('/') || l.Length > 1 && l[0] != "tag"))
+                foreach (var line in lines.Where(l => l[0].Contains('/')))
                 {
-                    var part = line[0].Contains('/') ? PartOf(go, line[0]) : go.GetComponent(FindType(line[0]));
-                    if (line.Length > 1) JsonUtility.FromAssetJson(line[1], part, go);
+                    var part = PartOf(go, line[0]);
+                    if (line.Length > 1) Apply(line[1], part, go, set);
+                    new SceneBuilder(null, set).Fill(part.gameObject, 2);
                 }
                 EngineLoop.BuildingAssets = building;
                 return type == typeof(GameObject) || type == typeof(Object) ? (Object)go : go.GetComponent(type);
@@ -107,9 +114,12 @@ namespace UnityEngine
                 parent = next;
             }
             var type = FindType(Path.GetFileName(path));
-            var part = parent.GetComponent(type) ?? parent.gameObject.AddComponent(type);
-            new SceneBuilder(null).Fill(parent.gameObject, 2);
-            return part;
+            return parent.GetComponent(type) ?? parent.gameObject.AddComponent(type);
+        }
+
+        static void Apply(string json, Component part, GameObject prefab, HashSet<(object, string)> set)
+        {
+            foreach (var field in JsonUtility.FromAssetJson(json, part, prefab)) set.Add((part, field));
         }
 
         static Type FindType(string name)

@@ -146,9 +146,15 @@ namespace UnityEngine
     {
         const int MaxDepth = 6;
         readonly GameObject[] roots;
+        readonly HashSet<(object, string)> set;
         static Dictionary<string, string> dataFiles;
 
-        public SceneBuilder(GameObject[] roots) { this.roots = roots ?? new GameObject[0]; }
+        /// <summary>set: the (object, field) pairs a prefab's file sets, which are not filled.</summary>
+        public SceneBuilder(GameObject[] roots, HashSet<(object, string)> set = null)
+        {
+            this.roots = roots ?? new GameObject[0];
+            this.set = set ?? new HashSet<(object, string)>();
+        }
 
         public void Fill(GameObject go, int depth)
         {
@@ -163,7 +169,7 @@ namespace UnityEngine
                 if (f.DeclaringType.Namespace == "UnityEngine") continue;
                 // A hidden reference to one of the game's own classes is wired by its code, not in the scene.
                 if (f.IsDefined(typeof(HideInInspector), false) && typeof(Object).IsAssignableFrom(f.FieldType) && f.FieldType.Assembly != typeof(Object).Assembly) continue;
-                if (f.GetValue(target) != null) continue;
+                if (f.GetValue(target) != null || set.Contains((target, f.Name))) continue;
                 var value = Make(f.FieldType, f.Name, owner, depth);
                 if (value != null) f.SetValue(target, value);
             }
@@ -245,14 +251,16 @@ namespace UnityEngine
             return dataFiles.TryGetValue(t.Name, out var p) ? p : null;
         }
 
-        /// <summary>Builds the blank asset a prefab path stands for: an object carrying the given components.</summary>
-        public static GameObject BlankPrefab(string name, Type[] components)
+        /// <summary>Builds the blank asset a prefab path stands for: an object carrying the given components, set up as its
+        /// file says before its unset references are filled.</summary>
+        public static GameObject BlankPrefab(string name, Type[] components, HashSet<(object, string)> set = null, Action<GameObject> setUp = null)
         {
             bool building = EngineLoop.BuildingAssets;
             EngineLoop.BuildingAssets = true;
             var go = new GameObject(name);
             foreach (var component in components) if (component != null) go.AddComponent(component);
-            new SceneBuilder(null).Fill(go, 1);
+            setUp?.Invoke(go);
+            new SceneBuilder(null, set).Fill(go, 1);
             EngineLoop.BuildingAssets = building;
             return go;
         }
