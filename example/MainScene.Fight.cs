@@ -47,12 +47,14 @@ public static partial class MainScene
         var enemies = Find<EnemyManager>(roots);
         foreach (var type in new[] { "Enemy1", null, "Enemy3", "Enemy4", "Enemy5", "Enemy6", "Enemy7", "Enemy8" })
             enemies.Enemies.Add(type == null ? null : Resources.Load<Transform>("Enemies/" + type));
-        for (var type = MiniBossType.MiniBoss1; type <= MiniBossType.MiniBoss6; type++)
-            enemies.MiniBoss.Add(type < MiniBossType.MiniBoss5 ? null : Resources.Load<Transform>("Enemies/" + type));
+        for (var type = MiniBossType.MiniBoss1; type <= MiniBossType.MiniBoss7; type++)
+            enemies.MiniBoss.Add(type == MiniBossType.MiniBoss5 || type == MiniBossType.MiniBoss7 ? Resources.Load<Transform>("Enemies/" + type) : null);
         enemies.Boss.Add(Resources.Load<Transform>("Enemies/Boss2"));
-        // The gunner's (Enemy3's) and the flyer's (Enemy4's) shots, and MiniBoss5's ground wave and tornado.
+        // The gunner's (Enemy3's) and the flyer's (Enemy4's) shots, MiniBoss5's ground wave and tornado, and MiniBoss7's
+        // ground wave.
         foreach (var bullet in new[] { "_enemy3Bullet", "_miniBoss3Bullet2", "_enemy4Bullet", "_miniBoss5BumpLine" }) Set(enemies, bullet, Prefab<EnemyBullet>().transform);
         Find<EffectManager>(roots).miniBoss5Tornado = Prefab<EffectAsBullet>().transform;
+        Find<EffectManager>(roots).miniBoss1Wave = Prefab<EnemyBullet>().transform;
         // Survival's and defense's waves: two plain waves each.
         var game = Find<GameController>(roots);
         var defenseMode = (DefenseModeController)SceneField(game, "_defenseMode");
