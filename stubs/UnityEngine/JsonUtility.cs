@@ -84,14 +84,15 @@ namespace UnityEngine
                 transform.localPosition = JsonConvert.DeserializeObject<Dictionary<string, Vector3>>(json)["localPosition"];
                 return new string[0];
             }
-            JsonConvert.PopulateObject(json, asset, new JsonSerializerSettings
+            var fields = Newtonsoft.Json.Linq.JObject.Parse(json);
+            JsonSerializer.Create(new JsonSerializerSettings
             {
                 ContractResolver = assetFields,
                 Converters = { new AssetPath { Self = self } },
                 ObjectCreationHandling = ObjectCreationHandling.Replace,
                 MissingMemberHandling = MissingMemberHandling.Ignore,
-            });
-            return Newtonsoft.Json.Linq.JObject.Parse(json).Properties().Select(p => p.Name);
+            }).Populate(fields.CreateReader(), asset);
+            return fields.Properties().Select(p => p.Name);
         }
     }
 }
