@@ -472,7 +472,7 @@ public class GamePopup : PageBase
 				PrefData.EndlessBestKill = GameController.NumEnemiesKilled;
 			}
 		}
-		else if (GameController.PlayMode == PlayMode.Daily)
+		else if (GameController.PlayMode == PlayMode.Daily && GameController.Level >= 0)
 		{
 			// Daily data is indexed by zero-based zone, hence Zone - 1. The whole zone is saved
 			// after the update.

@@ -1,6 +1,6 @@
 /// <summary>
-/// What the current run is. The story path sets Map; Story, Classic and Normal are the names
-/// other files test the same story mode by, so they share its value. Daily is a mode of its own.
+/// What the current run is. The story path sets Map; Story, Classic, Normal and Daily are the
+/// names other files test the same story mode by, so they share its value.
 /// </summary>
 public enum PlayMode
 {
@@ -8,8 +8,8 @@ public enum PlayMode
     Endless,
     Defence,
     Adventure,
-    Daily,
     Story = Map,
     Classic = Map,
-    Normal = Map
+    Normal = Map,
+    Daily = Map
 }

@@ -118,6 +118,25 @@ public class FlowTests
     }
 
     [Fact]
+    public void AWonStoryLevelKeepsItsScoreAndBestComboOnItsGate()
+    {
+        PlayStory(0);
+        var arena = MapManager.Instance.SceneInforObjs[0];
+        Boot.Wait(1.5f);
+        var strike = new GameObject("Strike", typeof(PlayerAttackTriggerFollowEffect)).GetComponent<PlayerAttackTriggerFollowEffect>();
+        strike.Init(1f);
+        for (int i = 0; i < 3; i++) strike.OnTriggerEnter2D(arena.Enemies[0].GetComponent<Collider2D>());
+
+        MeetTheBoss().HitDam(1e6f, false);
+        Boot.Wait(12f);
+
+        var gate = GameData.Instance.ZonePageDt.ZoneData[0].Gates[0];
+        Assert.True(GameController.Score > 0);
+        Assert.Equal(GameController.Score, gate.BestScore);
+        Assert.Equal(3, gate.BestCombo);
+    }
+
+    [Fact]
     public void TheTutorialsBossDyingOnItsShippedMapEndsTheTutorialKeepsThePlayerInTheArenaAndTheNextStartGoesToTheZones()
     {
         Boot.Start();
