@@ -1,8 +1,8 @@
 // The fight's part of the scene: the modes' play, difficulty and back buttons and the defense tower carousel,
 // survival's and defense's waves, the enemies EnemyManager spawns, the player's pickup detection, the defense tower,
-// the adventure run's slot machine TV and its popup's slots, the not-enough-gems popup's OK button and the debug
-// page. Only what no type can tell: names, which component an object carries, tags, the waves, and the buttons'
-// click entries of the scene.
+// the adventure run's slot machine TV and its popup's slots, the fight page's health-kit button, the not-enough-gems
+// popup's OK button and the debug page. Only what no type can tell: names, which component an object carries, tags,
+// the waves, and the buttons' click entries of the scene.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
@@ -82,6 +82,11 @@ public static partial class MainScene
             pages.ChooseItemPopup.Items.Add(Child(pages.ChooseItemPopup.transform, "Slot" + i, typeof(ChooseItemSlot)).GetComponent<ChooseItemSlot>());
             pages.GamePage.RNGEnemyIcon.Add(Child(pages.GamePage.transform, "RNGEnemyIcon" + i, typeof(Image)).GetComponent<Image>());
         }
+
+        // The fight page's health-kit button.
+        var kit = pages.GamePage.ButtonHpInGame;
+        kit.gameObject.AddComponent<Image>();
+        kit.gameObject.AddComponent<Button>().onClick.AddPersistentListener(kit.OnClick);
 
         // Too few gems to revive: the popup, saved hidden until it opens, and its OK, which hands back to the fight's popup.
         pages.PopupNotEnoughCoinPrefab2.SetActive(false);

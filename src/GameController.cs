@@ -301,7 +301,8 @@ public class GameController : MonoBehaviour
     }
 
     /// <summary>
-    /// Spends one of each picked item for the run that starts.
+    /// Spends one of each picked item for the run that starts, and gives the hero its value for
+    /// that run.
     /// </summary>
     public static void UseItemStartGame()
     {
@@ -311,6 +312,8 @@ public class GameController : MonoBehaviour
             if (GameData.UseItem(type))
             {
                 used++;
+                var item = SingletonFree<GameResources>.Instance.ShopData.Items.Find(i => i.Type == type);
+                Instance.Player.UseItem(type, item.Value);
             }
         }
         _itemsSelected.Clear();

@@ -106,12 +106,14 @@ public class PlayerController : MonoBehaviour
     public bool IsFacingLeft { get; private set; }
     public bool IsLive { get; private set; }
     public int CountCheckPoint { get; private set; }
-    public float PlayerDam => DameBase;
+    public float PlayerDam => CalculatorDamage(DameBase);
 
     private float _speed;
     private float _maxHp;
     private float _currentHp;
     private float _armor;
+    private float _itemArmor;
+    private float _itemDamage;
     private float _comboTime;
     private int _groundContacts;
     private bool _isRunSoundPlaying;
@@ -228,9 +230,11 @@ public class PlayerController : MonoBehaviour
         GameData.ComboData.InitCombo();
 
         _speed = hero.Speed;
-        DameBase = gameData.GetPlayerCurrentDamage();
+        DameBase = gameData.GetPlayerCurrentDamage() * (1f + _itemDamage / 100f);
         _maxHp = gameData.GetPlayerCurrentHP();
-        _armor = hero.GetCurrentLevel(false).Armor;
+        _armor = hero.GetCurrentLevel(false).Armor + _itemArmor;
+        _itemArmor = 0f;
+        _itemDamage = 0f;
         ResetLife();
         SetFacing(false);
         GetComponent<PlayerInput>().SetInputState(true);
@@ -879,7 +883,7 @@ public class PlayerController : MonoBehaviour
 
         if (!ignoreArmor)
         {
-            dam -= dam * _armor / 100f;
+            dam -= dam * (_armor + BonusArmor()) / 100f;
         }
         if (dam > 0f)
         {
@@ -1058,6 +1062,68 @@ public class PlayerController : MonoBehaviour
     public static void AddItemEffector(ItemKey key, ValueUnit unit, float value)
     {
         ItemEffector[key] = (unit, value);
+    }
+
+    /// <summary>
+    /// An item spent on the run that starts (GameController.UseItemStartGame): the shield adds its
+    /// value to the hero's armor, the blade its value in percent to the hero's damage, once the
+    /// run's stats are built.
+    /// </summary>
+    public void UseItem(ItemGameType type, int value)
+    {
+        if (type == ItemGameType.Arrmor)
+        {
+            _itemArmor += value;
+        }
+        else if (type == ItemGameType.Dam)
+        {
+            _itemDamage += value;
+        }
+    }
+
+    /// <summary>
+    /// A health kit: the hero's health is full again.
+    /// </summary>
+    public void FillHp()
+    {
+        _currentHp = _maxHp;
+    }
+
+    /// <summary>
+    /// The hero's damage with its item TV effects in adventure, each a share of the unmodified
+    /// base as Enemy.CalculatorDamage adds an enemy's: DamageEnemy, and Frenzy below half health.
+    /// </summary>
+    private float CalculatorDamage(float damInput)
+    {
+        var oldDam = damInput;
+        if (GameController.PlayMode == PlayMode.Adventure)
+        {
+            if (ItemEffector.ContainsKey(ItemKey.DamageEnemy))
+            {
+                var config = ItemEffector[ItemKey.DamageEnemy];
+                damInput += config.valueUnit == ValueUnit.Percent ? oldDam * config.value / 100f : config.value;
+            }
+
+            if (_currentHp / _maxHp < .5f && ItemEffector.ContainsKey(ItemKey.Frenzy))
+            {
+                var config = ItemEffector[ItemKey.Frenzy];
+                damInput += config.valueUnit == ValueUnit.Percent ? oldDam * config.value / 100f : config.value;
+            }
+        }
+        return damInput;
+    }
+
+    /// <summary>
+    /// The item TV's Armor in adventure, added to the hero's armor as Enemy.ApplyEffector adds an
+    /// enemy's.
+    /// </summary>
+    private float BonusArmor()
+    {
+        if (GameController.PlayMode == PlayMode.Adventure && ItemEffector.ContainsKey(ItemKey.Armor))
+        {
+            return ItemEffector[ItemKey.Armor].value;
+        }
+        return 0f;
     }
 
     public static void EnemyAddEffector(ItemKey key, ValueUnit unit, float value)

@@ -8,11 +8,13 @@ using UnityEngine;
 public class TempStair : MonoBehaviour
 {
     private SpriteRenderer sprite;
+    private Collider2D coll;
     private bool effecting;
 
     private void Awake()
     {
         sprite = GetComponent<SpriteRenderer>();
+        coll = GetComponent<Collider2D>();
     }
 
     private void OnCollisionEnter2D(Collision2D collision)
@@ -33,15 +35,19 @@ public class TempStair : MonoBehaviour
         for (int i = 0; i < 5; i++)
         {
             // i % 2 alternates alpha 0,1,0,1,0, so the sprite ends invisible before being
-            // disabled.
+            // disabled; it comes back opaque.
             sprite.color = new Color(1f, 1f, 1f, i % 2);
             yield return new WaitForSeconds(0.5f);
         }
 
-        // Disabling stops this coroutine in Unity, so the lines after the wait may not run.
-        gameObject.SetActive(false);
+        // The collider and the sprite go off, not the object: disabling the object would stop
+        // this coroutine before the stair comes back.
+        coll.enabled = false;
+        sprite.enabled = false;
         yield return new WaitForSeconds(3f);
         effecting = false;
-        gameObject.SetActive(true);
+        sprite.color = Color.white;
+        sprite.enabled = true;
+        coll.enabled = true;
     }
 }

@@ -42,6 +42,27 @@ public class AdventureTests
     }
 
     [Fact]
+    public void TheDamageBuffChosenAtTheSlotMachineTVMakesTheHerosBlowTakeMoreHealth()
+    {
+        var adventure = Play();
+        Spawned(adventure);
+        var enemy = adventure.Enemies[0];
+        float before = FlowTests.Blow(enemy);
+
+        // The hero walks up to the TV and taps it; the machine rolls, and the damage buff's slot is tapped twice.
+        var tv = adventure.GetComponentInChildren<TVRNGOB>();
+        tv.SendMessage("OnTriggerEnter2D", PlayerController.Instance.GetComponent<Collider2D>());
+        tv.SendMessage("OnMouseDown");
+        Boot.Wait(2f);
+        var slot = PageManager.Instance.ChooseItemPopup.Items.Find(s => s.TxtIconName.text == "Damage");
+        slot.BtnSelect.onClick.Invoke();
+        slot.BtnSelect.onClick.Invoke();
+
+        Assert.Equal(before * 1.2f, FlowTests.Blow(enemy), 3);
+        Assert.Empty(Boot.Errors);
+    }
+
+    [Fact]
     public void AChapterPlaysItsLevelsOnGeneratedMapsWaveByWaveAndIsCompleteAfterTheLastWave()
     {
         var adventure = Play();

@@ -35,8 +35,8 @@ public class FlowTests
     }
 
     /// <summary>From the title: story, the level's gate in zone 1 (a second tap plays it), the start button. A
-    /// gate past the first is opened as winning the level before it does.</summary>
-    static void PlayStory(int level)
+    /// gate past the first is opened as winning the level before it does; beforeStart runs on the start page.</summary>
+    static void PlayStory(int level, System.Action beforeStart = null)
     {
         Title();
         if (level > 0) GameData.Instance.ZonePageDt.UnlockGate(0, level);
@@ -47,6 +47,7 @@ public class FlowTests
         Boot.Wait(0.5f);
         gate.onClick.Invoke();
         Boot.Wait(1f);
+        beforeStart?.Invoke();
         Tap("BtnStart", 2f);
     }
 
@@ -89,6 +90,16 @@ public class FlowTests
         foreach (var enemy in arena.Enemies.ToArray()) enemy.HitDam(1e6f);
         Boot.Wait(6f);
         return (BossController)arena.Enemies.Single();
+    }
+
+    /// <summary>The hero's blow on an enemy, as its dash attack's trigger lands it: the health it takes.</summary>
+    internal static float Blow(Enemy enemy)
+    {
+        var strike = new GameObject("Strike", typeof(PlayerAttackTriggerFollowEffect)).GetComponent<PlayerAttackTriggerFollowEffect>();
+        strike.Init(Player.PlayerDam);
+        float health = enemy.CurrentHp;
+        strike.OnTriggerEnter2D(enemy.GetComponent<Collider2D>());
+        return health - enemy.CurrentHp;
     }
 
     /// <summary>The player falls into a hole: the kill zone's collision.</summary>
@@ -134,6 +145,39 @@ public class FlowTests
         Assert.True(GameController.Score > 0);
         Assert.Equal(GameController.Score, gate.BestScore);
         Assert.Equal(3, gate.BestCombo);
+    }
+
+    [Fact]
+    public void ARunStartedWithTheBladeChosenDealsMorePerBlowAndSpendsItAndTheReplayWithoutItDealsThePlainBlow()
+    {
+        PlayStory(0, () =>
+        {
+            GameData.AddNumberItem(ItemGameType.Dam, 1);
+            Tap("Dam", 0.1f);
+        });
+        Assert.Equal(0, GameData.GetNumberItem(ItemGameType.Dam));
+        Boot.Wait(1.5f);
+        float withBlade = Blow(MapManager.Instance.SceneInforObjs[0].Enemies[0]);
+
+        Fall();
+        Boot.Wait(3f);
+        Tap("btnReplay", 3f);
+        Assert.Equal(withBlade, Blow(MapManager.Instance.SceneInforObjs[0].Enemies[0]) * 1.2f, 3);
+    }
+
+    [Fact]
+    public void TheHealthKitButtonFillsAHurtHerosHealthSpendingOneKitAndHidesWhenNoneIsLeft()
+    {
+        PlayStory(0, () => GameData.AddNumberItem(ItemGameType.Hp, 2));
+        float health = GameData.Instance.GetPlayerCurrentHP();
+        Player.TakeDam(null, health * 0.6f, false, true);
+        Tap("ButtonHpInGame");
+        Player.TakeDam(null, health * 0.6f, false, true);
+        Assert.True(Player.IsLive);
+        Assert.Equal(1, GameData.GetNumberItem(ItemGameType.Hp));
+
+        Tap("ButtonHpInGame");
+        Assert.False(PageManager.Instance.GamePage.ButtonHpInGame.gameObject.activeSelf);
     }
 
     [Fact]

@@ -338,6 +338,43 @@ public class PlayerTests : System.IDisposable
     }
 
     [Fact]
+    public void TheSlotMachinesArmorAndFrenzyHelpTheHeroInAdventureOnlyAndFrenzyBelowHalfHealth()
+    {
+        var player = Fight(before: () => GameData.Instance.CurrentPlayer.GetCurrentLevel(false).Armor = 0);
+        float health = GameData.Instance.GetPlayerCurrentHP(), damage = player.PlayerDam;
+        PlayerController.AddItemEffector(ItemKey.Armor, ValueUnit.Percent, 50);
+        PlayerController.AddItemEffector(ItemKey.Frenzy, ValueUnit.Percent, 20);
+        GameController.PlayMode = PlayMode.Adventure;
+        player.TakeDam(null, health * 0.8f, false);
+        Assert.Equal(damage, player.PlayerDam);
+        player.TakeDam(null, health * 0.4f, false);
+        Assert.Equal(damage * 1.2f, player.PlayerDam, 3);
+
+        GameController.PlayMode = PlayMode.Story;
+        Assert.Equal(damage, player.PlayerDam);
+        player.TakeDam(null, health * 0.5f, false);
+        Assert.False(player.IsLive);
+    }
+
+    [Fact]
+    public void AStairTheHeroLandsOnFlashesIsGoneAndComesBackThreeSecondsLater()
+    {
+        var player = Fight();
+        var stair = new GameObject("TempStair", typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(TempStair));
+        var hero = player.GetComponent<Collider2D>() ?? player.gameObject.AddComponent<BoxCollider2D>();
+        EngineLoop.Step(1);
+        stair.SendMessage("OnCollisionEnter2D", new Collision2D(hero));
+
+        Boot.Wait(2.6f);
+        Assert.False(stair.GetComponent<BoxCollider2D>().enabled);
+        Assert.False(stair.GetComponent<SpriteRenderer>().enabled);
+        Boot.Wait(3f);
+        Assert.True(stair.GetComponent<BoxCollider2D>().enabled);
+        Assert.True(stair.GetComponent<SpriteRenderer>().enabled);
+        Assert.Equal(1f, stair.GetComponent<SpriteRenderer>().color.a);
+    }
+
+    [Fact]
     public void AKnockdownHoldsTheHeroThenLetsItGo()
     {
         var player = Fight();
