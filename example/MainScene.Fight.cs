@@ -39,7 +39,7 @@ public static partial class MainScene
         Child(card.transform, "Name", typeof(Text));
         Child(card.transform, "Icon", typeof(Image));
         Child(card.transform, "Buy/Content", typeof(Text));
-        Child(card.transform, "ComSoon");
+        Child(card.transform, "ComSoon").SetActive(false);
         Replace(defense, "TowerItemPrefab", card);
 
         // The enemies the waves and summons spawn by type (no Enemy2 ships: its slot stays empty), the adventure

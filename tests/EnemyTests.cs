@@ -211,19 +211,19 @@ public class EnemyTests
     }
 
     [Fact]
-    public void ASawKillsTheEnemyThatRunsIntoItDroppingItsSoulsAtThePlayerAndHurtsThePlayerByAFifth()
+    public void TheShippedTrapKillsTheEnemyThatRunsIntoItDroppingItsSoulsAtThePlayerAndHurtsThePlayerByAFifth()
     {
         var player = Play();
         var enemy = Spawn<Enemy10Controller>(EnemyType.Enemy10, Swordsman(), 3f);
-        var saw = new GameObject("Saw").AddComponent<ObstacleDam>();
-        saw.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+        var trap = Object.Instantiate(Resources.Load<GameObject>("MapObjects/Trap")).GetComponent<ObstacleDam>();
+        Assert.True(trap.GetComponent<BoxCollider2D>().isTrigger);
 
-        Touch(saw, enemy);
+        Touch(trap, enemy);
         Assert.False(enemy.IsLive);
         Assert.All(ItemManager.Instance.GetComponentsInChildren<Coin>(), c => Assert.Equal(player.transform.position, c.transform.position));
 
         var hp = Hp(player);
-        Touch(saw, Body(player));
+        Touch(trap, Body(player));
         Assert.Equal(hp * 0.8f, Hp(player), 3);
     }
 
@@ -265,6 +265,8 @@ public class EnemyTests
         Assert.True(laser);
         Assert.NotNull(hand);
         Assert.False(missiles);
+        // Its contact box, back on since its landing, stays on.
+        Assert.True(boss.TriggerDam.activeSelf);
         Assert.True(GameController.NumberOfEnermyOfWave > 1);
         var hp = Hp(player);
         Touch(hand, Body(player));

@@ -219,10 +219,10 @@ public class FlowTests
     public void AfterACheckpointADeathOffersARevivePaidInGemsThatPutsThePlayerBackOnIt()
     {
         PlayStory(0);
-        var checkpoint = new GameObject("CheckPoint", typeof(Animator), typeof(BoxCollider2D), typeof(CheckPoint));
-        checkpoint.transform.position = new Vector3(5, 1, 0);
-        checkpoint.GetComponent<CheckPoint>().OnTriggerEnter2D(Player.GetComponent<Collider2D>());
-        Player.transform.position = new Vector3(8, 1, 0);
+        var checkpoint = MapManager.Instance.GetComponentInChildren<CheckPoint>();
+        Assert.InRange(checkpoint.transform.position.x, Player.transform.position.x, PlayerController.LimitRightPos);
+        checkpoint.OnTriggerEnter2D(Player.GetComponent<Collider2D>());
+        Player.transform.position = checkpoint.transform.position + new Vector3(1, 0, 0);
         PrefData.UpdateGem(15);
 
         Fall();
@@ -233,7 +233,7 @@ public class FlowTests
 
         Assert.True(Player.IsLive);
         Assert.True(GameController.IsPlaying);
-        Assert.Equal(new Vector3(5, 1, 0), Player.transform.position);
+        Assert.Equal(checkpoint.transform.position, Player.transform.position);
         Assert.Equal(5, PrefData.NumGem);
         Assert.False(Popup.gameObject.activeInHierarchy);
     }
@@ -262,6 +262,9 @@ public class FlowTests
     {
         PlayRun("BtnDefense", 2);
         Assert.Equal(PlayMode.Defence, GameController.PlayMode);
+        // Both shipped towers are out: no card on the carousel shows "coming soon".
+        Assert.All(PageManager.Instance.ZonePage.DefenseModeGroup.GetComponentsInChildren<TowerStartItem>(true),
+            card => Assert.False(card.transform.Find("ComSoon").gameObject.activeSelf));
         Defense.EnemiesInWave[0].HitDam(1e6f);
         Boot.Wait(1.6f);
         foreach (var drop in ItemManager.Instance.GetComponentsInChildren<Coin>()) { drop.TriggerWithPlayerRegion(); drop.CollectCoin(); }

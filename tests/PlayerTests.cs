@@ -360,7 +360,7 @@ public class PlayerTests : System.IDisposable
     public void AStairTheHeroLandsOnFlashesIsGoneAndComesBackThreeSecondsLater()
     {
         var player = Fight();
-        var stair = new GameObject("TempStair", typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(TempStair));
+        var stair = Object.Instantiate(Resources.Load<GameObject>("MapObjects/TempStair"));
         var hero = player.GetComponent<Collider2D>() ?? player.gameObject.AddComponent<BoxCollider2D>();
         EngineLoop.Step(1);
         stair.SendMessage("OnCollisionEnter2D", new Collision2D(hero));

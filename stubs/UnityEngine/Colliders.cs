@@ -3,7 +3,8 @@ namespace UnityEngine
 {
     public class Collider2D : Behaviour
     {
-        public bool isTrigger { get; set; }
+        // Serialized, as Unity's is: a prefab's file sets it, and a clone keeps it.
+        public bool isTrigger;
 
         // No physics world: a collider touches nothing and contains no point.
         public bool OverlapPoint(Vector2 point) => false;
