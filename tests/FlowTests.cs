@@ -134,9 +134,8 @@ public class FlowTests
         PlayStory(0);
         var arena = MapManager.Instance.SceneInforObjs[0];
         Boot.Wait(1.5f);
-        var strike = new GameObject("Strike", typeof(PlayerAttackTriggerFollowEffect)).GetComponent<PlayerAttackTriggerFollowEffect>();
-        strike.Init(1f);
-        for (int i = 0; i < 3; i++) strike.OnTriggerEnter2D(arena.Enemies[0].GetComponent<Collider2D>());
+        var enemy = arena.Enemies[0];
+        for (int i = 0; i < 3; i++) Blow(enemy);
 
         MeetTheBoss().HitDam(1e6f, false);
         Boot.Wait(12f);
