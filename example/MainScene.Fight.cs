@@ -83,6 +83,11 @@ public static partial class MainScene
             pages.GamePage.RNGEnemyIcon.Add(Child(pages.GamePage.transform, "RNGEnemyIcon" + i, typeof(Image)).GetComponent<Image>());
         }
 
+        // The fight page's "+N" for experience picked up, beside the combo hints it shows again at each start.
+        var expText = Child(pages.GamePage.transform, "ExpCollected").AddComponent<DisplayExpCollected>();
+        Set(expText, "panel", Find<RecommendCombo>(roots));
+        EngineLoop.FillReferences(expText.gameObject);
+
         // The fight page's health-kit button.
         var kit = pages.GamePage.ButtonHpInGame;
         kit.gameObject.AddComponent<Image>();

@@ -235,6 +235,14 @@ public static partial class MainScene
         next.transform.SetParent(nextOnWin, false);
         popup.btnContinue.transform.SetParent(nextOnWin, false);
         WiredButton(popup.GameFinish.transform, "BtnX2Coin", popup.OnButtonX2CoinClick);
+        // The results' own controller: Next as the zones allow it, the exp bar, the soul bonus title, and the memory
+        // items cloned from the template that heads their container.
+        var finish = popup.GameFinish.AddComponent<FinishController>();
+        finish.btnNext = next;
+        var memories = Child(popup.GameFinish.transform, "MemoryContainer").transform;
+        Set(finish, "container", memories);
+        Set(finish, "memmoryItemPrefab", Child(memories, "MemoryShowItem", typeof(MemoryShowItem)));
+        EngineLoop.FillReferences(popup.GameFinish);
         var revive = popup.PopupRevive.transform;
         WiredButton(revive, "BtnContinueWithSoul", popup.ButtonContinueWithSoul);
         WiredButton(revive, "BtnContinueWithRewardVideo", popup.ButtonContinueWithRewardVideo);

@@ -364,6 +364,10 @@ public class FlowTests
         Assert.Equal(soulDrops, GameController.Instance.NumSoul);
         Assert.Equal(1, GameController.Instance.Exp);
         Assert.Equal(soulDrops.ToString(), PageManager.Instance.GamePage.TxtSoul.text);
+        var expText = PageManager.Instance.GamePage.GetComponentInChildren<DisplayExpCollected>().GetComponentInChildren<TMPro.TextMeshProUGUI>();   // shown for half a second
+        Assert.Equal("+1 经验", expText.text);
+        Boot.Wait(0.6f);
+        Assert.False(expText.gameObject.activeInHierarchy);
         int souls = PrefData.NumSoul;
         Fall();
         Boot.Wait(3f);
@@ -479,6 +483,22 @@ public class FlowTests
         Assert.Equal("Map11(Clone)", MapManager.Instance.SceneInforObjs.Single().transform.parent.name);
         Assert.Single(MapManager.Instance.transform.Cast<Transform>().Where(t => t.name.StartsWith("Map")));
         Assert.Equal(1, Player.CountCheckPoint);
+    }
+
+    [Fact]
+    public void AZonesLastLevelWonShortOfTheNextZonesStarsLeavesNextRefused()
+    {
+        PlayStory(9);
+        PrefData.FinisUpgradeHp = true;
+        Player.SetCheckPointPosition(new Vector3(5, 0, 0));
+        MeetTheBoss().HitDam(1e6f, false);
+        Boot.Wait(12f);
+
+        Assert.True(Popup.PopupGameComplete.activeInHierarchy);
+        Assert.False(GameData.Instance.ZonePageDt.ZoneData[1].IsOpen);
+        Assert.False(Host.Tap("btnNext"));
+        Assert.Equal((1, 9), (GameController.Zone, GameController.Level));
+        Assert.Empty(Boot.Errors);
     }
 
     [Fact]
