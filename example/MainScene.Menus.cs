@@ -97,6 +97,13 @@ public static partial class MainScene
         WiredButton(zone.transform, "BtnSpinNew", zone.ButtonSpinNewClick);
         WiredButton(zone.transform, "BtnBox", zone.ButtonBoxClick);
         WiredButton(zone.transform, "BtnChest", zone.ButtonChestClick);
+        // The video reward button, with its cooldown and animator beside it as the wheel's button has them, and its two
+        // video images; the reward shows in the reward popup (two icons: soul, gem).
+        var video = Child(zone.transform, "BtnVideoReward", typeof(BtnVideoController), typeof(BtnVideoControllerDifferentSystemDeal),
+            typeof(LocalCountDown), typeof(Animator), typeof(Button), typeof(Image)).GetComponent<BtnVideoController>();
+        video.CountDown.MaxTime = 60 * 60;   // the designer's cooldown is not known: an hour
+        Set(video, "imgVideo", new List<Image> { Child(video.transform, "ImgVideo0", typeof(Image)).GetComponent<Image>(), Child(video.transform, "ImgVideo1", typeof(Image)).GetComponent<Image>() });
+        Set(Child(zone.transform, "UI_PanelReward", typeof(UI_PanelReward)).GetComponent<UI_PanelReward>(), "icons", new[] { new Sprite { name = "Soul" }, new Sprite { name = "Gem" } });
     }
 
     /// <summary>The title's rate and second start buttons, the exit page its back key opens once the more-games

@@ -73,6 +73,14 @@ public static partial class MainScene
         Set(events, "imgbtnRewardefaul", unclaimed);
         var missions = Child(events.transform, "MissionWeek", typeof(QuestView)).GetComponent<QuestView>();
         missions.itemPrefab = Prefab<QuestItem>();
+        // The stage preview and the claim popup list their rewards from a row template (icon, amount); they start
+        // hidden, as the page shows them once it has listed the rewards.
+        foreach (var popup in new[] { "rewardPopUp", "claimPopup" })
+        {
+            var view = Child(events.transform, popup, typeof(RewardView)).GetComponent<RewardView>();
+            Replace(view, "itemPrefab", Prefab<RewardItem>());
+            view.gameObject.SetActive(false);
+        }
         events.gameObject.SetActive(false);
 
         // The wheels' free, 50-gem and video spin, claim and close buttons, and the buy-gem popup's cancel and gem

@@ -278,6 +278,20 @@ public class ProgressTests
     }
 
     [Fact]
+    public void AStagesRewardPreviewListsItsRewardsWithTheirAmounts()
+    {
+        Returning();
+        var stage = Resources.Load<EventBigData>("Datas/EventRotion/EventBigData").QuestBigInfo[1];
+        Assert.True(Host.Tap("btnEvent"));
+        Boot.Wait(1f);
+        Assert.True(Host.Tap("btnReward1"));
+        var preview = EventPage.Instance.GetComponentsInChildren<RewardView>().Single();
+        Assert.Equal(stage.rewardInfo.rewardEventDatas.Select(r => r.value.ToString()),
+            preview.Items.Select(i => i.GetComponentInChildren<TMPro.TextMeshProUGUI>().text));
+        NoErrors();
+    }
+
+    [Fact]
     public void OnceTheFreeSpinIsUsedASpinCostsFiftyGemsUntilTheNextDay()
     {
         Returning(", \"UseSpinDay\": \"" + DateTime.Today.ToString("yyyy-MM-dd") + "\"");
@@ -381,6 +395,26 @@ public class ProgressTests
         Assert.True(Host.Tap("BtnVideo"));
         Assert.Equal(soul + 2 * days[0].Number, PrefData.NumSoul);
         Assert.False(Host.Tap("BtnVideo"));
+        NoErrors();
+    }
+
+    [Fact]
+    public void TheZonePagesVideoButtonPaysTheNextRewardOfItsCountAndThenWaitsItsCooldown()
+    {
+        Returning();
+        var cooldown = PageManager.Instance.ZonePage.GetComponentInChildren<BtnVideoController>().CountDown;
+        int gem = PrefData.NumGem, soul = PrefData.NumSoul;
+        Assert.True(Host.Tap("BtnVideoReward"));   // a first launch's count is past the souls: 10 to 19 gems
+        Assert.InRange(PrefData.NumGem - gem, 10, 19);
+        Assert.Contains(UI_PanelReward.Instance.GetComponentsInChildren<Text>(), t => t.text == (PrefData.NumGem - gem).ToString());
+        gem = PrefData.NumGem;
+        Boot.Wait(3f);
+        Assert.False(Host.Tap("BtnVideoReward"));   // during the cooldown
+        cooldown._timeCount = TimeSpan.FromSeconds(1);   // an hour later
+        Boot.Wait(2f);
+        Assert.True(Host.Tap("BtnVideoReward"));   // the count starts over: 100 souls
+        Assert.Equal((gem, soul + 100), (PrefData.NumGem, PrefData.NumSoul));
+        Assert.Contains(UI_PanelReward.Instance.GetComponentsInChildren<Text>(), t => t.text == "100");
         NoErrors();
     }
 
