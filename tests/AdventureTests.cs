@@ -8,10 +8,11 @@ using Xunit;
 public class AdventureTests
 {
     /// <summary>A returning player's run of the first chapter, started as its menu starts it: the adventure menu's
-    /// play button, then the start page's.</summary>
-    static AdventureModeController Play()
+    /// play button, then the start page's; a seed given, the maps are generated from it.</summary>
+    static AdventureModeController Play(int? seed = null)
     {
         Boot.Start();
+        if (seed != null) Random.InitState(seed.Value);
         PrefData.FinishPlayStoryTutorial = true;
         var menu = PageManager.Instance.ZonePage.AdventureGroup;
         menu.gameObject.SetActive(true);
@@ -59,6 +60,16 @@ public class AdventureTests
         slot.BtnSelect.onClick.Invoke();
 
         Assert.Equal(before * 1.2f, FlowTests.Blow(enemy), 3);
+        Assert.Empty(Boot.Errors);
+    }
+
+    [Fact]
+    public void AGeneratedMapHoldsItsTrapsAndSawWhereItsGroundDips()
+    {
+        // A trap goes in a low run of two to four columns, a saw in a one-column dip: the first map of seed 20 has both.
+        var map = Play(20).MapGenerator;
+        Assert.NotEmpty(map.GetComponentsInChildren<TrapObj>());
+        Assert.NotEmpty(map.GetComponentsInChildren<SawControl>());
         Assert.Empty(Boot.Errors);
     }
 

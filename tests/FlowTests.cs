@@ -238,6 +238,35 @@ public class FlowTests
     }
 
     [Fact]
+    public void TheStoryMapsRewardTVTappedByTheHeroInItsReachGrantsTheRewardItShows()
+    {
+        PlayStory(0);
+        var tv = MapManager.Instance.GetComponentInChildren<TVRewardOB>();
+        Assert.InRange(tv.transform.position.x, PlayerController.LimitLeftPos, Player.transform.position.x);
+
+        // The reward the TV rolled and shows: its gift, and its count as the player reads it.
+        var gift = (RewardInGameData.GiftType)typeof(TVRewardOB).GetField("GiftType", Any).GetValue(tv);
+        int shown = int.Parse(tv.transform.Find("count").GetComponent<TMPro.TextMeshPro>().text);
+        System.Func<int> owned = gift switch
+        {
+            RewardInGameData.GiftType.Soul => () => PrefData.NumSoul,
+            RewardInGameData.GiftType.Gem => () => PrefData.NumGem,
+            RewardInGameData.GiftType.UsingHeroFragment => () => PrefData.GetMemory(GameData.Instance.CurrentPlayer.ID),
+            RewardInGameData.GiftType.HealthKit => () => GameData.GetNumberItem(ItemGameType.Hp),
+            _ => null,
+        };
+        int before = owned();
+
+        // The hero walks into the TV's reach and taps it; the video is reported watched at once.
+        tv.SendMessage("OnTriggerEnter2D", Player.GetComponent<Collider2D>());
+        tv.SendMessage("OnMouseDown");
+        Boot.Wait(0.5f);
+
+        Assert.Equal(before + shown, owned());
+        Assert.Empty(Boot.Errors);
+    }
+
+    [Fact]
     public void EndlessModePlaysItsWavesOverOneLoopHigherWithTougherEnemiesOnceTheLastIsBeaten()
     {
         PlayRun("BtnSurvival", 2);
