@@ -74,6 +74,14 @@ public class AdventureTests
     }
 
     [Fact]
+    public void AGeneratedMapWithGroundUnderAnOverhangDrawsItsTilesWithoutError()
+    {
+        // The first map of seed 82 has a bottom border under a solid cell of its column, which the tiles' second pass draws.
+        Play(82);
+        Assert.Empty(Boot.Errors);
+    }
+
+    [Fact]
     public void AChapterPlaysItsLevelsOnGeneratedMapsWaveByWaveAndIsCompleteAfterTheLastWave()
     {
         var adventure = Play();
