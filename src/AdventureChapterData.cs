@@ -508,7 +508,7 @@ public class AdventureChapterData : ScriptableObject
 					}
 					// Each rule takes at least 1 and never more than remain; once none remain the
 					// upper bound is 0 and the count becomes 0.
-					count = Mathf.Clamp(count, 1, leftEnemyCount);
+					count = Mathf.Clamp(count, Mathf.Min(1, leftEnemyCount), leftEnemyCount);
 					leftEnemyCount -= count;
 					// Two rules with the same tier overwrite each other here, and each still reads
 					// the last count below.
