@@ -43,6 +43,7 @@ public class BtnSpinController : MonoBehaviour
         // Replaces any CountDown assigned in the inspector with the one on this GameObject.
         CountDown = GetComponent<LocalCountDown>();
         Anim = GetComponent<Animator>();
+        TxtTime = GetComponentInChildren<Text>();
     }
     public void CountDownDone()
     {
