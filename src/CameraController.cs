@@ -134,7 +134,7 @@ public class CameraController : SingletonBind<CameraController>
     {
         if (transtionDuration == 0)
         {
-            ResetBoundsImmediate(ProCamBounds.LeftBoundary + 0.5f, ProCamBounds.RightBoundary - 0.5f);
+            ResetBoundsImmediate(ProCamBounds.LeftBoundary, ProCamBounds.RightBoundary);
             return;
         }
 

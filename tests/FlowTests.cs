@@ -195,6 +195,10 @@ public class FlowTests
         Assert.True(Popup.PopupGameComplete.activeInHierarchy);
         Assert.InRange(PlayerController.LimitLeftPos, arena.transform.position.x + arena.SceneInfor.Left, 0f);
         Assert.InRange(PlayerController.LimitRightPos, 0f, arena.transform.position.x + arena.SceneInfor.Right);
+        // Once the arena is over the player's limits stand half a unit inside the camera's edges.
+        var bounds = CameraController.Instance.ProCamBounds;
+        Assert.Equal(bounds.LeftBoundary + 0.5f, PlayerController.LimitLeftPos);
+        Assert.Equal(bounds.RightBoundary - 0.5f, PlayerController.LimitRightPos);
         Assert.Empty(Boot.Errors);
 
         Boot.Restart();
