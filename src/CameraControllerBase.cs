@@ -144,35 +144,39 @@ public class CameraControllerBase : SingletonBind<CameraControllerBase>
 		}
 		else
 		{
-			// These tweens carry no id and are never killed, so a second call while one runs
-			// leaves both writing the same boundary.
+			// Each edge tween carries its own id, so a second call replaces the running tween for
+			// that edge.
 			if (!isDefault(top))
 			{
+				DOTween.Kill("TopBoundaryID", false);
 				DOTween.To(delegate(float value)
 				{
 					ProCamBounds.TopBoundary = value;
-				}, ProCamBounds.TopBoundary, top, transtionDuration);
+				}, ProCamBounds.TopBoundary, top, transtionDuration).SetId("TopBoundaryID");
 			}
 			if (!isDefault(bottom))
 			{
+				DOTween.Kill("BottomBoundaryID", false);
 				DOTween.To(delegate(float value)
 				{
 					ProCamBounds.BottomBoundary = value;
-				}, ProCamBounds.BottomBoundary, bottom, transtionDuration);
+				}, ProCamBounds.BottomBoundary, bottom, transtionDuration).SetId("BottomBoundaryID");
 			}
 			if (!isDefault(left))
 			{
+				DOTween.Kill("LeftBoundaryID", false);
 				DOTween.To(delegate(float value)
 				{
 					ProCamBounds.LeftBoundary = value;
-				}, ProCamBounds.LeftBoundary, left, transtionDuration);
+				}, ProCamBounds.LeftBoundary, left, transtionDuration).SetId("LeftBoundaryID");
 			}
 			if (!isDefault(right))
 			{
+				DOTween.Kill("RightBoundaryID", false);
 				DOTween.To(delegate(float value)
 				{
 					ProCamBounds.RightBoundary = value;
-				}, ProCamBounds.RightBoundary, right, transtionDuration);
+				}, ProCamBounds.RightBoundary, right, transtionDuration).SetId("RightBoundaryID");
 			}
 		}
 	}
