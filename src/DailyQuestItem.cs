@@ -236,10 +236,11 @@ public class DailyQuestItem : MonoBehaviour
         CountDown.Done = true;
         CountDown.StopAllCoroutines();
         DailyQuestStatitic.Instance.DailyQuestData.UsedQuest.Remove(Infor);
-        Infor = DailyQuestStatitic.Instance.DailyQuestData.GetNewQuest();
+        CurQuestInfor newInfor = DailyQuestStatitic.Instance.DailyQuestData.GetNewQuest();
         // When no quest comes back, the row still switches to the reward view with the old Data.
-        if (Infor != null)
+        if (newInfor != null)
         {
+            Infor = newInfor;
             Data = GameData.Instance.QuestData.DailyQuest[Infor.Index];
             Infor.State = 0;
             InitQuest(Infor, Data);
