@@ -21,7 +21,7 @@ public abstract class DifferentSystemBase<T,S> :MonoBehaviour,IDealDifferentSyst
 
     void Awake()
     {
-        SetSysType();
+        systype = SetSysType();
     }
     SystemType Systype
     {
@@ -36,6 +36,12 @@ public abstract class DifferentSystemBase<T,S> :MonoBehaviour,IDealDifferentSyst
     }
     SystemType SetSysType()
     {
+       if (Application.platform == RuntimePlatform.Android)
+       {
+           InitAndroid();
+           GameDefine.isAndroid = true;
+           return SystemType.Andriod;
+       }
        InitIOS();
        GameDefine.isAndroid = false;
        return SystemType.IOS;
