@@ -28,14 +28,14 @@ public class Enemy2Controller : EnemyController
         Move.CanMove = true;
         ImmortalAndNoStillEffect = false;
         canJump = true;
+        EventDispatcher.AddListener(EventKey.E4FrireShield, ComboWithE4);
+        EventDispatcher.AddListener(EventKey.E4StopFireShield, CompleteComboWithE4);
     }
 
     public override void Start()
     {
         base.Start();
         AttackDuration = GameHelper.GetAnimationLeng(Ani.Ani, "Attack_01");
-        EventDispatcher.AddListener(EventKey.E4FrireShield, ComboWithE4);
-        EventDispatcher.AddListener(EventKey.E4StopFireShield, CompleteComboWithE4);
         indicatorBlockHit.gameObject.SetActive(false);
     }
 
@@ -157,8 +157,8 @@ public class Enemy2Controller : EnemyController
                 ItemManager.Instance.SpawnHpUp(transform.position + HpbarPosition, -(int)dam);
                 var effect = EffectManager.Instance.Spawner.Spawn(EffectManager.Instance.EnemyTakeHit);
                 effect.transform.position = transform.position;
-                // This passes backDam true, so the nested HitDam repeats the facing test and can
-                // apply base damage a second time for one strike.
+                // This passes backDam true as an ultimate hit, so the nested HitDam deals no
+                // further damage.
                 if (!backDam) ReactionBePlayerAttack(dam);
             }
         }
@@ -337,7 +337,7 @@ public class Enemy2Controller : EnemyController
     protected void ReactionBePlayerAttack(float damage)
     {
         base.ReactionBePlayerAttack();
-        HitDam(damage, true);
+        HitDam(damage, true, true);
         SolvedBePlayerAttack();
     }
 
@@ -381,9 +381,8 @@ public class Enemy2Controller : EnemyController
         var saw = Physics2D.Raycast(rootPos + Vector2.right * forwardDetectDistance * direction, Vector2.right * direction, 0.4f, wallLayer);
         if (saw.transform != null)
         {
-            // This clears the saw state, not the hole state, so facingHole stays set when a wall
-            // ends the reaction.
-            SolvedFacingSaw();
+            // This clears the hole state when a wall ends the reaction.
+            SolvedFacingHole();
             yield break;
         }
 

@@ -172,7 +172,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void TheShieldBearerTakesNoHarmFromTheFrontAndABlowFromBehindStrikesTwice()
+    public void TheShieldBearerTakesNoHarmFromTheFrontAndABlowFromBehindStrikesOnce()
     {
         var player = Play();
         var enemy = Spawn<Enemy2Controller>(EnemyType.Enemy2, ShieldBearer(), 3f);
@@ -184,7 +184,7 @@ public class EnemyTests
 
         player.transform.position = new Vector3(4, 0);
         Strike(enemy, 10f);
-        Assert.Equal(enemy.MaxHP - 20f, enemy.CurrentHp, 3);
+        Assert.Equal(enemy.MaxHP - 10f, enemy.CurrentHp, 3);
         Assert.True(enemy.IsLive);
     }
 
