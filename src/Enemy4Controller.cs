@@ -302,7 +302,9 @@ public class Enemy4Controller : EnemyController
             if(GameController.PlayMode == PlayMode.Defence) {
                 var tower = hit.collider.GetComponent<TowerController>();
                 // A reflected beam does half damage.
-                tower.TakeDam(Damage1/2);
+                if(tower != null){
+                    tower.TakeDam(Damage1/2);
+                }
                 canTakeDamePlayer = false;
             }else{
                 var player = hit.collider.GetComponent<PlayerController>();
