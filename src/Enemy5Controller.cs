@@ -264,7 +264,7 @@ public class Enemy5Controller : EnemyController
             if(beAttackCount > 3 && !Ani.LockAnim)
             {
                 // target pos
-                Vector3 target = player.transform.position - Vector3.right * direction * 2;
+                Vector3 target = player.transform.position + Vector3.right * direction * 2;
                 // jump to target
                 JumpToTarget(target, direction, SolvedBePlayerAttack, true);
 
@@ -341,8 +341,8 @@ public class Enemy5Controller : EnemyController
         // The ray intersect with something
         if (result.transform != null)
         {
-            // This path clears the saw state, so the hole state set in UpdateAI stays.
-            SolvedFacingSaw();
+            // This path clears the hole state set in UpdateAI.
+            SolvedFacingHole();
             yield break;
         }
 
