@@ -97,7 +97,7 @@ public class Enemy7Controller : EnemyController
             {
                 StartCoroutine(SkillRoar());
             }
-            else StartCoroutine(RunAttack());
+            else if (finisAttack) StartCoroutine(RunAttack());
             
             
             base.Update();
