@@ -58,6 +58,10 @@ public class Enemy8Controller : EnemyController
         State.IsKnockdowning = false;
         State.IsNearTarget = false;
         State.IsTakeHit = false;
+        if (!UnmovingBack)
+            Trans.localScale -= Vector3.right * 2 * Trans.localScale.x;
+        canmoveLeft = false;
+        canmoveRight = false;
       
         
         UnmovingBack = true;
@@ -312,11 +316,12 @@ public class Enemy8Controller : EnemyController
     // check wall ahead
     RaycastHit2D sawHit =
         Physics2D.Raycast(rootPos + Vector2.right * forwardDetectDistance * direction, Vector2.right * direction, 0.4f, wallLayer);
-    // A wall just ahead cancels the jump. This clears the facingSaw state, not facingHole, and
+    // A wall just ahead cancels the jump. This clears the facingHole state, and
     // IsDelayAttack is not set on this path.
     if (sawHit.transform != null)
     {
-        SolvedFacingSaw();
+        base.SolvedFacingHole();
+        RemoveAIDectingState(AIDetectState.facingHole);
         yield break;
     }
 
