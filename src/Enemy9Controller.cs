@@ -103,9 +103,9 @@ public class Enemy9Controller : EnemyController
             {
                 StartCoroutine(JumpAttack());
             }
-            else
+            else if (!isJumpthrow && initedboom)
             {
-                ActiveMove();
+                StartCoroutine(ActiveMove());
             }
         }
 
@@ -245,13 +245,14 @@ public class Enemy9Controller : EnemyController
         float hightCanChace = 2;
 
         float GetDownHight = targetPos.y - rg2d.transform.position.y;
+        hightCanChace = Mathf.Max(hightCanChace, GetDownHight);
         //tinh vector tốc độ cần để ném đá
 
         var distanceMoveXAndZ = new Vector3(targetPos.x - rg2d.transform.position.x,
             0, targetPos.z - rg2d.transform.position.z);
         var startY2 = Vector3.up * Mathf.Sqrt(-2 * gravity * hightCanChace);
-        // The fall term is a real number only when the target is no more than hightCanChace above
-        // the bomb.
+        // The apex is raised to the target's height when the target is higher, so the fall term
+        // stays a real number.
         return distanceMoveXAndZ / (Mathf.Sqrt(-2 * hightCanChace / gravity) +
                                     Mathf.Sqrt(2 * (GetDownHight - hightCanChace) / gravity)) + startY2;
     }
