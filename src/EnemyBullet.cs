@@ -100,8 +100,8 @@ public class EnemyBullet : MonoBehaviour
             triggers.Add(collider2D);
         }
 
-        // layer.ToString() gives the layer number, not its name.
-        string layerName = collider2D.gameObject.layer.ToString();
+        // LayerToName turns the layer number into its name.
+        string layerName = LayerMask.LayerToName(collider2D.gameObject.layer);
         if (layerName.Equals("Limit"))
         {
             gameObject.SetActive(false);

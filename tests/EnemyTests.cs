@@ -343,4 +343,15 @@ public class EnemyTests
         Touch(blade, Body(player));
         Assert.Equal(hp - enemy.Damage1, Hp(player), 3);
     }
+
+    [Fact]
+    public void AnEnemysShotIsPutAwayWhenItReachesTheMapsLimit()
+    {
+        Play();
+        var shot = EnemyManager.Instance.SpawnBullet3().GetComponent<EnemyBullet>();
+        var limit = new GameObject("Limit", typeof(BoxCollider2D)) { layer = LayerMask.NameToLayer("Limit") };
+
+        Touch(shot, limit.transform);
+        Assert.False(shot.gameObject.activeSelf);
+    }
 }

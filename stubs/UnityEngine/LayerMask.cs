@@ -21,6 +21,12 @@ namespace UnityEngine
             return layers.Count - 1;
         }
 
+        /// <summary>The layer's name; an unnamed or unknown layer gives an empty string, as Unity does.</summary>
+        public static string LayerToName(int layer)
+        {
+            return layer >= 0 && layer < layers.Count ? layers[layer] ?? "" : "";
+        }
+
         public static implicit operator int(LayerMask m) => m.mask;
         public static implicit operator LayerMask(int intVal) => new LayerMask { mask = intVal };
     }
