@@ -180,14 +180,12 @@ public class EnemyController : Enemy
                         }
                     }
 
-                    // This block is keyed on facingStair but calls DetectionHole1 and sets
-                    // facingHole.
                     if (!ContainAIDetecting(AIDetectState.facingStair))
                     {
                         if (
-                            DetectionHole1())
+                            DetectionStair1())
                         {
-                            AddAIDectingState(AIDetectState.facingHole);
+                            AddAIDectingState(AIDetectState.facingStair);
                         }
                     }
 
