@@ -342,7 +342,7 @@ public class GameData : SingletonBindAlive<GameData>
                 var weapon = weaponList[i];
                 if (weapon != null && weapon.Unlocked)
                 {
-                    var armor = armorList != null && armorList[i].Unlocked ? armorList[i] : null;
+                    var armor = armorList != null && i < armorList.Count && armorList[i] != null && armorList[i].Unlocked ? armorList[i] : null;
                     LevelConverted levelConverted = null;
                     int newDamLv = weapon.Level + 1;
                     int newHpLv = 1;
