@@ -33,7 +33,7 @@ public class GamePage : PageBase
     public bool IsHpRunningBoss = false;
     public float ProgressValueBoss;
     private Color _defaultColor = new Color(1f, 1f, 1f, 0);
-    private Color _defaultColor2 = new Color(1f, 1f, 1f,0f);
+    private Color _defaultColor2 = new Color(1f, 1f, 1f,1f);
     public ButtonHpInGame ButtonHpInGame;
 
     public FightNotify FightNotify;
@@ -69,9 +69,19 @@ public class GamePage : PageBase
     private void Start()
     {
         TxtSoul.text = GameController.Instance.NumSoul.ToString();
-        // This handler is added every time Start runs and is never removed, so it stays attached
-        // to the static event.
-        GameController.OnNumSoulChange += () => { TxtSoul.text = GameController.Instance.NumSoul.ToString(); };
+        // This handler is added every time Start runs and is removed in OnDestroy, so it does not
+        // stay attached to the static event.
+        GameController.OnNumSoulChange += OnSoulChanged;
+    }
+
+    private void OnSoulChanged()
+    {
+        TxtSoul.text = GameController.Instance.NumSoul.ToString();
+    }
+
+    private void OnDestroy()
+    {
+        GameController.OnNumSoulChange -= OnSoulChanged;
     }
 
     public override void Show(Action callback = null)
