@@ -445,7 +445,10 @@ public class GamePopup : PageBase
 		_txtSoul.text = GameController.Instance.NumSoul.ToString();
 		_txtKilled.text = GameController.NumEnemiesKilled.ToString();
 		DailyQuestStatitic.Instance.StatiticData();
-		SaveScoreAchievement();
+		if (GameController.PlayMode != PlayMode.Endless && GameController.PlayMode != PlayMode.Defence)
+		{
+			SaveScoreAchievement();
+		}
 	}
 
 	private void SaveScoreAchievement()
@@ -876,7 +879,6 @@ public class GamePopup : PageBase
 		if (PrefData.NumGem >= NumGemToRevive)
 		{
 			PrefData.UpdateGem(-NumGemToRevive);
-			CountReviveByGem++;
 			SetContinue();
 			_canUseVideoRevive = true;
 		}

@@ -239,6 +239,8 @@ public class FlowTests
         Assert.Equal(checkpoint.transform.position, Player.transform.position);
         Assert.Equal(5, PrefData.NumGem);
         Assert.False(Popup.gameObject.activeInHierarchy);
+        // One gem revive counts once toward the three a level allows.
+        Assert.Equal(1, GamePopup.CountReviveByGem);
     }
 
     [Fact]
@@ -468,12 +470,17 @@ public class FlowTests
     public void InSurvivalADeathEndsTheRunAtOnceEvenPastACheckpointAndInAStoryLevelAReviveNotTakenEndsInGameOver()
     {
         PlayRun("BtnSurvival", 1);
+        Standing.Single().HitDam(1e6f);
+        Boot.Wait(2f);
         Player.SetCheckPointPosition(new Vector3(5, 0, 0));
         PrefData.UpdateGem(50);
         Fall();
         Boot.Wait(2.5f);
         Assert.False(Popup.PopupRevive.activeInHierarchy);
         Assert.True(Popup.PopupGameover.activeInHierarchy);
+        // The run's score is added to the achievements' total once.
+        Assert.True(GameController.Score > 0);
+        Assert.Equal(GameController.Score, GameData.SaveAchievement.Zenlevior);
 
         PlayStory(0);
         Player.SetCheckPointPosition(new Vector3(5, 0, 0));
