@@ -146,7 +146,7 @@ public class GenerateMapController
             {
                 preferenceBranching = GetPreferenceBranching((int)Branching.right, (int)Branching.right, preIndex);
             }
-            if (cannotGoDown || curBranch == Branching.up)
+            if ((cannotGoDown || curBranch == Branching.up) && !cannotGoUp)
             {
                 preferenceBranching = GetPreferenceBranching((int)Branching.up, (int)Branching.right, preIndex);//up or  right
             }
@@ -160,9 +160,9 @@ public class GenerateMapController
             }
 
             next = preferenceBranching.index;
-            // These flags are taken from the cell before the move, so they steer the step after
-            // next.
-            cannotGoUp = preIndex.y == mapData.mapHigh;
+            // cannotGoDown is taken from the cell before the move, so it steers the step after
+            // next; cannotGoUp is taken from the new cell, as the top row has no row above it.
+            cannotGoUp = next.y == mapData.mapHigh - 1;
             cannotGoDown = preIndex.y == 1;
 
             if (next.x > preIndex.x)
@@ -941,9 +941,10 @@ public class GenerateMapController
                 } while (i < holesIndex.Count);
             }
 
-            // i - 1 is the last merged hole, since i was moved one past it; the outer i++ then
-            // steps over the unmerged hole that stopped the run.
+            // i - 1 is the last merged hole, since i was moved one past it; i is then stepped
+            // back so the outer i++ lands on the unmerged hole that stopped the run.
             result.Add((holesIndex[gStart].Item1, holesIndex[i != gStart ? i - 1 : gStart].Item2));
+            i--;
         }
 
 

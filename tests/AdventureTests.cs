@@ -74,6 +74,15 @@ public class AdventureTests
     }
 
     [Fact]
+    public void EachHoleOfAGeneratedMapStaysAHoleOfItsGround()
+    {
+        // The first map of seed 2 has two holes apart from each other.
+        var gen = Play(2).MapGenerator.gen;
+        Assert.Equal(2, gen.holesIndex.Count);
+        Assert.All(gen.holesIndex, hole => Assert.Contains(gen.mapData.holesIndex, ground => ground.Item1.x <= hole.Item1.x && hole.Item2.x <= ground.Item2.x));
+    }
+
+    [Fact]
     public void AGeneratedMapWithGroundUnderAnOverhangDrawsItsTilesWithoutError()
     {
         // The first map of seed 82 has a bottom border under a solid cell of its column, which the tiles' second pass draws.
