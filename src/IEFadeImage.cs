@@ -19,6 +19,8 @@ public class IEFadeImage : MonoBehaviour
     {
         // Coroutines cannot start on an inactive GameObject, and img sits on this object, so it is
         // activated before the fade starts.
+        if (img == null)
+            img = GetComponent<Image>();
         if (!img.gameObject.activeSelf)
             img.gameObject.SetActive(true);
         return StartCoroutine(IEFadeTo(img, 0, 1, duration, callback: callback));
