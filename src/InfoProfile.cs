@@ -84,6 +84,11 @@ public class InfoProfile : MonoBehaviour
         }
     }
 
+    private void OnDisable()
+    {
+        EventDispatcher.RemoveListener(EventKey.AddProgressAchievement2019, SetnoticeBtnAchievement);
+    }
+
     private void ChangeAlpha(float alpha)
     {
         var tempColor = spriteBorder.GetComponent<Image>().color;
@@ -101,7 +106,7 @@ public class InfoProfile : MonoBehaviour
     {
         var gameData = SingletonBind<GameData>.Instance;
         var maxExp = gameData.lvProgressData.GetExp(gameData.GetCurrentLevel() + 1);
-        if (gameData.GetCurrentLevel() >= 50 && gameData.GetCurrentExp() > maxExp)
+        if (gameData.GetCurrentLevel() >= 50 && gameData.GetCurrentExp() >= maxExp)
         {
             txtExp.text = $"最大";
             playerName.text = gameData.GetPlayerName();
