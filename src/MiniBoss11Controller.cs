@@ -46,6 +46,7 @@ public class MiniBoss11Controller : MiniBossController
         base.Start();
 
         var atk1 = GameHelper.GetAnimationLeng(miniBossAnimation.Ani, "Attack_01");
+        attack1Length = atk1;
 
         waitAttackDelay = new WaitForSeconds(atk1 * 0.5f);
         waitAttackEnd = new WaitForSeconds(atk1 * 0.5f);
