@@ -366,7 +366,7 @@ public class MiniBoss13Controller : MiniBossController
             // The spear is disabled so it stays parked until Attack3 gives it a velocity.
             weapond.enabled = false;
             weapond.stun = false;
-            weapond.damage = Damage2;
+            weapond.damage = Damage3;
             weapond.transform.SetParent(weaponSpawnPos);
             weapond.transform.localPosition = Vector3.up * i * 0.2f;
             weapond.transform.localRotation = Quaternion.Euler(Vector3.zero);
