@@ -239,7 +239,7 @@ public class MiniBoss14Controller : MiniBossController
         Vector3 position = transform.position;
         // The dash aims attack3Range past the target on the far side, so the boss runs through the
         // player.
-        Vector3 targetPosition = TargetTrans.position + (motor.IsFacingLeft ? Vector3.right * attack3Range : Vector3.left * attack3Range);
+        Vector3 targetPosition = TargetTrans.position + (motor.IsFacingLeft ? Vector3.left * attack3Range : Vector3.right * attack3Range);
         targetPosition.x = Mathf.Clamp(targetPosition.x, MapManager.Instance.LimitLeft.position.x + 0.5f, MapManager.Instance.LimitRight.position.x - 0.5f);
         float passedDistance = 0f;
         motor.enabled = true;
