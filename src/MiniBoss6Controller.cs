@@ -315,6 +315,7 @@ public class MiniBoss6Controller : MiniBossController
         TriggerAttack3.gameObject.SetActive(false);
         currentAttack = AttackAction.None;
         miniBossAnimation.SetIdleState();
+        motor.enabled = false;
         CanHitDam = true;
     }
 
