@@ -29,6 +29,7 @@ public class MiniBossFly : FlyBase
         // The target is refreshed on the controller only when none is set, so the flyer can spawn
         // before a target exists.
         if (TargetTrans == null) Controller.UpdateTarget();
+        if (TargetTrans == null) return;
         // The first waypoint lies between the target and the map limit on the side the target is
         // on, so the flyer patrols across or beyond it.
         if (TargetTrans.position.x > transform.position.x) TargetPos.x = Random.Range(TargetTrans.position.x, MapManager.Instance.LimitRight.position.x);
