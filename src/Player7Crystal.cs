@@ -32,6 +32,7 @@ public class Player7Crystal : BaseObj
         // Reset on every enable because pooled crystals are reused.
         _curHp = _hp;
         _curLiveTime = _liveTime;
+        transform.localScale = _defaultScale;
     }
 
     void Update()
@@ -56,7 +57,7 @@ public class Player7Crystal : BaseObj
         {
             Break();
         }
-        else
+        else if (IsLive)
         {
             // Kills running tweens and restores scale, so quick hits do not stack pulses and
             // shrink the crystal.
