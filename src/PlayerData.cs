@@ -115,10 +115,8 @@ public class PlayerData : ScriptableObject
     public PlayerData Clone()
     {
         // ID is set first because CoppyFrom returns early when the ids differ.
-        PlayerData result = new PlayerData()
-        {
-            ID = this.ID
-        };
+        PlayerData result = CreateInstance<PlayerData>();
+        result.ID = this.ID;
         result.CoppyFrom(this);
         return result;
     }
