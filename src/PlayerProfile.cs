@@ -122,19 +122,11 @@ public class PlayerProfile : PageBase
 
     private void OnEnable()
     {
-        // Lambdas are registered on every enable; the removals in OnDisable pass method groups, so
-        // they do not match these lambdas.
-        EventDispatcher.AddListener(EventKey.EquipTitleMember, () =>
-        {
-            SetNoticeBtnTitles();
-            SetNameTitle();
-        });
+        // Handlers are registered on every enable as method groups, so the removals in OnDisable
+        // match them.
+        EventDispatcher.AddListener(EventKey.EquipTitleMember, OnEquipTitleMember);
 
-        EventDispatcher.AddListener(EventKey.ClaimAchievementMember, () =>
-        {
-            SetNoticeBtnTitles();
-            SetNoticeBtnAchievement();
-        });
+        EventDispatcher.AddListener(EventKey.ClaimAchievementMember, OnClaimAchievementMember);
 
         widthSlider = progressionSlider.transform.parent.GetComponent<RectTransform>().rect.width;
 
@@ -166,8 +158,20 @@ public class PlayerProfile : PageBase
 
     private void OnDisable()
     {
-        EventDispatcher.RemoveListener(EventKey.EquipTitleMember, SetNoticeBtnTitles);
-        EventDispatcher.RemoveListener(EventKey.ClaimAchievementMember, SetNoticeBtnTitles);
+        EventDispatcher.RemoveListener(EventKey.EquipTitleMember, OnEquipTitleMember);
+        EventDispatcher.RemoveListener(EventKey.ClaimAchievementMember, OnClaimAchievementMember);
+    }
+
+    private void OnEquipTitleMember()
+    {
+        SetNoticeBtnTitles();
+        SetNameTitle();
+    }
+
+    private void OnClaimAchievementMember()
+    {
+        SetNoticeBtnTitles();
+        SetNoticeBtnAchievement();
     }
 
     public void OpenPage(PageBase prePage)
@@ -229,7 +233,7 @@ public class PlayerProfile : PageBase
         var gameData = SingletonBind<GameData>.Instance;
         var maxExp = gameData.lvProgressData.GetExp(gameData.GetCurrentLevel() + 1);
         // At the level-50 cap the text shows the maximum and surplus exp is clamped.
-        if (gameData.GetCurrentLevel() >= 50 && gameData.GetCurrentExp() > maxExp)
+        if (gameData.GetCurrentLevel() >= 50 && gameData.GetCurrentExp() >= maxExp)
         {
             txtExp.text = $"最大值";
             playerName.text = gameData.GetPlayerName();
