@@ -45,12 +45,12 @@ public class PremiumPack : MonoBehaviour
         // the close button is restored.
         if (PackGroup.Instance != null && PackGroup.Instance.gameObject.activeInHierarchy)
         {
-            closeButton.gameObject.SetActive(false);
+            if (closeButton != null) closeButton.gameObject.SetActive(false);
             transform.localScale = Vector3.one * 0.8f;
         }
         else
         {
-            closeButton.gameObject.SetActive(true);
+            if (closeButton != null) closeButton.gameObject.SetActive(true);
             transform.localScale = Vector3.one;
         }
 
