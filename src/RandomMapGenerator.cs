@@ -188,6 +188,7 @@ public class RandomMapGenerator : MonoBehaviour
                 {
                     coll.RemoveRange(i + 1, j - i);
                     CleanThinAlongCollider(i + 1, coll);
+                    return;
                 }
             }
         }
