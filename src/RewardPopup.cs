@@ -137,6 +137,13 @@ public class RewardPopup : MonoBehaviour
             {
                 if (objReward != null)
                 {
+                    foreach (var obj in objReward)
+                    {
+                        if (obj != null)
+                        {
+                            Destroy(obj);
+                        }
+                    }
                     NumberOfPiece.Clear();
                     objReward.Clear();
                 }
