@@ -151,12 +151,17 @@ public class StartPage : PageBase
         }
         
 
-        // If the equipped hero changed while the page was hidden, the highlight moves: the stored
-        // id goes to state 1 and the PrefData id goes to state 0.
-        if (WeaponsUi.Count > 0 && SingletonBind<GameData>.Instance.CurrentPlayer.ID != CurWeaponquipped)
+        // If the equipped hero changed while the page was hidden, or comes from the save, the page
+        // takes it as its own; once the cards exist the highlight moves: the stored id goes to
+        // state 1 and the PrefData id goes to state 0.
+        if (SingletonBind<GameData>.Instance.CurrentPlayer.ID != CurWeaponquipped)
         {
-            WeaponsUi[CurWeaponquipped].UpdateState(1);
-            WeaponsUi[PrefData.CurrentPlayerID].UpdateState(0);
+            if (WeaponsUi.Count > 0)
+            {
+                WeaponsUi[CurWeaponquipped].UpdateState(1);
+                WeaponsUi[PrefData.CurrentPlayerID].UpdateState(0);
+            }
+            CurWeaponquipped = SingletonBind<GameData>.Instance.CurrentPlayer.ID;
         }
 
         // IsDataChanged is a one-shot flag that is cleared when consumed. It is skipped before

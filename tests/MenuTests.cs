@@ -224,6 +224,24 @@ public class MenuTests
     }
 
     [Fact]
+    public void TheHeroChosenBeforeARestartIsStillChosenWhenTheHeroChoiceOpensAgain()
+    {
+        int hero = 0;
+        OpenHeroChoice(() =>
+        {
+            hero = PrefData.TryingPlayerID == 1 ? 2 : 1;
+            GameData.Instance.UnlockPlayer(hero);
+        });
+        for (int i = 0; i < hero; i++) Run("BtnNextHero", "30");
+        Assert.Equal(hero, PrefData.CurrentPlayerID);
+
+        Boot.Restart();
+        Run("btnPlayGame", "50", "BtnStory", "50", "Gate", "30", "Gate", "50");
+        Assert.Equal(hero, PrefData.CurrentPlayerID);
+        Assert.Equal(hero, GameData.Instance.CurrentPlayer.ID);
+    }
+
+    [Fact]
     public void AHeroCardsStoryButtonShowsThatHerosStory()
     {
         OpenHeroChoice();
