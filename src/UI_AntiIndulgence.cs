@@ -195,6 +195,7 @@ public class UI_AntiIndulgence : MonoBehaviour
 
     private void StartShow()
     {
+        lengh = 0;
         isStartSlide = true;
     }
 
