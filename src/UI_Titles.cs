@@ -80,11 +80,15 @@ class UI_Titles : AUIBase
     public void SetReward(AchievementInfo AchieData)
     {
 
+        bool isFirst = true;
         foreach (var item in AchieData.rewardInfo.rewardEventDatas)
         {
-            // Memory rewards are skipped here because the popup grants them below.
+            // Memory rewards are granted through the popup; a memory reward in the first entry is granted below.
             if (item.rewardType != TypeItems.Memory)
                 item.GetReward(1);
+            else if (!isFirst)
+                RewardAchievement2019Popup.Instance.GetRandomMemory(Convert.ToInt32(item.GetStringvalue(1, item.indexHero)));
+            isFirst = false;
         }
 
         // The player experience progress and the claim event run even when the reward list is
