@@ -118,7 +118,7 @@ public class UpgradePage : PageBase
 	public override void Show(Action callback = null)
 	{
 		IsShowing = true;
-		base.Show();
+		base.Show(callback);
 	}
 
 	public override void Hide()
