@@ -155,9 +155,11 @@ public class ZonePage : PageBase
     private void SetupPlayTutorial(bool isPanel, bool isFocus)
     {
         // The first child of ModePlay gets its own Canvas while the play tutorial runs; an enabled
-        // Canvas means the tutorial is already up, so it is not started twice.
+        // Canvas means the tutorial is already up, so it is not started twice. Without that Canvas
+        // the play button cannot be raised above the panel, so the tutorial is not started.
         GameObject parrentTutorial = ModePlay.transform.GetChild(0).gameObject;
-        if (parrentTutorial.GetComponent<Canvas>().enabled == true)
+        Canvas tutorialCanvas = parrentTutorial.GetComponent<Canvas>();
+        if (tutorialCanvas == null || tutorialCanvas.enabled == true)
             return;
 
         PanelPlayGameTutorial.SetActive(isPanel);
