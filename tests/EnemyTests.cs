@@ -172,7 +172,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void TheShieldBearerTakesNoHarmFromTheFrontAndABlowFromBehindStrikesTwice()
+    public void TheShieldBearerTakesNoHarmFromTheFrontAndABlowFromBehindStrikesOnce()
     {
         var player = Play();
         var enemy = Spawn<Enemy2Controller>(EnemyType.Enemy2, ShieldBearer(), 3f);
@@ -184,7 +184,7 @@ public class EnemyTests
 
         player.transform.position = new Vector3(4, 0);
         Strike(enemy, 10f);
-        Assert.Equal(enemy.MaxHP - 20f, enemy.CurrentHp, 3);
+        Assert.Equal(enemy.MaxHP - 10f, enemy.CurrentHp, 3);
         Assert.True(enemy.IsLive);
     }
 
@@ -342,5 +342,16 @@ public class EnemyTests
         Assert.Equal(hp, Hp(player));
         Touch(blade, Body(player));
         Assert.Equal(hp - enemy.Damage1, Hp(player), 3);
+    }
+
+    [Fact]
+    public void AnEnemysShotIsPutAwayWhenItReachesTheMapsLimit()
+    {
+        Play();
+        var shot = EnemyManager.Instance.SpawnBullet3().GetComponent<EnemyBullet>();
+        var limit = new GameObject("Limit", typeof(BoxCollider2D)) { layer = LayerMask.NameToLayer("Limit") };
+
+        Touch(shot, limit.transform);
+        Assert.False(shot.gameObject.activeSelf);
     }
 }
