@@ -1,4 +1,4 @@
-// Adventure mode (issue 5): a chapter is a row of levels, each on a freshly generated map, each a row of waves of
+// Adventure mode: a chapter is a row of levels, each on a freshly generated map, each a row of waves of
 // the chapter's enemies; beating the last wave of the last level completes the chapter. No physics runs: the
 // player's strikes are the hits they would land.
 using System.Linq;

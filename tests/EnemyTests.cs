@@ -1,4 +1,4 @@
-// Enemies and bosses (issue 7): they detect the player, move, attack on their animations' events, take hits and
+// Enemies and bosses: they detect the player, move, attack on their animations' events, take hits and
 // die with drops; the story boss and the mini-bosses fight through their attack loops. No physics runs: where the
 // game waits on a trigger, the test calls the message as Unity would.
 using System;

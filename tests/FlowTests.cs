@@ -1,4 +1,4 @@
-// Game flow and modes (issue 5): a story level from the level select to its result, endless and defense runs,
+// Game flow and modes: a story level from the level select to its result, endless and defense runs,
 // the souls and experience enemies drop, the hit counter, and the revive at a checkpoint. No physics runs: where
 // the game waits on a trigger or a collision, the test sends the message as Unity would.
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// The menus (issue 8) as a player goes through them: the walk from the title to a fight, the shop, the gift
+// The menus as a player goes through them: the walk from the title to a fight, the shop, the gift
 // packs through billing, and the back key on the title, the wheel and the popups.
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// The player in a fight (issue 6): move, jump and dash; attack and chain combos; the ultimate and the special
+// The player in a fight: move, jump and dash; attack and chain combos; the ultimate and the special
 // attack; take damage, die, revive; the slow-motion and shakes attacks ask for. Keys as PlayerInput reads them:
 // A/D move, Space jump, V dash, B attack (acts on release), N ultimate, M special; a held attack is the touch button.
 using Spine.Unity;

@@ -1,4 +1,4 @@
-// The packs (issues 15 and 18) as a returning player meets them on the zone page: the special packs, shown once the
+// The packs as a returning player meets them on the zone page: the special packs, shown once the
 // tutorials are done, and the daily hero pack; each sold only through billing.
 using System;
 using System.IO;
