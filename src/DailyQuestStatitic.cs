@@ -193,12 +193,12 @@ public class DailyQuestStatitic : MonoBehaviour
         List<DailyQuestData> listQuest = GameData.Instance.QuestData.DailyQuest;
         for (int i = 0; i < 3; i++)
         {
-            // A missing slot is filled with a new quest, so UsedQuest reaches three before
-            // indexing.
+            // A missing slot is filled with a new quest, which GetNewQuest adds to UsedQuest, so
+            // UsedQuest reaches three before indexing.
             if (DailyQuestData.UsedQuest.Count < i + 1)
             {
                 Debug.Log(DailyQuestData.UsedQuest.Count + "|" + DailyQuestData.AvaibleQuest.Count);
-                DailyQuestData.UsedQuest.Add(DailyQuestData.GetNewQuest());
+                DailyQuestData.GetNewQuest();
                 SaveListQuestData();
             }
             CurQuestInfor infor = DailyQuestData.UsedQuest[i];

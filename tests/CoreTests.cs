@@ -169,6 +169,13 @@ public class CoreTests
 
         Boot.Restart();
         Assert.Equal(counts, DailyQuestStatitic.Instance.QuestDataCount.QuestCountData);
+
+        // A list saved short of three quests is filled up at the run's end, each new quest taking one slot.
+        stats = DailyQuestStatitic.Instance;
+        stats.DailyQuestData.UsedQuest.RemoveAt(2);
+        stats.StatiticData();
+        Assert.Equal(3, stats.DailyQuestData.UsedQuest.Count);
+        Assert.Equal(3, stats.DailyQuestData.UsedQuest.Select(q => q.Index).Distinct().Count());
     }
 
     static SettingPage OpenSettings()
