@@ -253,6 +253,9 @@ public class Enemy : MonoBehaviour, IDamageable
         // Stats are rebuilt on every enable so pooled enemies do not carry scaling over from a
         // previous use.
         BuildStat();
+        // Immortal is cleared before ApplyEffector, so the timer it starts keeps the enemy
+        // immortal until it ends.
+        Immortal = false;
         if (GameController.PlayMode == PlayMode.Adventure)
         {
             // This sets the player RNG flags from every effector key before ApplyEffector reads
@@ -263,12 +266,9 @@ public class Enemy : MonoBehaviour, IDamageable
             }
             ApplyEffector();
         }
-        // HP is filled after the effectors run, so the Energy bonus is included. Immortal is
-        // cleared after ApplyEffector has started its timer, and the coroutine sets it again only
-        // when it ends.
+        // HP is filled after the effectors run, so the Energy bonus is included.
         CurrentHp = MaxHP;
         IsLive = true;
-        Immortal = false;
         UpdateTarget();
         SetUnmarked();
     }

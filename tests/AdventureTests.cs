@@ -64,6 +64,23 @@ public class AdventureTests
     }
 
     [Fact]
+    public void AnEnemyOfTheImmortalRollTakesNoHarmForItsFirstFiveSeconds()
+    {
+        var adventure = Play();
+        Spawned(adventure);
+        // The TV's enemy roll left the immortal debuff: the next wave's enemies come with it.
+        PlayerController.EnemyAddEffector(ItemKey.Immortal, ValueUnit.Percent, 0);
+        Clear(adventure);
+        Boot.Wait(2.5f);
+        Spawned(adventure);
+        var enemy = adventure.Enemies[0];
+
+        Assert.Equal(0f, FlowTests.Blow(enemy));
+        Boot.Wait(5f);
+        Assert.True(FlowTests.Blow(enemy) > 0f);
+    }
+
+    [Fact]
     public void AGeneratedMapHoldsItsTrapsAndSawWhereItsGroundDips()
     {
         // A trap goes in a low run of two to four columns, a saw in a one-column dip: the first map of seed 20 has both.
