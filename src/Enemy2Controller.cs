@@ -270,8 +270,8 @@ public class Enemy2Controller : EnemyController
                 AddEffectSkillE2(enemys);
             }
 
-            // Enemies farther than 2 units lose immortality. This includes enemies made immortal
-            // by other sources.
+            // Enemies farther than 2 units, and not near another Enemy2, lose immortality. This
+            // includes enemies made immortal by other sources.
             var enemy = ScanEnemyRemoveSkill();
             if (enemy != null)
             {
@@ -467,7 +467,9 @@ public class Enemy2Controller : EnemyController
             return null;
         }
 
-        var enemies = GetEnemies().FindAll(e => Mathf.Abs(e.Trans.position.x - pos.x) > 2);
+        // An enemy that another live Enemy2 stands within 2 units of keeps the immortality it grants.
+        var enemies = GetEnemies().FindAll(e => Mathf.Abs(e.Trans.position.x - pos.x) > 2
+                                                && !GetEnemies().Exists(o => o.EType == EType && o.IsLive && Mathf.Abs(o.Trans.position.x - e.Trans.position.x) <= 2));
         if (enemies != null)
         {
             return enemies;

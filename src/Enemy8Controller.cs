@@ -123,9 +123,9 @@ public class Enemy8Controller : EnemyController
       
         if (IsLive)
         {
-            // Once a backing-away move has ended (UnmovingBack is true), being near the target
-            // drops the attack delay.
-            if (State.IsNearTarget && UnmovingBack)
+            // Once a backing-away move has ended (UnmovingBack is true), a target out of reach
+            // drops the attack delay; near it, the delay runs its course.
+            if (!State.IsNearTarget && UnmovingBack)
             {
                 State.IsDelayAttack = false;
               
@@ -160,7 +160,7 @@ public class Enemy8Controller : EnemyController
 
     /// <summary>
     /// IsDelayAttack stays true after this coroutine ends; only EndAttack's chain, CallReAttack or
-    /// the near-target check in Update clear it.
+    /// the out-of-reach check in Update clear it.
     /// </summary>
     public IEnumerator Attack()
     {

@@ -189,6 +189,40 @@ public class EnemyTests
     }
 
     [Fact]
+    public void TwoShieldBearersApartEachKeepTheAllyBesideThemImmortal()
+    {
+        Play();
+        var bearer = ShieldBearer();
+        var enemies = new Enemy[]
+        {
+            Spawn<Enemy2Controller>(EnemyType.Enemy2, bearer, 3f), Spawn<Enemy10Controller>(EnemyType.Enemy10, Swordsman(), 4f),
+            Spawn<Enemy2Controller>(EnemyType.Enemy2, bearer, 13f), Spawn<Enemy10Controller>(EnemyType.Enemy10, Swordsman(), 14f),
+        };
+        SceneInforObj.CurScene.Enemies.AddRange(enemies);
+
+        // A frame of both bearers' AI: each guards the ally beside it and lets go of those far from it.
+        Set(enemies[0], "activeAI", true);
+        Set(enemies[2], "activeAI", true);
+        EngineLoop.Step(1);
+        Assert.True(enemies[1].Immortal);
+        Assert.True(enemies[3].Immortal);
+    }
+
+    [Fact]
+    public void TheThrowerThrowsAgainOnlyOnceItsShotHasComeBackAndItsCooldownHasRun()
+    {
+        Play();
+        var thrower = Spawn<Enemy8Controller>(EnemyType.Enemy8, Resources.Load<GameObject>("Enemies/Enemy8"), 1f);
+        int throws = 0;
+        thrower.Ani.Ani.state.Event += (track, e) => throws++;
+
+        Assert.True(Until(() => throws == 1, 3f));
+        Boot.Wait(3f);
+        Assert.Equal(1, throws);
+        Assert.Empty(Boot.Errors);
+    }
+
+    [Fact]
     public void BlowsAddUpToAKnockdownThatTheEnemyGetsUpFrom()
     {
         Play();
