@@ -214,18 +214,12 @@ public class TVRNGOB : MonoBehaviour {
            
             else
             {
-                // Each special debuff writes both keys, so a later slot overwrites an earlier one.
+                // Each special debuff writes its own key, so one rolled in an earlier slot stays.
                 if (value.ItemType == ItemKey.Lockdown)
                     PlayerPrefs.SetInt("RNGLockdown", (int)value.value);
 
-                else
-                    PlayerPrefs.SetInt("RNGLockdown", 0);
-
                 if (value.ItemType == ItemKey.Illusion)
                     PlayerPrefs.SetInt("RNGIllusion", (int)value.value);
-
-                else
-                    PlayerPrefs.SetInt("RNGIllusion", 0);
             }
             
         }
