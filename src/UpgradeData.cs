@@ -50,7 +50,7 @@ public class UpgradeData
     }
     public ShopItemState GetCurArmor()
     {
-        return Weapons[CurWeaponquipped];
+        return Armors[CurWeaponquipped];
     }
     #endregion
     #region SaveLoad
