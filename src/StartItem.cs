@@ -87,8 +87,9 @@ public class StartItem : MonoBehaviour
 
     public void ShowCommingSoon()
     {
-        Destroy(transform.Find("Name").gameObject);
-        Destroy(transform.Find("Buy").gameObject);
+        // Hidden, not destroyed: UpdateUI looks these children up on every enable.
+        transform.Find("Name").gameObject.SetActive(false);
+        transform.Find("Buy").gameObject.SetActive(false);
     }
 
     public void OnClick()
