@@ -38,10 +38,7 @@ public class DefenseModeGroup : MonoBehaviour
         UpdateOntionInfor();
         this.TxtBestScore.text = PrefData.DefenseBestScore.ToString();
 
-        EventDispatcher.AddListener(EventKey.OnDefenseBestKillChanged, () =>
-        {
-            this.TxtBestScore.text = PrefData.DefenseBestScore.ToString();
-        });
+        EventDispatcher.AddListener(EventKey.OnDefenseBestKillChanged, OnBestKillChanged);
       
         // The carousel's start index comes from GameController.TowerId. FocusWithID runs only
         // after InitItems has built the items.
@@ -49,6 +46,16 @@ public class DefenseModeGroup : MonoBehaviour
         InitItems();
         ScrollLoop.FocusWithID();
         ScrollLoop.OnFocusComplete += OnFocusComplete;
+    }
+
+    void OnBestKillChanged()
+    {
+        this.TxtBestScore.text = PrefData.DefenseBestScore.ToString();
+    }
+
+    private void OnDestroy()
+    {
+        EventDispatcher.RemoveListener(EventKey.OnDefenseBestKillChanged, OnBestKillChanged);
     }
 
     void OnFocusComplete()

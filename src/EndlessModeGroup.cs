@@ -27,14 +27,24 @@ public class EndlessModeGroup : MonoBehaviour
         this.TxtBestSkill.text = PrefData.EndlessBestKill.ToString();
 
         // Both labels follow later best-score and best-kill changes without reopening the menu.
-        EventDispatcher.AddListener(EventKey.OnEndlessBestScoreChanged, () =>
-        {
-            this.TxtBestScore.text = PrefData.EndlessBestScore.ToString();
-        });
-        EventDispatcher.AddListener(EventKey.OnEndlessBestKillChanged, () =>
-        {
-            this.TxtBestSkill.text = PrefData.EndlessBestKill.ToString();
-        });
+        EventDispatcher.AddListener(EventKey.OnEndlessBestScoreChanged, OnBestScoreChanged);
+        EventDispatcher.AddListener(EventKey.OnEndlessBestKillChanged, OnBestKillChanged);
+    }
+
+    void OnBestScoreChanged()
+    {
+        this.TxtBestScore.text = PrefData.EndlessBestScore.ToString();
+    }
+
+    void OnBestKillChanged()
+    {
+        this.TxtBestSkill.text = PrefData.EndlessBestKill.ToString();
+    }
+
+    private void OnDestroy()
+    {
+        EventDispatcher.RemoveListener(EventKey.OnEndlessBestScoreChanged, OnBestScoreChanged);
+        EventDispatcher.RemoveListener(EventKey.OnEndlessBestKillChanged, OnBestKillChanged);
     }
 
     public void ButtonNextOptionClick()
