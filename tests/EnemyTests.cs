@@ -209,7 +209,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void TheThrowerThrowsAgainOnlyOnceItsShotHasComeBackAndItsCooldownHasRun()
+    public void TheThrowerThrowsNoMoreWhileItsShotIsOutAndItsCooldownRuns()
     {
         Play();
         var thrower = Spawn<Enemy8Controller>(EnemyType.Enemy8, Resources.Load<GameObject>("Enemies/Enemy8"), 1f);
